@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace CoinDozer {
+	public class DozerItemSpawner : ItemSpawner, IPrizeManager {
+		private DozerPrizeManager prizeManager;
+		public PrizeItemData itemData;
+
+		void Start() {
+			prizeManager = GetComponent<DozerPrizeManager>();
+			if (prizeManager != null) {
+				prizeManager.prizeManagerDelegate = this;
+			}
+		}
+
+		public void SpawnPrize(int qty) {
+			Vector3 position = RandomVectorBetween (spawnMinPosition, spawnMaxPosition);
+			Vector3 rotation = RandomVectorBetween (spawnMinRotation, spawnMaxRotation);
+			SpawnPrizeAt(qty, this.transform.TransformPoint(position), rotation, itemParent.transform);
+		}
+
+		public void SpawnPrizeAt(int qty, Vector3 position, Vector3 rotation, Transform parent) {
+			// Choice is uniform over prizes; chance weights are not used here.
+			List<PrizeItem> prizeItems = itemData.itemList.FindAll(x => x.isPrize == true);
+			for (int i = 0; i < qty; i++) {
+				int itemIndex = Random.Range (0, prizeItems.Count);
+				GameObject gameObject = GameObject.Instantiate(prizeItems [itemIndex].itemObject.gameObject);
+				Renderer renderer = gameObject.GetComponent<Renderer> ();
+				// Each prize is raised by half its height and the raise accumulates, so a batch
+				// stacks upward.
+				position.Set (position.x, position.y + renderer.bounds.size.y / 2, position.z);
+				gameObject.transform.position = position;
+				// A zero rotation keeps the prefab's own rotation.
+				if (rotation != Vector3.zero) {
+					gameObject.transform.rotation = Quaternion.Euler(rotation);
+				}
+				gameObject.transform.SetParent (parent);
+				DozerItem dozerItem = gameObject.AddComponent<DozerItem> ();
+				dozerItem.key = prizeItems [itemIndex].key;
+				dozerItem.isPrize = prizeItems [itemIndex].isPrize;
+				dozerItem.value = prizeItems [itemIndex].value;
+			}
+		}
+
+		public void SpawnGiantCoin() {
+			// Needs an entry keyed GiantCoin in itemData or this throws.
+			PrizeItem giantCoinPrizeItem = itemData.itemList.Find(x => x.key == "GiantCoin");
+			Vector3 position = RandomVectorBetween (spawnMinPosition, spawnMaxPosition);
+			GameObject gameObject = GameObject.Instantiate(giantCoinPrizeItem.itemObject.gameObject);
+			gameObject.transform.position = this.transform.TransformPoint(position);
+			gameObject.transform.rotation = Quaternion.identity;
+			gameObject.transform.SetParent (itemParent.transform);
+			DozerItem dozerItem = gameObject.AddComponent<DozerItem> ();
+			dozerItem.key = giantCoinPrizeItem.key;
+			dozerItem.value = giantCoinPrizeItem.value;
+			AudioSource audioSource = gameObject.GetComponent<AudioSource>();
+
+			if (audioSource != null) {
+				Grid.soundManager.PlaySingle(audioSource, "cp_bigcoin_spawn", 1f, false);
+			}
+		}
+	}
+}

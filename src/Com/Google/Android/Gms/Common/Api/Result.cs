@@ -1,0 +1,14 @@
+using UnityEngine;
+using Facebook.Unity.Mobile.Android;
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    /// <summary>
+    /// Any result type exposes its Status through getStatus.
+    /// </summary>
+    public interface Result
+    {
+        Status getStatus();
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Facebook.Unity.Mobile.Android;
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    /// <summary>
+    /// R is limited to Result types, so onResult can always read a Status.
+    /// </summary>
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CommonButton : MonoBehaviour
+{
+    public void OnClick ()
+    {
+        Grid.soundManager.PlaySingleClip("common_button", 1);
+    }
+}

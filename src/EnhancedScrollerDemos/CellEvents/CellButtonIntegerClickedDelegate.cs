@@ -1,0 +1,7 @@
+namespace EnhancedScrollerDemos.CellEvents
+{
+    /// <summary>
+    /// EnhancedScroller delegate used for returning CellButton info
+    /// </summary>
+    public delegate void CellButtonIntegerClickedDelegate(int value);
+}

@@ -1,0 +1,270 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+using Lanretor.Data;
+using Lanretor.PlayFab;
+using Lanretor.Monetization;
+using Lanretor.Social;
+using Lanretor.Util;
+using PlayFab.ClientModels;
+using UnityEngine.UI;
+
+public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDelegate, IPlayFabGiftDelegate
+{
+	private PlayFabManager _playFabManager;
+	private PurchaseManager _purchaseManager;
+	private FacebookManager _facebookManager;
+	private DataManager _dataManager;
+	private PlayFabSyncManager _syncManager;
+	
+	public PlayFabMoreGamesManager moreGamesManager;
+	public PlayFabAdManager adManager;
+	
+	public Image profilePicture;
+	
+	public List<Image> profilePictures;
+	public List<Text> profileTexts;
+	
+	public Image icon1;
+	public Image icon2;
+	public Image icon3;
+	
+	public Image ad;
+	
+	public SaveDataDemo SaveData
+	{
+		get { return (SaveDataDemo)_dataManager.GetSaveData(_syncManager.saveDataSlot); }
+	}
+	
+	protected void Awake()
+	{
+		_playFabManager = SingletonBehaviour<PlayFabManager>.Instance;
+		_purchaseManager = SingletonBehaviour<PurchaseManager>.Instance;
+		_facebookManager = SingletonBehaviour<FacebookManager>.Instance;
+		_dataManager = SingletonBehaviour<DataManager>.Instance;
+		_syncManager = SingletonBehaviour<PlayFabSyncManager>.Instance;
+		
+		_purchaseManager.Validator = _playFabManager;
+		
+		
+		_syncManager.Initialized += OnSyncManagerInit;
+		_syncManager.Synced += OnSyncManagerSync;
+		_syncManager.Delegate = this;
+		
+		EncryptedInt int1 = new EncryptedInt(10);
+		EncryptedInt int2 = new EncryptedInt(20);
+		EncryptedInt int3 = new EncryptedInt(10);
+		
+		if (int1 == int2) {
+			Print("a is equal to b");
+		} else {
+			Print("a is not equal to b");
+		}
+		
+		if (int1 == int3) {
+			Print("a is equal to c");
+		} else {
+			Print("a is not equal to c");
+		}
+		
+		if(int2 != int3){
+			Print ("b is not equal to c");
+		}else{
+			Print("b is equal to c");
+		}
+	}
+	
+	void OnSyncManagerInit(PlayFabSyncManager manager)
+	{
+	}
+	
+	void OnSyncManagerSync(PlayFabSyncManager manager)
+	{
+	}
+	
+	public void LoadScene()
+	{
+		SceneManager.LoadScene("Two", LoadSceneMode.Additive);
+	}
+	
+	public void LoadSceneOne()
+	{
+		SceneManager.UnloadScene("Two");
+	}
+	
+	public void Save()
+	{
+		_syncManager.SaveAndSync ();
+	}
+	
+	private IEnumerator SyncALot()
+	{
+		while (true) {
+			
+			_syncManager.SaveAndSync();
+			yield return null;
+		}
+	}
+	
+	public void ModifyData()
+	{
+		SaveData.Coins = Random.Range(0, 100000);
+		
+		Print ("Setting random coins to: " + SaveData.Coins);
+	}
+	
+	
+	public void ResolveConflict(PlayFabData localData, PlayFabData cloudData, System.Action<PlayFabSyncResolution> resolution)
+	{	
+		Print ("local data: " + localData.DataTimestamp);
+		Print ("cloud data: " + cloudData.DataTimestamp);
+		
+		resolution(PlayFabSyncResolution.OverwriteLocalAndKeepCloud);
+	}
+	
+	#region Purchase Demo	
+	
+	//Purchase the Product
+	public void PurchaseProduct(int productNumber)
+	{		
+		_purchaseManager.Purchase (_purchaseManager.Products[productNumber].definition.id);		
+	}
+	
+	#endregion
+	
+	#region Profile
+	public void FetchProfilePicture ()
+	{
+		_playFabManager.FetchProfilePicture (SingletonBehaviour<PlayFabManager>.Instance.PlayFabId, 100, 100, (PlayFabManager playfabManager, Texture2D texture) => {
+			profilePicture.sprite = Sprite.Create(texture, new Rect(0,0, 100, 100), new Vector2(0,0));
+			},null);
+		
+		_playFabManager.FetchProfileName (SingletonBehaviour<PlayFabManager>.Instance.PlayFabId, (PlayFabManager p, string name)=>{ Debug.Log("the name fetched: " + name ); }, null);
+	}
+	#endregion
+	
+	#region Friends
+	public void PrintFriends()
+	{
+		_playFabManager.FetchFriendsList((PlayFabManager m_lambda, List<FriendInfo> friends) => {
+			foreach(FriendInfo info in friends)
+			{
+				Print ("The friend: " + info.FriendPlayFabId);
+			}
+		}, null);
+	}
+	
+	public void PrintInvitableFriends()
+	{
+		_facebookManager.FetchInvitableFriendsForCurrentUser((FacebookManager m_lambda, List<FacebookInvitableFriend> friends) => {
+			foreach(FacebookInvitableFriend f in friends)
+				Print ("(" + f.id + ") " + f.name);
+		}, null);
+	}
+	
+	#endregion
+	
+	#region News
+	
+	public void PrintNews()
+	{
+		_playFabManager.FetchNews (10, (PlayFabManager m_lambda, List<TitleNewsItem> newsItems) => {
+			foreach(TitleNewsItem item in newsItems)
+			{
+				Print ("The title: " + item.Title);
+				Print ("The body: " + item.Body);
+			}
+		}, null);
+	}
+	
+	#endregion
+	
+	#region Time
+	public void PrintTime()
+	{
+		_playFabManager.FetchTime ((PlayFabManager m_lambda, System.DateTime time) => {
+			Print("The time is: " + time);
+		}, null);
+	}
+	#endregion
+	
+	#region More Games
+	public void FetchMoreGames()
+	{
+		SingletonBehaviour<PlayFabMoreGamesManager>.Instance.FetchGamesList((PlayFabMoreGamesManager m_lambda, List<PlayFabMoreGamesEntry> games) => {
+			int i = 0;
+			Print ("the count: " + games.Count);
+			foreach(PlayFabMoreGamesEntry g  in games)
+			{
+				i = i + 1;
+				Print ("The game: " + g.name);
+				
+				void tempCheck(PlayFabMoreGamesManager m_lambda2, Texture2D texture)
+				{
+					if(i == 1)
+					{
+						icon1.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+						
+					}
+					else if(i == 2)
+					{
+						icon2.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+						
+					}
+					else if(i == 3)
+					{
+						icon3.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+						
+					}
+				}
+				SingletonBehaviour<PlayFabMoreGamesManager>.Instance.FetchIcon (g, tempCheck, null);
+			}
+		}, null);
+	}
+	#endregion
+	
+	#region Ad Network
+	public void ShowAd()
+	{
+		SingletonBehaviour<PlayFabAdManager>.Instance.FetchImageAd ((PlayFabAdManager m_lambda, PlayFabImageAd imageAd) => {
+			Texture2D texture = imageAd.image;
+			
+			ad.sprite = Sprite.Create(texture, new Rect(0,0, texture.width, texture.height), new Vector2(0,0));
+		},null);
+	}
+	#endregion
+	
+	#region Gifts
+	public void FetchGifts()
+	{
+		SingletonBehaviour<PlayFabGiftManager>.Instance.Delegate = this;
+		SingletonBehaviour<PlayFabGiftManager>.Instance.FetchClaimableGifts ((PlayFabGiftManager m_lambda, System.DateTime date, List<PlayFabGift> gifts) => {
+			foreach(PlayFabGift gift in gifts)
+			{
+				Print("The gift: " + gift.title);
+			}
+		}, null);
+	}
+	
+	public bool HasClaimedGift(string giftID)
+	{
+		return false;
+	}
+	
+	public string GetPlayFabId()
+	{
+		return SingletonBehaviour<PlayFabManager>.Instance.PlayFabId;
+	}
+	
+	public int GetPurchaseCount()
+	{
+		return 0;
+	}
+	
+	public System.DateTime GetFirstLoginDate()
+	{
+		return System.DateTime.Now;
+	}
+	#endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MembershipRewardData : GameRewardData
+{
+	public MembershipType membershipType;
+	public ChestType chestType;
+	public int noOfCoins;
+}

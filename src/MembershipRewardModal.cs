@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MembershipRewardModal : MonoBehaviour
+{
+    public Text daysLeft;
+    
+    void Start ()
+    {
+        
+    }
+}

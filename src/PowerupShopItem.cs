@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+[System.Serializable]
+public class PowerupShopItem : ShopItem {
+
+	public GameType gameType;
+
+	public PowerupType powerupType;
+}

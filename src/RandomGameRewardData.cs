@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RandomGameRewardData : GameRewardData {
+	public Vector2 range;
+}

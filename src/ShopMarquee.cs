@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShopMarquee : MonoBehaviour {
+    public Animator anim;
+
+    void Awake(){
+    }
+
+    void Update() {
+    }
+}
