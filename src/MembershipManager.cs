@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Json;
 using Lanretor.Util;
 using System;
 

@@ -1,7 +1,5 @@
 using System;
 using Lanretor.Util;
-using TouchScript;
-using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.UI;
 

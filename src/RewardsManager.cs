@@ -3,7 +3,6 @@ using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Events;
-using DG.Tweening;
 using System.Collections.Generic;
 using Lanretor.PlayFab;
 using Lanretor;

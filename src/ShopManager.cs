@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using Lanretor.Monetization;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -305,17 +304,4 @@ public class ShopBundle {
     public HeaderShopRow bundleHeader;
     public SpecialPromoRow bundleShopItem;
     public int priority;
-}
-
-[Serializable]
-public class PurchasedBundleItem {
-    public BundleItem bundleItem;
-    public DateTime purchaseDate;
-}
-
-[Serializable]
-public class BundleItem {
-    public string setId;
-    public string itemId;
-    public DateTime dateShown;
 }

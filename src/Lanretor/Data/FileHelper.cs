@@ -138,8 +138,8 @@ namespace Lanretor.Data
 			
 			Print("Loading binary data file: " + filePath);
 			
-			//Load file if exists
-			if (File.Exists (filePath)) {
+			//Load file if exists and holds data
+			if (File.Exists (filePath) && new FileInfo (filePath).Length > 0) {
 				using (FileStream file = File.Open (filePath, FileMode.Open)) {
 					Print("File opened");
 					

@@ -4,7 +4,6 @@ using Lanretor.Config;
 using Lanretor.Monetization;
 using Lanretor.Network;
 using Lanretor.Social;
-using Lanretor.Tracking;
 using Lanretor.Util;
 using PlayFab;
 using PlayFab.ClientModels;

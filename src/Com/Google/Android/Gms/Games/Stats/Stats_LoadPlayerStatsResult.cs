@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.Unity.Mobile.Android;
 using Com.Google.Android.Gms.Common.Api;
 using Com.Google.Android.Gms.Games.Stats;
 

@@ -1,0 +1,144 @@
+// The start: it does the Unity player's part. It registers the scene builders, builds the root scene
+// "_MainMenu", runs frames and takes one command a line from standard input (see README.md).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Lanretor.Util;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Player.Boot();
+        Console.WriteLine("ready");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0) continue;
+            string output = Player.Execute(line);
+            if (output.Length > 0) Console.Write(output);
+            if (Player.HasQuit) break;
+        }
+        if (!Player.HasQuit) Player.Execute("quit");
+        return 0;
+    }
+}
+
+/// <summary>
+/// Runs the game as the Unity player would: scenes, frames and the device's inputs.
+/// </summary>
+public static class Player
+{
+    public static bool HasQuit { get; private set; }
+
+    /// <summary>Starts a new session: every object and service session is dropped, then the root scene is built.</summary>
+    public static void Boot()
+    {
+        HasQuit = false;
+        Engine.Reset();
+        PlayFab.PlayFabClientAPI.ForgetAllCredentials();
+        Facebook.Unity.FB.LogOut();
+        Scenes.Register();
+        SceneManager.LoadScene(GameManager.ROOT_SCENE);
+        Frames(1);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Step();
+    }
+
+    public static void Wait(float seconds)
+    {
+        Frames(Math.Max(1, (int)Math.Ceiling(seconds / Engine.FrameTime)));
+    }
+
+    /// <summary>Finds an active object by its path in the hierarchy (or its name).</summary>
+    public static GameObject Find(string path)
+    {
+        GameObject g = GameObject.Find(path);
+        if (g == null) throw new ArgumentException("no active object " + path);
+        return g;
+    }
+
+    /// <summary>Carries out one command and returns what it prints.</summary>
+    public static string Execute(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string command = words[0];
+        try
+        {
+            switch (command)
+            {
+                case "click":
+                    Button button = Find(words[1]).GetComponent<Button>();
+                    if (button == null || !button.interactable || !button.isActiveAndEnabled) return "not clickable: " + words[1] + "\n";
+                    button.onClick.Invoke();
+                    Frames(1);
+                    return "";
+                case "wait":
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    return "";
+                case "back":
+                    Input.keysDown.Add(KeyCode.Escape);
+                    Input.keysUp.Add(KeyCode.Escape);
+                    Frames(1);
+                    Input.keysDown.Clear();
+                    Input.keysUp.Clear();
+                    Frames(1);
+                    return "";
+                case "pause":
+                case "resume":
+                    Engine.Broadcast("OnApplicationPause", command == "pause");
+                    Frames(1);
+                    return "";
+                case "event":
+                    object argument = words.Length > 3 ? Argument(words[3]) : null;
+                    if (!Engine.Call(Find(words[1]), words[2], argument == null ? new object[0] : new[] { argument })) return "no method " + words[2] + " on " + words[1] + "\n";
+                    Frames(1);
+                    return "";
+                case "show":
+                    return Show();
+                case "quit":
+                    Engine.Broadcast("OnApplicationQuit");
+                    Engine.Reset();
+                    HasQuit = true;
+                    return "bye\n";
+                default:
+                    return "unknown command: " + command + "\n";
+            }
+        }
+        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+        {
+            return "error: " + e.Message + "\n";
+        }
+    }
+
+    static object Argument(string word)
+    {
+        if (int.TryParse(word, out int i)) return i;
+        if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+        return word;
+    }
+
+    /// <summary>The scene, the player's coins and the texts of the active objects.</summary>
+    public static string Show()
+    {
+        StringBuilder s = new StringBuilder();
+        s.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+        PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
+        if (data != null) s.Append("coins: ").Append(data.Coins).Append('\n');
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
+            s.Append("text ").Append(Path(text.transform)).Append(": ").Append(text.text).Append('\n');
+        return s.ToString();
+    }
+
+    static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+}

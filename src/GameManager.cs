@@ -1,0 +1,105 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Lanretor.Util;
+using PocketArcade;
+
+/// <summary>
+/// Loads the game's scenes: a machine by its key, the root menu scene, and the shop on top of the
+/// current scene. OnLoadSceneStartEvent and OnLoadSceneFinishEvent frame each load. A session ends
+/// when the game is paused or quits: its time is recorded and the player's data saved.
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+	public const string ROOT_SCENE = "_MainMenu";
+
+	[System.Serializable]
+	public class GameScene
+	{
+		public string key;
+		public GameMachine gameMachine;
+	}
+
+	public List<GameScene> gameScenes = new List<GameScene>();
+
+	public GameScene LoadedGameScene { get; private set; }
+	public bool IsLoading { get; private set; }
+	public bool IsShopLoaded { get; private set; }
+
+	public bool IsRootScene
+	{
+		get { return SceneManager.GetActiveScene().name == ROOT_SCENE; }
+	}
+
+	public void LoadScene(string key)
+	{
+		GameScene scene = gameScenes.Find(x => x.key == key);
+		if (scene != null)
+		{
+			LoadedGameScene = scene;
+		}
+		StartCoroutine(Load(key));
+	}
+
+	public void LoadMenu()
+	{
+		StartCoroutine(Load(ROOT_SCENE));
+	}
+
+	public void LoadShop()
+	{
+		if (IsShopLoaded)
+		{
+			return;
+		}
+		IsShopLoaded = true;
+		SceneManager.LoadScene(PAConstants.KEY_SHOP_SCENE, LoadSceneMode.Additive);
+	}
+
+	public void UnloadShop()
+	{
+		if (!IsShopLoaded)
+		{
+			return;
+		}
+		IsShopLoaded = false;
+		SceneManager.UnloadScene(PAConstants.KEY_SHOP_SCENE);
+	}
+
+	void OnApplicationPause(bool pauseStatus)
+	{
+		if (pauseStatus)
+		{
+			EndSession();
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		EndSession();
+	}
+
+	void EndSession()
+	{
+		AccountManager account = SingletonBehaviour<AccountManager>.Instance;
+		if (account.SaveData == null)
+		{
+			return;
+		}
+		account.SaveData.LastActiveSessionTime = DateTime.Now;
+		account.QuietSave();
+	}
+
+	IEnumerator Load(string sceneName)
+	{
+		IsLoading = true;
+		IsShopLoaded = false;
+		EventManager.Instance.TriggerEvent(new OnLoadSceneStartEvent());
+		yield return null;
+		SceneManager.LoadScene(sceneName);
+		IsLoading = false;
+		EventManager.Instance.TriggerEvent(new OnLoadSceneFinishEvent());
+	}
+}
