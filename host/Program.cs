@@ -99,6 +99,16 @@ public static class Player
                     Engine.Broadcast("OnApplicationPause", command == "pause");
                     Frames(1);
                     return "";
+                case "trigger":
+                    Collider other = Find(words[2]).GetComponent<Collider>();
+                    if (!Engine.Call(Find(words[1]), "OnTriggerEnter", other)) return "no OnTriggerEnter on " + words[1] + "\n";
+                    Frames(1);
+                    return "";
+                case "collide":
+                    Collision collision = new Collision { collider = Find(words[2]).GetComponent<Collider>() };
+                    if (!Engine.Call(Find(words[1]), "OnCollisionEnter", collision)) return "no OnCollisionEnter on " + words[1] + "\n";
+                    Frames(1);
+                    return "";
                 case "event":
                     object argument = words.Length > 3 ? Argument(words[3]) : null;
                     if (!Engine.Call(Find(words[1]), words[2], argument == null ? new object[0] : new[] { argument })) return "no method " + words[2] + " on " + words[1] + "\n";
