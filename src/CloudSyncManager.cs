@@ -3,7 +3,8 @@ using System;
 using Lanretor.PlayFab;
 
 /// <summary>
-/// Puts a conflict between the local and the cloud save to the player and raises the choice.
+/// Puts a conflict between the local and the cloud save to the player in the CloudSync modal and
+/// raises the player's choice.
 /// </summary>
 public class CloudSyncManager : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class CloudSyncManager : MonoBehaviour
 	{
 		LocalData = localData;
 		CloudData = cloudData;
+		Grid.modalManager.ShowModal(ModalGroupType.CloudSync);
 	}
 
 	public void Resolve(PlayFabSyncResolution resolution)

@@ -8,10 +8,22 @@ using UnityEngine;
 public static class Grid
 {
 	public static AccountManager account;
-	public static CloudSyncManager cloudSyncManager;
-	public static GameManager gameManager;
 	public static SoundManager soundManager;
+	public static CoinManager coinManager;
+	public static RewardsManager rewardsManager;
+	public static AchievementReporter achievementReporter;
+	public static ModalManager modalManager;
+	public static GameManager gameManager;
+	public static PowerupManager powerupManager;
 	public static LanguageController languageController;
+	public static DailyRewardManager dailyRewardManager;
+	public static ReviewHandler reviewHandler;
+	public static CloudSyncManager cloudSyncManager;
+	public static GrantPermissionManager grantPermissionManager;
+	public static InitialRewardManager initialRewardManager;
+	public static PrizeManager prizeManager;
+	public static Spinner spinner;
+	public static PiggyBankTimer piggyBankTimer;
 
 	static Grid()
 	{
@@ -25,9 +37,21 @@ public static class Grid
 	{
 		GameObject managers = GameObject.Find("Managers");
 		account = managers.GetComponent<AccountManager>();
-		cloudSyncManager = managers.GetComponent<CloudSyncManager>();
-		gameManager = managers.GetComponent<GameManager>();
 		soundManager = managers.GetComponent<SoundManager>();
+		coinManager = managers.GetComponent<CoinManager>();
+		rewardsManager = managers.GetComponent<RewardsManager>();
+		achievementReporter = managers.GetComponent<AchievementReporter>();
+		modalManager = managers.GetComponentInChildren<ModalManager>();
+		gameManager = managers.GetComponent<GameManager>();
+		powerupManager = managers.GetComponent<PowerupManager>();
 		languageController = managers.GetComponent<LanguageController>();
+		dailyRewardManager = managers.GetComponent<DailyRewardManager>();
+		reviewHandler = managers.GetComponent<ReviewHandler>();
+		cloudSyncManager = managers.GetComponent<CloudSyncManager>();
+		grantPermissionManager = managers.GetComponent<GrantPermissionManager>();
+		initialRewardManager = managers.GetComponent<InitialRewardManager>();
+		prizeManager = managers.GetComponent<PrizeManager>();
+		spinner = managers.GetComponentInChildren<Spinner>(true);
+		piggyBankTimer = managers.GetComponent<PiggyBankTimer>();
 	}
 }

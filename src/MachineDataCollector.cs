@@ -13,7 +13,7 @@ public class MachineDataCollector : MonoBehaviour
     {
 		// The list is cleared first, so the save holds only the current items; an unlisted machine
 		// type saves nothing.
-		if(gameMachine == GameMachine.Crane)
+		if(gameMachine == GameMachine.CraneGame)
 		{
 			SingletonBehaviour<AccountManager>.Instance.SaveData.CraneItems.Clear();
 		}else if (gameMachine == GameMachine.FoodCrane)
@@ -25,7 +25,7 @@ public class MachineDataCollector : MonoBehaviour
 		}
 		foreach (BaseItem bi in itemList)
         {
-			if(gameMachine == GameMachine.Crane)
+			if(gameMachine == GameMachine.CraneGame)
 			{
 				SingletonBehaviour<AccountManager>.Instance.SaveData.AddCraneItem(bi);
 			}else if (gameMachine == GameMachine.FoodCrane)

@@ -124,7 +124,7 @@ public class RewardsManager : MonoBehaviour {
         List<GameRewardData> masterList = gameRewardList.GetMasterRewardList();
 
         GameRewardData coinReward = GetCoinReward();
-        if(rewardType == RewardType.InitialCoins) {
+        if(rewardType == RewardType.Initial_Reward) {
             rewardData.AddGameReward(coinReward, initialCoinReward);
         } else if(rewardType == RewardType.FB_Login) {
             rewardData.AddGameReward(coinReward, fbLoginReward);
@@ -144,7 +144,7 @@ public class RewardsManager : MonoBehaviour {
 
         MonoBehaviour.print("PromoManager claiming promo item reward: " + promoItem.amount + " " + promoItem.freeItemType + ".");
 
-        if(promoItem.freeItemType == FreeItemType.COINS) {
+        if(promoItem.freeItemType == FreeItemType.Coins) {
             Grid.coinManager.AddCoin(promoItem.amount, true);
         } else {
             MonoBehaviour.print("Invalid promo type: " + promoItem.itemType + "-" + promoItem.promoType);
@@ -214,7 +214,7 @@ public class RewardsManager : MonoBehaviour {
         RewardState state = SingletonBehaviour<AccountManager>.Instance.SaveData.GetGameReward(rewardType);
         // Only a reward still in None moves to BeginClaim; rewards already begun or claimed keep
         // their state.
-        if (state == RewardState.None) {
+        if (state == RewardState.Unclaimed) {
             SingletonBehaviour<AccountManager>.Instance.SaveData.SetGameReward(rewardType, RewardState.BeginClaim);
         }
     }

@@ -37,6 +37,7 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
         public Type type;
         public bool preserveAspect;
+        public void SetNativeSize() { }
     }
 
     public class RawImage : MaskableGraphic { public Texture texture; }

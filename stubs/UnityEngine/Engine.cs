@@ -45,6 +45,11 @@ namespace UnityEngine
         /// <summary>Runs an action at the start of the next frame, as an SDK's callback arrives.</summary>
         public static void Later(Action action) { later.Add(action); }
 
+        static List<(float at, GameObject owner, Action action)> timed = new List<(float, GameObject, Action)>();
+
+        /// <summary>Runs an action after some seconds, unless its object is gone or inactive by then.</summary>
+        public static void After(float seconds, GameObject owner, Action action) { timed.Add((Time.time + seconds, owner, action)); }
+
         /// <summary>The length of one frame that Step runs.</summary>
         public static float FrameTime = 1f / 30f;
 
@@ -52,7 +57,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToList()) DestroyNow(g);
-            objects.Clear(); pendingAwake.Clear(); toDestroy.Clear(); later.Clear();
+            objects.Clear(); pendingAwake.Clear(); toDestroy.Clear(); later.Clear(); timed.Clear();
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1; fixedAccumulator = 0;
             SceneManagement.SceneManager.activeName = null;
         }
@@ -330,6 +335,11 @@ namespace UnityEngine
                 }
             }
             RunCoroutines(false);
+            foreach (var t in timed.Where(t => Time.time >= t.at).ToList())
+            {
+                timed.Remove(t);
+                if (t.owner != null && t.owner.activeInHierarchy) t.action();
+            }
             foreach (MonoBehaviour mb in Live()) if (mb.started) Send(mb, "LateUpdate");
             RunCoroutines(true);
             foreach (var d in toDestroy.Where(d => Time.time >= d.at).ToList()) { toDestroy.Remove(d); DestroyNow(d.obj); }

@@ -17,6 +17,8 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public int GetPersistentEventCount() { return listeners.Count; }
+        public Object GetPersistentTarget(int index) { return listeners[index].Target as Object; }
+        public string GetPersistentMethodName(int index) { return listeners[index].Method.Name; }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) { try { a(); } catch (Exception e) { Debug.LogException(e); } } }
     }
 

@@ -175,4 +175,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.SocialPlatforms { }

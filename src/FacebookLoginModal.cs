@@ -1,0 +1,16 @@
+using UnityEngine;
+using Lanretor.Social;
+using Lanretor.Util;
+
+/// <summary>
+/// Asks the player to sign in with Facebook; confirming starts the login and closes the modal.
+/// </summary>
+public class FacebookLoginModal : BaseModal
+{
+	public override void Confirm()
+	{
+		base.Confirm();
+		SingletonBehaviour<FacebookManager>.Instance.LogInWithReadPermissions();
+		Close();
+	}
+}
