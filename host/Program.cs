@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using EnhancedUI.EnhancedScroller;
 using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -143,11 +144,29 @@ public static class Player
     {
         StringBuilder s = new StringBuilder();
         s.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+        List<string> modals = UnityEngine.Object.FindObjectsOfType<BaseModal>().Select(m => m.name).ToList();
+        s.Append("modal: ").Append(modals.Count == 0 ? "none" : string.Join(", ", modals)).Append('\n');
+        PlayFabManagerLine(s);
         PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
         if (data != null) s.Append("coins: ").Append(data.Coins).Append('\n');
+        foreach (EnhancedScroller scroller in UnityEngine.Object.FindObjectsOfType<EnhancedScroller>())
+            s.Append("view ").Append(Path(scroller.transform)).Append(": ").Append(string.Join(", ", scroller.VisibleCellViews.Select(CellName))).Append('\n');
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
             s.Append("text ").Append(Path(text.transform)).Append(": ").Append(text.text).Append('\n');
         return s.ToString();
+    }
+
+    static void PlayFabManagerLine(StringBuilder s)
+    {
+        Lanretor.PlayFab.PlayFabManager playFab = Lanretor.PlayFab.PlayFabManager.Instance;
+        if (playFab.IsLoggedIn) s.Append("playfab: ").Append(playFab.PlayFabId).Append(playFab.FacebookId == "" ? "" : " facebook " + playFab.FacebookId).Append('\n');
+    }
+
+    /// <summary>A cell view, by its name and the art it shows.</summary>
+    static string CellName(EnhancedScrollerCellView cell)
+    {
+        Image image = cell.GetComponentInChildren<Image>();
+        return cell.name + (image != null && image.sprite != null ? " " + image.sprite.name : "");
     }
 
     static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }

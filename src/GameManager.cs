@@ -8,7 +8,7 @@ using PocketArcade;
 
 /// <summary>
 /// Loads the game's scenes: a machine by its key, the root menu scene, and the shop on top of the
-/// current scene. OnLoadSceneStartEvent and OnLoadSceneFinishEvent frame each load. A session ends
+/// current scene (its key always loads it that way). OnLoadSceneStartEvent and OnLoadSceneFinishEvent frame each load. A session ends
 /// when the game is paused or quits: its time is recorded and the player's data saved.
 /// </summary>
 public class GameManager : MonoBehaviour
@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour
 
 	public List<GameScene> gameScenes = new List<GameScene>();
 
-	public GameScene LoadedGameScene { get; private set; }
+	public GameScene LoadedGameScene { get; private set; } = new GameScene();
 	public bool IsLoading { get; private set; }
 	public bool IsShopLoaded { get; private set; }
 
@@ -35,6 +35,11 @@ public class GameManager : MonoBehaviour
 
 	public void LoadScene(string key)
 	{
+		if (key == PAConstants.KEY_SHOP_SCENE)
+		{
+			LoadShop();
+			return;
+		}
 		GameScene scene = gameScenes.Find(x => x.key == key);
 		if (scene != null)
 		{

@@ -67,10 +67,10 @@ public class GameMenu : BaseBehaviour
     }
 
     /// <summary>
-    /// Every call hides the login button, whatever the login state.
+    /// The login button shows only while the player is not logged in to Facebook.
     /// </summary>
     private void ToggleFBButton()
     {
-        facebookLoginButton.SetActive(false);
+        facebookLoginButton.SetActive(!SingletonBehaviour<FacebookManager>.Instance.IsLoggedIn);
     }
 }

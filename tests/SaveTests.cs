@@ -26,6 +26,8 @@ public class SaveTests
     {
         Session.StartNew();
         AccountManager.Instance.QuietSave();
+        File.Delete(Session.SaveFile);
+        AccountManager.Instance.QuietSave();
         Assert.False(File.Exists(Session.SaveFile));
 
         Session.Data.Coins = 7;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,11 +11,23 @@ using Xunit;
 /// </summary>
 public static class Session
 {
+    static readonly string[] settings = { "ARCADE_PLAYFAB", "ARCADE_DEVICE_ID", "ARCADE_FB_USER", "ARCADE_FB_FRIENDS", "ARCADE_IAP_PRICES" };
+
     public static string DataFolder { get; private set; }
 
-    /// <summary>A first start on a new data folder.</summary>
+    /// <summary>A first start on a new data folder, with no other settings.</summary>
     public static void StartNew()
     {
+        foreach (string setting in settings) Environment.SetEnvironmentVariable(setting, null);
+        DataFolder = Path.Combine(Path.GetTempPath(), "arcade-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("ARCADE_PLAYFAB", Path.Combine(DataFolder, "playfab.json"));
+        Restart();
+    }
+
+    /// <summary>A first start on another device: new local data and device id, the same server.</summary>
+    public static void StartOnNewDevice(string deviceId)
+    {
+        Environment.SetEnvironmentVariable("ARCADE_DEVICE_ID", deviceId);
         DataFolder = Path.Combine(Path.GetTempPath(), "arcade-tests", Guid.NewGuid().ToString("N"));
         Restart();
     }
@@ -31,4 +44,21 @@ public static class Session
     public static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "Data", "player.dat"); } }
 
     public static PlayerData Data { get { return AccountManager.Instance.SaveData; } }
+
+    /// <summary>The PlayFab stand-in's accounts.</summary>
+    public static JArray Accounts { get { return (JArray)JObject.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("ARCADE_PLAYFAB")))["Accounts"]; } }
+
+    /// <summary>Runs the start's commands, one a line, and returns what they print.</summary>
+    public static string Run(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (string command in commands) output.Write(Player.Execute(command));
+        }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
 }

@@ -56,10 +56,13 @@ namespace UnityEngine
         /// <summary>Destroys every object, persistent ones included, and starts the clock again.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToList()) DestroyNow(g);
+            // An OnDisable or OnDestroy may make new objects (a singleton's Instance); they go too.
+            for (int i = 0; i < 5 && objects.Count > 0; i++)
+                foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear(); pendingAwake.Clear(); toDestroy.Clear(); later.Clear(); timed.Clear();
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1; fixedAccumulator = 0;
             SceneManagement.SceneManager.activeName = null;
+            SceneManagement.SceneManager.firstLoaded = false;
         }
 
         internal static MethodInfo Find(Type type, string name)
@@ -242,24 +245,45 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "parent_" || f.Name == "children" || f.Name == "<gameObject>k__BackingField") continue;
-                    object v = f.GetValue(c);
-                    if (v == null) continue;
-                    if (v is Object && map.TryGetValue(v, out object copy)) f.SetValue(c, copy);
-                    else if (v is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
-                    {
-                        Array n = (Array)a.Clone();
-                        for (int i = 0; i < n.Length; i++) if (n.GetValue(i) != null && map.TryGetValue(n.GetValue(i), out object e)) n.SetValue(e, i);
-                        f.SetValue(c, n);
-                    }
-                    else if (v is IList l && v.GetType().IsGenericType && f.FieldType.IsGenericType && !(v is Array))
-                    {
-                        IList n = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in l) n.Add(e != null && map.TryGetValue(e, out object m) ? m : e);
-                        f.SetValue(c, n);
-                    }
+                    if (f.Name == "parent_" || f.Name == "children" || f.Name == "routines" || f.Name == "invokes" || f.Name == "<gameObject>k__BackingField") continue;
+                    f.SetValue(c, Copy(f.GetValue(c), map, 0));
                 }
             }
+        }
+
+        /// <summary>
+        /// Copies a serialized value as Unity's Instantiate does: references to objects inside the
+        /// copied hierarchy (and listeners on them) point at the copies, serializable data is copied.
+        /// </summary>
+        static object Copy(object v, Dictionary<object, object> map, int depth)
+        {
+            if (v == null || depth > 8) return v;
+            if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
+            if (v is Delegate d)
+            {
+                if (d.Target != null && map.TryGetValue(d.Target, out object target)) return Delegate.CreateDelegate(d.GetType(), target, d.Method);
+                return v;
+            }
+            Type type = v.GetType();
+            if (v is string || type.IsPrimitive || type.IsEnum || type.IsValueType) return v;
+            if (v is Array a)
+            {
+                Array n = (Array)a.Clone();
+                for (int i = 0; i < n.Length; i++) n.SetValue(Copy(n.GetValue(i), map, depth + 1), i);
+                return n;
+            }
+            if (v is IList l && type.IsGenericType)
+            {
+                IList n = (IList)Activator.CreateInstance(type);
+                foreach (object e in l) n.Add(Copy(e, map, depth + 1));
+                return n;
+            }
+            if (!type.IsSerializable) return v;
+            object copy = MemberwiseCloneOf(v);
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(copy, Copy(f.GetValue(copy), map, depth + 1));
+            return copy;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

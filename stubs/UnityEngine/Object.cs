@@ -10,7 +10,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string name_;
+        public virtual string name { get { return name_; } set { name_ = value; } }
         internal bool destroyed;
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -129,7 +130,6 @@ namespace UnityEngine
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             Engine.Added(c);
             return c;
@@ -174,6 +174,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 

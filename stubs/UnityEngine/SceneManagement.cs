@@ -20,6 +20,8 @@ namespace UnityEngine.SceneManagement
         /// <summary>The builders, by scene name; the start program registers them.</summary>
         public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string activeName;
+        /// <summary>Unity sends OnLevelWasLoaded for every load but the session's first scene.</summary>
+        internal static bool firstLoaded;
         internal static readonly List<string> loaded = new List<string>();
         static readonly List<string> names = new List<string>();
 
@@ -40,7 +42,8 @@ namespace UnityEngine.SceneManagement
             if (!names.Contains(name)) names.Add(name);
             Engine.buildingScene = name;
             try { build(); } finally { Engine.FinishBuild(); }
-            if (mode == LoadSceneMode.Single) Engine.Broadcast("OnLevelWasLoaded", names.IndexOf(name));
+            if (mode == LoadSceneMode.Single && firstLoaded) Engine.Broadcast("OnLevelWasLoaded", names.IndexOf(name));
+            firstLoaded = true;
         }
 
         public static bool UnloadScene(string name)

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         internal void CopyTo(Transform t)
         {
-            t.gameObject = gameObject; t.name = name; t.parent_ = parent_; t.children = children;
+            t.gameObject = gameObject; t.parent_ = parent_; t.children = children;
             t.localPosition = localPosition; t.localRotation = localRotation; t.localScale = localScale;
             foreach (Transform c in children) c.parent_ = t;
             if (parent_ != null) parent_.children[parent_.children.IndexOf(this)] = t;
