@@ -35,6 +35,7 @@ public class CoinManager: BaseManager
 		coinTimer.OnTimerFinish += OnTimerFinish;
 
 		InitializeCoins ();
+		UpdateCoins ();
 	}
 
 	/// <summary>

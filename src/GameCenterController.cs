@@ -13,6 +13,7 @@ public class GameCenterController : SingletonBehaviour<GameCenterController>
 
     private void Initialize()
     {
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
     
     void Start () 

@@ -8,8 +8,10 @@ using PocketArcade;
 
 /// <summary>
 /// Loads the game's scenes: a machine by its key, the root menu scene, and the shop on top of the
-/// current scene (its key always loads it that way). OnLoadSceneStartEvent and OnLoadSceneFinishEvent frame each load. A session ends
-/// when the game is paused or quits: its time is recorded and the player's data saved.
+/// current scene (its key always loads it that way). OnLoadSceneStartEvent and OnLoadSceneFinishEvent
+/// frame each load. It starts the managers once the account is initialised, and brings the coins in
+/// line after each sync. A session ends when the
+/// game is paused or quits: the managers' state and the session's time are saved.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -73,6 +75,39 @@ public class GameManager : MonoBehaviour
 		SceneManager.UnloadScene(PAConstants.KEY_SHOP_SCENE);
 	}
 
+	void OnEnable()
+	{
+		EventManager.Instance.AddListener<OnSyncManagerInitEvent>(OnSyncManagerInit);
+		EventManager.Instance.AddListener<OnSyncManagerSyncEvent>(OnSyncManagerSync);
+	}
+
+	void OnDisable()
+	{
+		EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(OnSyncManagerInit);
+		EventManager.Instance.RemoveListener<OnSyncManagerSyncEvent>(OnSyncManagerSync);
+	}
+
+	void OnSyncManagerSync(OnSyncManagerSyncEvent e)
+	{
+		Grid.coinManager.Sync();
+	}
+
+	void OnSyncManagerInit(OnSyncManagerInitEvent e)
+	{
+		foreach (BaseManager manager in GetComponents<BaseManager>())
+		{
+			manager.Initialize();
+		}
+		foreach (MembershipManager membership in FindObjectsOfType<MembershipManager>())
+		{
+			membership.Initialize();
+		}
+		if (IsRootScene)
+		{
+			Grid.rewardsManager.CheckUnclaimedRewards();
+		}
+	}
+
 	void OnApplicationPause(bool pauseStatus)
 	{
 		if (pauseStatus)
@@ -92,6 +127,10 @@ public class GameManager : MonoBehaviour
 		if (account.SaveData == null)
 		{
 			return;
+		}
+		foreach (BaseManager manager in GetComponents<BaseManager>())
+		{
+			manager.SaveData();
 		}
 		account.SaveData.LastActiveSessionTime = DateTime.Now;
 		account.QuietSave();

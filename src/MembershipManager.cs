@@ -40,6 +40,11 @@ public class MembershipManager : MonoBehaviour
         if (shopItemData != null) {
             shopItems = shopItemData.shopItemList;
         }
+        PlayerData data = AccountManager.Instance.SaveData;
+        if (data != null) {
+            playerMembership = (MembershipType)data.MembershipType;
+            lastClaimRewardDate = data.MembershipRewardClaimDate == DateTime.MinValue ? default(DateTime?) : data.MembershipRewardClaimDate;
+        }
     }
 
     void OnDisable ()
@@ -108,9 +113,13 @@ public class MembershipManager : MonoBehaviour
     public void EarnReward ()
     {
         MembershipShopItem item = GetMembershipItem(playerMembership);
+        RewardData rewardData = Grid.rewardsManager.GetRewardDataForMembership(playerMembership);
+        Grid.rewardsManager.AwardRewards(rewardData);
 
         // The claim time is now, so a second claim the same day is refused.
         lastClaimRewardDate = DateTime.Now;
+        AccountManager.Instance.SaveData.MembershipRewardClaimDate = DateTime.Now;
+        OnFinishEarnReward();
     }
 
     private void OnFinishEarnReward ()
@@ -185,7 +194,7 @@ public class MembershipManager : MonoBehaviour
 
     private void CheckMembershipExpiry ()
     {
-        DateTime? membershipStartDate = default(DateTime?);
+        DateTime? membershipStartDate = AccountManager.Instance.SaveData.MembershipStartDate;
 
         if (playerMembership == MembershipType.None) {
             print ("There is no active membership.");

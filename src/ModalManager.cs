@@ -13,9 +13,9 @@ public class ModalManager : MonoBehaviour
 	Dictionary<int, Queue<ModalGroup>> modalGroupDict;
 
 	/// <summary>
-	/// Use this for initialization
+	/// Use this for initialization, before any manager's Start can show a modal
 	/// </summary>
-	void Start ()
+	void Awake ()
 	{
 		modalGroupDict = new Dictionary<int, Queue<ModalGroup>> ();
 	}

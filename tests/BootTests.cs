@@ -8,7 +8,7 @@ public class BootTests
     [Fact]
     public void BootBuildsTheRootSceneWithItsManagersAndANewProfile()
     {
-        Session.StartNew();
+        Session.StartNew(false);
 
         Assert.NotNull(Managers.Instance);
         Assert.Equal("DontDestroyOnLoad", Managers.Instance.gameObject.scene.name);
@@ -16,7 +16,6 @@ public class BootTests
         Assert.NotNull(Grid.cloudSyncManager);
         Assert.True(Grid.account.IsInitialized);
         Assert.Equal(0, Session.Data.Coins);
-        Assert.False(File.Exists(Session.SaveFile));
         string shown = Player.Execute("show");
         Assert.Contains("scene: _MainMenu", shown);
         Assert.Contains("coins: 0", shown);

@@ -37,15 +37,33 @@ public class CloudSaveTests
         Assert.Equal(42, Session.Data.Coins);
     }
 
+    /// <summary>Local coins changed to 7 while another device saved 42 to the same account.</summary>
     static void MakeConflict()
     {
         Session.StartNew();
-        Session.Data.Coins = 42;
+        AccountManager.Instance.Save();
+        Player.Wait(0.2f);
+        Session.Data.Coins = 7;
+        AccountManager.Instance.QuietSave();
+        JObject store = JObject.Parse(System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("ARCADE_PLAYFAB")));
+        store["Accounts"][0]["Data"]["Coins"]["Value"] = "42";
+        store["Accounts"][0]["DataVersion"] = (int)store["Accounts"][0]["DataVersion"] + 1;
+        System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("ARCADE_PLAYFAB"), store.ToString());
+        Session.Restart();
+    }
+
+    [Fact]
+    public void LocalChangesOverACloudRecordUnchangedSinceTheLastSyncAreUploaded()
+    {
+        Session.StartNew();
         AccountManager.Instance.Save();
         Player.Wait(0.2f);
         Session.Data.Coins = 7;
         AccountManager.Instance.QuietSave();
         Session.Restart();
+
+        Assert.Contains("modal: none", Session.Run("show"));
+        Assert.Equal("7", (string)Account()["Data"]["Coins"]["Value"]);
     }
 
     [Fact]

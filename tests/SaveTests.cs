@@ -40,7 +40,7 @@ public class SaveTests
     [Fact]
     public void AnEmptySaveFileGivesANewProfile()
     {
-        Session.StartNew();
+        Session.StartNew(false);
         Directory.CreateDirectory(Path.GetDirectoryName(Session.SaveFile));
         File.WriteAllBytes(Session.SaveFile, new byte[0]);
 

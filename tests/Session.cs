@@ -15,13 +15,14 @@ public static class Session
 
     public static string DataFolder { get; private set; }
 
-    /// <summary>A first start on a new data folder, with no other settings.</summary>
-    public static void StartNew()
+    /// <summary>A first start on a new data folder, with no other settings; the welcome reward is taken unless asked not to.</summary>
+    public static void StartNew(bool welcome = true)
     {
         foreach (string setting in settings) Environment.SetEnvironmentVariable(setting, null);
         DataFolder = Path.Combine(Path.GetTempPath(), "arcade-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("ARCADE_PLAYFAB", Path.Combine(DataFolder, "playfab.json"));
         Restart();
+        if (welcome) Run("click Managers/Modals/InitialReward/InitialRewardModal/ConfirmButton", "wait 3");
     }
 
     /// <summary>A first start on another device: new local data and device id, the same server.</summary>
@@ -30,6 +31,7 @@ public static class Session
         Environment.SetEnvironmentVariable("ARCADE_DEVICE_ID", deviceId);
         DataFolder = Path.Combine(Path.GetTempPath(), "arcade-tests", Guid.NewGuid().ToString("N"));
         Restart();
+        Run("click Managers/Modals/InitialReward/InitialRewardModal/ConfirmButton", "wait 3");
     }
 
     /// <summary>The next start on the same data folder.</summary>

@@ -66,13 +66,13 @@ public static partial class Scenes
         coins.coinTimer.countdownTime = 300f;
         managers.AddComponent<PowerupManager>();
         RewardsManager rewards = managers.AddComponent<RewardsManager>();
-        rewards.gameRewardList = ScriptableObject.CreateInstance<GameRewardList>();
+        rewards.gameRewardList = RewardList();
         rewards.promoHandler = managers.AddComponent<SocialRewardManager>();
         DailyRewardManager daily = managers.AddComponent<DailyRewardManager>();
         daily.rewardListData = rewards.gameRewardList;
-        daily.dailyListData = ScriptableObject.CreateInstance<DailyRewardList>();
+        daily.dailyListData = DailyRewards();
         AchievementReporter achievements = managers.AddComponent<AchievementReporter>();
-        achievements.achievementData = ScriptableObject.CreateInstance<AchievementList>();
+        achievements.achievementData = Achievements();
         achievements._oneHourTimer = Make("OneHourTimer", managers.transform).AddComponent<CountdownTimer>();
         achievements._oneHourTimer.countdownTime = 3600f;
         achievements.minutesGracePeriod = 5;
@@ -85,12 +85,13 @@ public static partial class Scenes
         piggyBank.timer.countdownTime = 600f;
         MembershipManager membership = managers.AddComponent<MembershipManager>();
         membership.shopItemData = ScriptableObject.CreateInstance<ShopItemListData>();
-        membership.shopItemData.shopItemList = new List<ShopItem>();
+        membership.shopItemData.shopItemList = MembershipItems();
         membership.shopItemData.powerupList = new List<ShopItem>();
         managers.AddComponent<AdNetwork>();
         managers.AddComponent<PA_AdManager>();
         managers.AddComponent<AndroidHandler>();
         managers.AddComponent<LocalNotificationManager>();
+        managers.AddComponent<GameCenterController>();
 
         BuildModals(managers.transform);
         UI("Spinner", managers.transform).gameObject.AddComponent<Spinner>().gameObject.SetActive(false);
@@ -108,6 +109,7 @@ public static partial class Scenes
             BuildFacebookLogin(modals, canvas),
             BuildCloudSync(modals, canvas)
         };
+        modalManager.modalGroupList.AddRange(BuildRewardModals(modals, canvas));
     }
 
     static T Group<T>(string name, Transform parent, Canvas canvas, ModalGroupType type) where T : ModalGroup
@@ -155,6 +157,7 @@ public static partial class Scenes
         Button("CheatButton", t, settings.ShowCheatPanel);
         Button("CloseButton", t, settings.Close);
         settings.cheatPanel = UI("CheatPanel", t).gameObject;
+        BuildCheatPanel(settings.cheatPanel);
         settings.cheatPanel.SetActive(false);
 
         group.settingsModal = settings;
@@ -236,6 +239,13 @@ public static partial class Scenes
         foreach (Button arrow in new[] { controller.leftButton, controller.rightButton })
             arrow.onClick.AddListener(gameMenu.OnScroll);
         Button("SettingsButton", menu, gameMenu.OpenSettings);
+        BuildCoinPanel("CoinPanel", menu).tag = "CoinPanel";
+        AchievementsIcon achievementsIcon = Button("AchievementsButton", menu, null).gameObject.AddComponent<AchievementsIcon>();
+        achievementsIcon.iconImage = achievementsIcon.GetComponent<Image>();
+        achievementsIcon.spriteAndroid = Art("achievements_android");
+        achievementsIcon.GetComponent<Button>().onClick.AddListener(achievementsIcon.OpenAchievements);
+        LeaderboardsIcon leaderboardsIcon = Button("LeaderboardsButton", menu, null).gameObject.AddComponent<LeaderboardsIcon>();
+        leaderboardsIcon.GetComponent<Button>().onClick.AddListener(() => leaderboardsIcon.ShowLeaderboard("leaderboard_hoop_hero"));
 
         Button facebook = Button("FacebookButton", menu, gameMenu.OpenFacebookLogin);
         FacebookButton flip = facebook.gameObject.AddComponent<FacebookButton>();

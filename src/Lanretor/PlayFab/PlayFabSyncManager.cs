@@ -23,9 +23,11 @@ namespace Lanretor.PlayFab
 
 	/// <summary>
 	/// Keeps the data in saveDataSlot in step with the player's PlayFab user data. Initialized is
-	/// raised once the local data is loaded, with or without a server. On each login the cloud record
-	/// is compared with the local data: fresh local data takes the cloud record, a difference is put
-	/// to the Delegate, and an empty cloud record is filled from the local data. Synced follows.
+	/// raised on the frame after the local data is loaded, with or without a server, so that every
+	/// listener has started. On each login the cloud record is compared with the local data: an
+	/// empty cloud record, or one unchanged since this data's last sync (its data version), is
+	/// filled from the local data; fresh local data takes the cloud record; a cloud record changed
+	/// elsewhere that differs is put to the Delegate. Synced follows.
 	/// </summary>
 	[RequireComponent(typeof(PlayFabManager))]
 	[RequireComponent(typeof(DataManager))]
@@ -43,6 +45,7 @@ namespace Lanretor.PlayFab
 		private PlayFabManager _playFabManager;
 		private DataManager _dataManager;
 		private bool _isNewData;
+		private bool _isLoaded;
 		private bool _hasPendingLogIn;
 		private Dictionary<string, UserDataRecord> _pendingUserData;
 		private uint _pendingDataVersion;
@@ -83,6 +86,15 @@ namespace Lanretor.PlayFab
 		private void OnLocalDataReady()
 		{
 			_playFabManager.DataSource = Data;
+			_isLoaded = true;
+		}
+
+		void Update()
+		{
+			if (!_isLoaded || IsInitialized)
+			{
+				return;
+			}
 			IsInitialized = true;
 			if (Initialized != null)
 			{
@@ -119,12 +131,18 @@ namespace Lanretor.PlayFab
 			{
 				Print("Local data matches cloud data.");
 				local.DataVersion = dataVersion;
+				_dataManager.SaveData(saveDataSlot);
 				OnSynced();
 			}
 			else if (_isNewData)
 			{
 				Print("New local data. Taking cloud data.");
 				KeepCloud(userData, dataVersion);
+			}
+			else if (dataVersion == local.DataVersion)
+			{
+				Print("Cloud data unchanged since the last sync. Uploading local data.");
+				Upload();
 			}
 			else if (Delegate == null)
 			{
@@ -162,6 +180,7 @@ namespace Lanretor.PlayFab
 		{
 			_playFabManager.UpdateUserData((PlayFabManager manager, uint dataVersion) => {
 				Data.DataVersion = dataVersion;
+				_dataManager.SaveData(saveDataSlot);
 				_isNewData = false;
 				OnSynced();
 			}, (PlayFabManager manager, string error) => {
