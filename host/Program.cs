@@ -61,10 +61,27 @@ public static class Player
         Frames(Math.Max(1, (int)Math.Ceiling(seconds / Engine.FrameTime)));
     }
 
-    /// <summary>Finds an active object by its path in the hierarchy (or its name).</summary>
+    /// <summary>
+    /// Finds an active object by its path in the hierarchy (or its name). Among siblings of one
+    /// name, "Name[2]" is the third.
+    /// </summary>
     public static GameObject Find(string path)
     {
-        GameObject g = GameObject.Find(path);
+        GameObject g = path.Contains("[") ? null : GameObject.Find(path);
+        if (g == null)
+        {
+            IEnumerable<Transform> level = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+            foreach (string part in path.Split('/'))
+            {
+                string name = part.Split('[')[0];
+                int index = part.Contains("[") ? int.Parse(part.Split('[', ']')[1]) : 0;
+                Transform match = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(index).FirstOrDefault();
+                if (match == null) { level = null; break; }
+                level = match.Cast<Transform>();
+                g = match.gameObject;
+            }
+            if (level == null) g = null;
+        }
         if (g == null) throw new ArgumentException("no active object " + path);
         return g;
     }
@@ -143,7 +160,7 @@ public static class Player
     public static string Show()
     {
         StringBuilder s = new StringBuilder();
-        s.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+        s.Append("scene: ").Append(string.Join(" + ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name))).Append('\n');
         List<string> modals = UnityEngine.Object.FindObjectsOfType<BaseModal>().Select(m => m.name).ToList();
         s.Append("modal: ").Append(modals.Count == 0 ? "none" : string.Join(", ", modals)).Append('\n');
         PlayFabManagerLine(s);

@@ -18,6 +18,7 @@ public static class Grid
 	public static LanguageController languageController;
 	public static DailyRewardManager dailyRewardManager;
 	public static ReviewHandler reviewHandler;
+	public static ShopManager shopManager;
 	public static CloudSyncManager cloudSyncManager;
 	public static GrantPermissionManager grantPermissionManager;
 	public static InitialRewardManager initialRewardManager;
@@ -47,6 +48,7 @@ public static class Grid
 		languageController = managers.GetComponent<LanguageController>();
 		dailyRewardManager = managers.GetComponent<DailyRewardManager>();
 		reviewHandler = managers.GetComponent<ReviewHandler>();
+		shopManager = managers.GetComponent<ShopManager>();
 		cloudSyncManager = managers.GetComponent<CloudSyncManager>();
 		grantPermissionManager = managers.GetComponent<GrantPermissionManager>();
 		initialRewardManager = managers.GetComponent<InitialRewardManager>();

@@ -21,6 +21,8 @@ public class NoPowerUpWarningModalGroup : ModalGroup
 		noPowerupsWarningModal.OnClose += OnNoPowerupsWarningModalClose;
 		purchasePowerupFailedModal.OnShow += OnPurchasePowerupFailedModalShow;
 		purchasePowerupFailedModal.OnClose += OnPurchasePowerupFailedModalClose;
+		powerupShopItemInfoModal.OnShow += OnPowerupShopItemInfoModalShow;
+		powerupShopItemInfoModal.OnClose += OnPowerupShopItemInfoModalClose;
 		powerupShopItemInfoModal.OnPurchasePowerupFailed += OnPurchasePowerupFailed;
 	}
 
@@ -36,6 +38,17 @@ public class NoPowerUpWarningModalGroup : ModalGroup
 	}
 
 	// Custom Methods -------------------------------------------------------------------
+	void OnPowerupShopItemInfoModalShow()
+	{
+		QueueModal(powerupShopItemInfoModal);
+	}
+
+	void OnPowerupShopItemInfoModalClose()
+	{
+		DequeueModal();
+		Close();
+	}
+
 	void OnNoPowerupsWarningModalShow()
 	{
 		QueueModal(noPowerupsWarningModal);

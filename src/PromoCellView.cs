@@ -13,7 +13,7 @@ public class PromoCellView : ShopSingleItemCellView {
 		Grid.shopManager.ShowItem(item);
 	}
 
-	public void SetData(SingleShopRow rowData){
+	public override void SetData(SingleShopRow rowData){
 		base.SetData(rowData);
 
 		promoItem = (PromoShopItem)item;

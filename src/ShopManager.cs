@@ -173,12 +173,19 @@ public class ShopManager : MonoBehaviour {
             eventParam.Add("type", powerupItem.powerupType.ToString());
             Analytics.CustomEvent("event_purchase_powerup", eventParam);
         } else {
+            if (shopItem.itemType == ItemType.Membership) {
+                FindObjectOfType<MembershipManager>().SetMembership(((MembershipShopItem)shopItem).membershipType, DateTime.Now);
+            }
             ShowSuccessfulPurchase(shopItem, rewardData);
         }
 
     }
 
     public void OnPurchaseCompleted(PurchaseManager purchaseManager, Product product, ValidationResult result) {
+		if (result != ValidationResult.Success) {
+			OnPurchaseFailed(purchaseManager, product, PurchaseFailureReason.SignatureInvalid);
+			return;
+		}
 		MonoBehaviour.print("ShopManager successfully purchased item with id: " + product.definition.id);
 
         // An unmatched product id leaves shopItem null, and the code below then throws.
@@ -304,4 +311,17 @@ public class ShopBundle {
     public HeaderShopRow bundleHeader;
     public SpecialPromoRow bundleShopItem;
     public int priority;
+}
+
+[Serializable]
+public class PurchasedBundleItem {
+    public BundleItem bundleItem;
+    public DateTime purchaseDate;
+}
+
+[Serializable]
+public class BundleItem {
+    public string setId;
+    public string itemId;
+    public DateTime dateShown;
 }

@@ -83,10 +83,9 @@ public static partial class Scenes
         PiggyBankTimer piggyBank = managers.AddComponent<PiggyBankTimer>();
         piggyBank.timer = Make("PiggyBankTimer", managers.transform).AddComponent<CountdownTimer>();
         piggyBank.timer.countdownTime = 600f;
+        BuildShopManager(managers, rewards.gameRewardList, MembershipItems());
         MembershipManager membership = managers.AddComponent<MembershipManager>();
-        membership.shopItemData = ScriptableObject.CreateInstance<ShopItemListData>();
-        membership.shopItemData.shopItemList = MembershipItems();
-        membership.shopItemData.powerupList = new List<ShopItem>();
+        membership.shopItemData = managers.GetComponent<ShopManager>().shopItemData;
         managers.AddComponent<AdNetwork>();
         managers.AddComponent<PA_AdManager>();
         managers.AddComponent<AndroidHandler>();
@@ -110,6 +109,7 @@ public static partial class Scenes
             BuildCloudSync(modals, canvas)
         };
         modalManager.modalGroupList.AddRange(BuildRewardModals(modals, canvas));
+        modalManager.modalGroupList.AddRange(BuildShopModals(modals, canvas));
     }
 
     static T Group<T>(string name, Transform parent, Canvas canvas, ModalGroupType type) where T : ModalGroup
@@ -240,6 +240,9 @@ public static partial class Scenes
             arrow.onClick.AddListener(gameMenu.OnScroll);
         Button("SettingsButton", menu, gameMenu.OpenSettings);
         BuildCoinPanel("CoinPanel", menu).tag = "CoinPanel";
+        MembershipBadge badge = UI("MembershipBadge", menu).gameObject.AddComponent<MembershipBadge>();
+        badge.membershipBadge = badge.gameObject.AddComponent<Image>();
+        badge.badgeButton = Button("Button", badge.transform, badge.LoadShop);
         AchievementsIcon achievementsIcon = Button("AchievementsButton", menu, null).gameObject.AddComponent<AchievementsIcon>();
         achievementsIcon.iconImage = achievementsIcon.GetComponent<Image>();
         achievementsIcon.spriteAndroid = Art("achievements_android");

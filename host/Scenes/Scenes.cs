@@ -13,6 +13,7 @@ public static partial class Scenes
     {
         SceneManager.builders.Clear();
         SceneManager.builders[GameManager.ROOT_SCENE] = MainMenu;
+        SceneManager.builders[PocketArcade.PAConstants.KEY_SHOP_SCENE] = ShopScene;
         foreach (string key in new[] { "gs_ufo_catcher", "gs_food_crane", "gs_coin_pusher", "gs_hoop_hero", "gs_prize_wall" })
             SceneManager.builders[key] = () => PlaceholderMachine(key);
     }
@@ -74,7 +75,7 @@ public static partial class Scenes
     public static GameObject Prefab(string name, params Type[] components)
     {
         GameObject g = new GameObject(name, typeof(RectTransform));
-        g.SetActive(false);
+        Engine.MakePrefab(g);
         foreach (Type t in components) g.AddComponent(t);
         return g;
     }
@@ -89,6 +90,7 @@ public static partial class Scenes
 {
     static void PlaceholderMachine(string key)
     {
-        Make(key).AddComponent<PlaceholderMachine>();
+        PlaceholderMachine machine = Make(key).AddComponent<PlaceholderMachine>();
+        Button("ShopButton", machine.transform, machine.LoadShop);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (a billing service, not rebuilt): products for the ids registered, priced
-// from the setting ARCADE_IAP_PRICES ("id=1.99,id=4.99"; 0.99 otherwise). Every purchase fails as
-// unpaid unless a test sets PaymentsSucceed.
+// from the setting ARCADE_IAP_PRICES ("id=1.99,id=4.99"; 0.99 otherwise), ready at once. Every
+// purchase fails as unpaid, on the next frame, unless a test sets PaymentsSucceed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +69,7 @@ namespace UnityEngine.Purchasing
                 decimal price = prices.TryGetValue(d.id, out decimal v) ? v : 0.99m;
                 store.products.list.Add(new Product { definition = d, metadata = new ProductMetadata { localizedPrice = price, localizedPriceString = "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), isoCurrencyCode = "USD", localizedTitle = d.id } });
             }
-            Engine.Later(() => listener.OnInitialized(store, new Extensions()));
+            listener.OnInitialized(store, new Extensions());
         }
 
         class Extensions : IExtensionProvider { }

@@ -27,6 +27,7 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public int fontSize = 14;
+        public TextAnchor alignment;
     }
 
     public class Image : MaskableGraphic
@@ -87,6 +88,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour

@@ -50,6 +50,9 @@ namespace UnityEngine
         /// <summary>Runs an action after some seconds, unless its object is gone or inactive by then.</summary>
         public static void After(float seconds, GameObject owner, Action action) { timed.Add((Time.time + seconds, owner, action)); }
 
+        /// <summary>Keeps an object out of the scene as a prefab: inactive, while its copies start active.</summary>
+        public static void MakePrefab(GameObject g) { g.SetActive(false); g.prefab = true; }
+
         /// <summary>The length of one frame that Step runs.</summary>
         public static float FrameTime = 1f / 30f;
 
@@ -195,6 +198,7 @@ namespace UnityEngine
             buildingScene = buildingScene ?? "";
             GameObject root = CloneTree(source, map);
             root.name = source.name + "(Clone)";
+            if (source.prefab) root.activeSelf_ = true;
             buildingScene = saved;
             foreach (GameObject g in map.Values.OfType<GameObject>())
                 foreach (Component c in g.components) Remap(c, map);

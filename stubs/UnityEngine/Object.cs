@@ -81,7 +81,7 @@ namespace UnityEngine
     {
         internal List<Component> components = new List<Component>();
         internal bool activeSelf_ = true;
-        internal bool persistent;
+        internal bool persistent, prefab;
         internal string sceneName;
         public string tag = "Untagged";
         public int layer;

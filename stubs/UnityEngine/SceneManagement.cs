@@ -27,6 +27,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene { name = activeName }; }
         public static int sceneCount { get { return loaded.Count; } }
+        public static Scene GetSceneAt(int index) { return new Scene { name = loaded[index] }; }
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(string name, LoadSceneMode mode)
