@@ -9,6 +9,7 @@ using EnhancedUI.EnhancedScroller;
 using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -125,6 +126,23 @@ public static class Player
                 case "collide":
                     Collision collision = new Collision { collider = Find(words[2]).GetComponent<Collider>() };
                     if (!Engine.Call(Find(words[1]), "OnCollisionEnter", collision)) return "no OnCollisionEnter on " + words[1] + "\n";
+                    Frames(1);
+                    return "";
+                case "aim":
+                    Physics.pressed = words.Length > 1 ? Find(words[1]).GetComponent<Collider>() : null;
+                    return "";
+                case "press":
+                case "release":
+                case "drag":
+                    GameObject target = Find(words[1]);
+                    PointerEventData pointer = new PointerEventData();
+                    if (command == "drag") pointer.position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    foreach (Component c in target.GetComponents<Component>())
+                    {
+                        if (command == "press" && c is IPointerDownHandler down) down.OnPointerDown(pointer);
+                        if (command == "release" && c is IPointerUpHandler up) up.OnPointerUp(pointer);
+                        if (command == "drag" && c is IDragHandler drag) drag.OnDrag(pointer);
+                    }
                     Frames(1);
                     return "";
                 case "event":

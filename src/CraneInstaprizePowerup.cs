@@ -38,6 +38,22 @@ public class CraneInstaprizePowerup : MonoBehaviour
 
 
     // Enable or disable the instantprize layer for explanation
+    /// <summary>
+    /// A tap on the touch layer throws the item under it, unless it is already being thrown.
+    /// </summary>
+    public void SelectItem()
+    {
+        RaycastHit hit;
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f, LayerMask.GetMask("Prize", "Coin")))
+        {
+            CraneItem item = hit.collider.GetComponent<CraneItem>();
+            if (item != null && item.CanSelect())
+            {
+                Use(item);
+            }
+        }
+    }
+
     public void EnablePowerup(bool shouldEnable)
     {
         touchLayer.gameObject.SetActive(shouldEnable);

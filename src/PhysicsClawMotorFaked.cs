@@ -151,10 +151,35 @@ public class PhysicsClawMotorFaked : MovingClaw, ICollisionForwarder
         }
 
         yield return new WaitForSeconds(closeDuration);
+        Grab();
         if(onComplete != null)
         {
             onComplete();
         }
+    }
+
+    /// <summary>
+    /// Fixes to the claw the item its grab colliders touched while it closed: with useLock, one
+    /// touched by all of them, otherwise by any. The touches are used up.
+    /// </summary>
+    void Grab()
+    {
+        foreach (HashSet<Collider> set in colliderSets)
+        {
+            foreach (Collider held in set)
+            {
+                if (held != null && held.attachedRigidbody != null && (!useLock || colliderSets.TrueForAll(other => other.Contains(held))))
+                {
+                    magnetJoint = magnetParent.AddComponent<FixedJoint>();
+                    magnetJoint.connectedBody = held.attachedRigidbody;
+                    magnetJoint.breakForce = breakForce;
+                    held.attachedRigidbody.useGravity = false;
+                    held.attachedRigidbody.transform.SetParent(magnetParent.transform);
+                    break;
+                }
+            }
+        }
+        colliderSets.ForEach(set => set.Clear());
     }
 
     public override void OpenClaw(Action onComplete = null, bool useFast = false)
@@ -164,12 +189,11 @@ public class PhysicsClawMotorFaked : MovingClaw, ICollisionForwarder
             isOpen = true;
             if (useFast)
             {
-                // With useFast true this uses openDuration and otherwise fastOpenDuration.
-                StartCoroutine(OpenClawCoroutine(onComplete, openDuration));
+                StartCoroutine(OpenClawCoroutine(onComplete, fastOpenDuration));
             }
             else
             {
-                StartCoroutine(OpenClawCoroutine(onComplete, fastOpenDuration));
+                StartCoroutine(OpenClawCoroutine(onComplete, openDuration));
             }
         }
     }

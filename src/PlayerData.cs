@@ -39,7 +39,7 @@ public class PlayerData : PlayFabData
   private List<ItemSpawnData> _craneItems;
 
   /// <summary>
-  /// Restored only from version "5" saves; PostDeserialize resets it for every other version.
+  /// Missing from saves older than version 5; PostDeserialize gives those an empty list.
   /// </summary>
   [OptionalField(VersionAdded = 5)]
   private List<ItemSpawnData> _foodCraneItems;
@@ -877,10 +877,8 @@ public class PlayerData : PlayFabData
       }
     }
 
-    // Only a save written as version "5" keeps its food crane list. Any other version, newer ones
-    // included, has the list replaced with an empty one, and that happens after the version
-    // branches above.
-    if (!DataModelVersion.Equals("5"))
+    // A save older than version 5 has no food crane list; it gets an empty one.
+    if (_foodCraneItems == null)
     {
       _foodCraneItems = new List<ItemSpawnData>();
     }

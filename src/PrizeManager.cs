@@ -10,6 +10,7 @@ public class PrizeManager : MonoBehaviour
 	static readonly Dictionary<string, string> prizeStats = new Dictionary<string, string>
 	{
 		{ "ufo_catcher", StatConstants.UC_Prize_Earned },
+		{ "food_crane", StatConstants.OC_Prize_Earned },
 		{ "mayan_coin_pusher", StatConstants.CP_Prize_Earned },
 		{ "hoop_hero", StatConstants.HH_Prize_Earned }
 	};

@@ -38,7 +38,7 @@ public class ShopTests : IDisposable
 
         UnityEngine.Object.FindObjectOfType<EnhancedScroller>().JumpToDataIndex(0);
         Session.Run("wait 0.1", "click Menu/ScrollerContainer/Scroller/Container/Cell0/Button", "wait 0.5");
-        Assert.Contains("scene: gs_ufo_catcher + gs_shop", Session.Run("click gs_ufo_catcher/ShopButton", "wait 0.5", "show"));
+        Assert.Contains("scene: gs_ufo_catcher + gs_shop", Session.Run("click gs_ufo_catcher/UI/ShopButton", "wait 0.5", "show"));
         Assert.Contains("scene: gs_ufo_catcher\n", Session.Run("back", "wait 0.5", "show"));
     }
 

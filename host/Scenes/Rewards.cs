@@ -108,12 +108,7 @@ public static partial class Scenes
         panel.bouncer = panel.gameObject.AddComponent<JellyBouncer>();
         panel.coinTransfer = UI("CoinTransfer", panel.transform);
         panel.bannerParent = UI("Banners", panel.transform);
-        GameObject banner = Prefab("CoinBanner");
-        CoinBanner coinBanner = banner.AddComponent<CoinBanner>();
-        coinBanner.text = Label("Text", banner.transform);
-        coinBanner.animator = banner.AddComponent<Animator>();
-        foreach (string trigger in new[] { "Spend", "Earn", "EarnBig", "SpendBig" }) coinBanner.animator.Clip(trigger, 1f, "DidFinishAnimation");
-        panel.coinBannerPrefab = banner;
+        panel.coinBannerPrefab = CoinBannerPrefab();
         return panel;
     }
 

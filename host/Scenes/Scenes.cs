@@ -14,7 +14,9 @@ public static partial class Scenes
         SceneManager.builders.Clear();
         SceneManager.builders[GameManager.ROOT_SCENE] = MainMenu;
         SceneManager.builders[PocketArcade.PAConstants.KEY_SHOP_SCENE] = ShopScene;
-        foreach (string key in new[] { "gs_ufo_catcher", "gs_food_crane", "gs_coin_pusher", "gs_hoop_hero", "gs_prize_wall" })
+        SceneManager.builders["gs_ufo_catcher"] = () => Crane("gs_ufo_catcher", false);
+        SceneManager.builders["gs_food_crane"] = () => Crane("gs_food_crane", true);
+        foreach (string key in new[] { "gs_coin_pusher", "gs_hoop_hero", "gs_prize_wall" })
             SceneManager.builders[key] = () => PlaceholderMachine(key);
     }
 

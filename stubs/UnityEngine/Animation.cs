@@ -8,8 +8,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Animator : Behaviour
+    /// <summary>A clip under the trigger "Entry" plays whenever the animator is enabled.</summary>
+    public class Animator : MonoBehaviour
     {
+        void OnEnable() { Fire("Entry"); }
+
         public class ClipEvent { public string trigger; public float seconds; public string method; public object argument; }
 
         /// <summary>The clips whose events the game relies on.</summary>
@@ -64,8 +67,23 @@ namespace UnityEngine
         public void Emit(int count) { emitted += count; }
     }
 
-    public class Material : Object { public Color color = Color.white; public Texture mainTexture; }
-    public class Renderer : Component { public bool enabled = true; public Material material = new Material(); public Material sharedMaterial; }
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+        public void SetColor(string name, Color value) { colors[name] = value; }
+        public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.black; }
+        public void EnableKeyword(string keyword) { }
+        public void DisableKeyword(string keyword) { }
+    }
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material();
+        public Material sharedMaterial;
+        public Material[] materials { get { return new[] { material }; } }
+    }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
     public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }

@@ -22,7 +22,7 @@ namespace UnityEngine
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal IEnumerator root;
         internal string method;
-        internal bool stopped, done, endOfFrame;
+        internal bool stopped, done, endOfFrame, fixedStep;
         internal float waitUntil;
         internal Func<bool> waitFor;
         internal Coroutine waitOn;
@@ -315,6 +315,7 @@ namespace UnityEngine
                 if (y is WaitUntil wu) { co.waitFor = wu.predicate; return; }
                 if (y is WaitWhile ww) { co.waitFor = () => !ww.predicate(); return; }
                 if (y is WaitForEndOfFrame) { co.endOfFrame = true; return; }
+                if (y is WaitForFixedUpdate) { co.fixedStep = true; return; }
                 return;
             }
             co.done = true;
@@ -351,6 +352,7 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (MonoBehaviour mb in Live()) Send(mb, "FixedUpdate");
+                RunCoroutines(false, true);
             }
             foreach (MonoBehaviour mb in Live()) if (mb.started) Send(mb, "Update");
             foreach (MonoBehaviour mb in Live().ToList())
@@ -373,7 +375,7 @@ namespace UnityEngine
             foreach (var d in toDestroy.Where(d => Time.time >= d.at).ToList()) { toDestroy.Remove(d); DestroyNow(d.obj); }
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines(bool endOfFrame, bool fixedStep = false)
         {
             foreach (GameObject g in objects.ToList())
             {
@@ -382,8 +384,9 @@ namespace UnityEngine
                     mb.routines.RemoveAll(c => c.stopped || c.done);
                     foreach (Coroutine co in mb.routines.ToList())
                     {
-                        if (co.endOfFrame != endOfFrame || !g.activeInHierarchy || !Ready(co)) continue;
+                        if (co.endOfFrame != endOfFrame || co.fixedStep != fixedStep || !g.activeInHierarchy || !Ready(co)) continue;
                         co.endOfFrame = false;
+                        co.fixedStep = false;
                         Advance(co);
                     }
                 }

@@ -49,7 +49,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Log("warning: " + message); }
         public static void LogError(object message) { Log("error: " + message); }
         public static void LogException(Exception e) { exceptions.Add(e); Console.Error.WriteLine("exception: " + e); }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0, bool depthTest = true) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
     }
 
