@@ -16,7 +16,8 @@ public static partial class Scenes
         SceneManager.builders[PocketArcade.PAConstants.KEY_SHOP_SCENE] = ShopScene;
         SceneManager.builders["gs_ufo_catcher"] = () => Crane("gs_ufo_catcher", false);
         SceneManager.builders["gs_food_crane"] = () => Crane("gs_food_crane", true);
-        foreach (string key in new[] { "gs_coin_pusher", "gs_hoop_hero", "gs_prize_wall" })
+        SceneManager.builders["gs_coin_pusher"] = CoinPusher;
+        foreach (string key in new[] { "gs_hoop_hero", "gs_prize_wall" })
             SceneManager.builders[key] = () => PlaceholderMachine(key);
     }
 

@@ -66,7 +66,7 @@ namespace CoinDozer {
 			Physics.gravity = new Vector3(0, -9.81f, 0f);
 		}
 
-		void Destroy() {
+		void OnDestroy() {
 			Lanretor.Util.SingletonBehaviour<EventManager>.Instance.RemoveListener<OnDropGiantCoinEvent>(OnDropGiantCoin);
 		}
 		

@@ -54,9 +54,8 @@ namespace CoinDozer {
 
 		public void OnCollectItem(BaseItem item) {
 			DozerItem dozerItem = item.GetComponent<DozerItem>();
-			DozerPrize dozerPrize = item.GetComponent<DozerPrize>();
 
-			if (dozerPrize != null) {
+			if (item.isPrize) {
 				// A collected prize frees a slot and adds no score.
 				prizeSpawnCount--;
 			} else if (dozerItem != null) {

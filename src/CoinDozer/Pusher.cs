@@ -41,7 +41,7 @@ namespace CoinDozer
         void FixedUpdate()
         {
             // Calculate a lerp value using the sine function (cyclical values).
-            lerpTime = startTime + Time.time;
+            lerpTime = startTime + Time.timeSinceLevelLoad;
             // This maps sin from the range -1 to 1 onto 0 to 1. At speed 1, a full cycle lasts 2π,
             // about 6.28 seconds.
             float lerp = (Mathf.Sin(lerpTime * speed) + 1f) / 2f;

@@ -33,7 +33,7 @@ namespace CoinDozer
         void FixedUpdate()
         {
             // Calculate a lerp value using the sine function (cyclical values).
-            lerpTime = startTime + Time.time;
+            lerpTime = startTime + Time.timeSinceLevelLoad;
             // A value of 0.5, reached when sin is 0, gives the upright middle pose.
             float lerp = (Mathf.Sin(lerpTime * speed) + 1f) / 2f;
             

@@ -83,6 +83,7 @@ namespace UnityEngine
         public Material material = new Material();
         public Material sharedMaterial;
         public Material[] materials { get { return new[] { material }; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }

@@ -63,7 +63,7 @@ namespace UnityEngine
             for (int i = 0; i < 5 && objects.Count > 0; i++)
                 foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear(); pendingAwake.Clear(); toDestroy.Clear(); later.Clear(); timed.Clear();
-            Time.time = 0; Time.frameCount = 0; Time.timeScale = 1; fixedAccumulator = 0;
+            Time.time = 0; Time.levelLoadTime = 0; Time.frameCount = 0; Time.timeScale = 1; fixedAccumulator = 0;
             SceneManagement.SceneManager.activeName = null;
             SceneManagement.SceneManager.firstLoaded = false;
         }

@@ -22,6 +22,16 @@ namespace UnityEngine.Events
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) { try { a(); } catch (Exception e) { Debug.LogException(e); } } }
     }
 
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
+        public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in listeners.ToArray()) { try { a(arg0, arg1); } catch (Exception e) { Debug.LogException(e); } } }
+    }
+
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {

@@ -12,7 +12,8 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount;
-        public static float timeSinceLevelLoad { get { return time; } }
+        internal static float levelLoadTime;
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }

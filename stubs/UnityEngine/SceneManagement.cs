@@ -38,6 +38,7 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject g in Engine.objects.Where(o => !o.persistent && o.transform.parent == null).ToList()) Engine.DestroyNow(g);
                 loaded.Clear();
                 activeName = name;
+                Time.levelLoadTime = Time.time;
             }
             loaded.Add(name);
             if (!names.Contains(name)) names.Add(name);

@@ -78,6 +78,7 @@ namespace UnityEngine
             get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
             set { localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
         }
+        public Matrix4x4 localToWorldMatrix { get { return new Matrix4x4(); } }
         public Vector3 lossyScale { get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
