@@ -17,7 +17,8 @@ public static partial class Scenes
         SceneManager.builders["gs_ufo_catcher"] = () => Crane("gs_ufo_catcher", false);
         SceneManager.builders["gs_food_crane"] = () => Crane("gs_food_crane", true);
         SceneManager.builders["gs_coin_pusher"] = CoinPusher;
-        foreach (string key in new[] { "gs_hoop_hero", "gs_prize_wall" })
+        SceneManager.builders["gs_prize_wall"] = PrizeWall;
+        foreach (string key in new[] { "gs_hoop_hero" })
             SceneManager.builders[key] = () => PlaceholderMachine(key);
     }
 
