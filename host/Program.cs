@@ -145,6 +145,12 @@ public static class Player
                     }
                     Frames(1);
                     return "";
+                case "touch":
+                    TouchPhase phase = words[1] == "began" ? TouchPhase.Began : words[1] == "ended" ? TouchPhase.Ended : TouchPhase.Moved;
+                    Input.touches = new[] { new Touch { fingerId = 0, phase = phase, position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)) } };
+                    Frames(1);
+                    Input.touches = new Touch[0];
+                    return "";
                 case "event":
                     object argument = words.Length > 3 ? Argument(words[3]) : null;
                     if (!Engine.Call(Find(words[1]), words[2], argument == null ? new object[0] : new[] { argument })) return "no method " + words[2] + " on " + words[1] + "\n";

@@ -228,8 +228,8 @@ public class BonusManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a spinning copy of the prize, then removes it and ends the whole round, so only the
-    /// first queued prize is ever displayed.
+    /// Shows a spinning copy of the prize, then removes it; the round goes on while prize balls
+    /// remain, and the next queued prize is shown in turn.
     /// </summary>
     IEnumerator ShowPrizeRoutine(PrizeItem prize)
     {
@@ -256,7 +256,7 @@ public class BonusManager : MonoBehaviour
         activePrizes.Remove(prize);
         _isShowing = false;
 
-        EndBonusRound();
+        CheckBonus();
     }
 
     void ShowPrizeEffect()
@@ -273,6 +273,7 @@ public class BonusManager : MonoBehaviour
     public void ActivateBonusRound()
     {
         _isActivated = true;
+        HasFinished = false;
         SetText();
         ballManager.CountBeforeDestroyed = 3;
         ballManager.TypeToSpawn = BallType.Prize;

@@ -18,8 +18,7 @@ public static partial class Scenes
         SceneManager.builders["gs_food_crane"] = () => Crane("gs_food_crane", true);
         SceneManager.builders["gs_coin_pusher"] = CoinPusher;
         SceneManager.builders["gs_prize_wall"] = PrizeWall;
-        foreach (string key in new[] { "gs_hoop_hero" })
-            SceneManager.builders[key] = () => PlaceholderMachine(key);
+        SceneManager.builders["gs_hoop_hero"] = Hoop;
     }
 
     /// <summary>Makes an object under a parent, with components of the given types.</summary>
@@ -85,16 +84,4 @@ public static partial class Scenes
     }
 
     public static Sprite Art(string name) { return new Sprite { name = name }; }
-}
-
-/// <summary>A machine's scene until the machine itself joins: its back returns to the menu.</summary>
-public class PlaceholderMachine : PAGameScene { }
-
-public static partial class Scenes
-{
-    static void PlaceholderMachine(string key)
-    {
-        PlaceholderMachine machine = Make(key).AddComponent<PlaceholderMachine>();
-        Button("ShopButton", machine.transform, machine.LoadShop);
-    }
 }

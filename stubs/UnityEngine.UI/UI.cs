@@ -105,6 +105,7 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public int sortingOrder;
+        public float planeDistance = 100f;
         public Camera worldCamera;
         public RenderMode renderMode;
     }
