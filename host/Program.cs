@@ -18,7 +18,7 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Player.Boot();
+        Player.Boot(args.Length > 0 ? args[0] : GameManager.ROOT_SCENE);
         Console.WriteLine("ready");
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -40,15 +40,15 @@ public static class Player
 {
     public static bool HasQuit { get; private set; }
 
-    /// <summary>Starts a new session: every object and service session is dropped, then the root scene is built.</summary>
-    public static void Boot()
+    /// <summary>Starts a new session: every object and service session is dropped, then the first scene is built.</summary>
+    public static void Boot(string firstScene = GameManager.ROOT_SCENE)
     {
         HasQuit = false;
         Engine.Reset();
         PlayFab.PlayFabClientAPI.ForgetAllCredentials();
         Facebook.Unity.FB.LogOut();
         Scenes.Register();
-        SceneManager.LoadScene(GameManager.ROOT_SCENE);
+        SceneManager.LoadScene(firstScene);
         Frames(1);
     }
 
@@ -188,7 +188,7 @@ public static class Player
         List<string> modals = UnityEngine.Object.FindObjectsOfType<BaseModal>().Select(m => m.name).ToList();
         s.Append("modal: ").Append(modals.Count == 0 ? "none" : string.Join(", ", modals)).Append('\n');
         PlayFabManagerLine(s);
-        PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
+        PlayerData data = UnityEngine.Object.FindObjectOfType<AccountManager>()?.SaveData;
         if (data != null) s.Append("coins: ").Append(data.Coins).Append('\n');
         foreach (EnhancedScroller scroller in UnityEngine.Object.FindObjectsOfType<EnhancedScroller>())
             s.Append("view ").Append(Path(scroller.transform)).Append(": ").Append(string.Join(", ", scroller.VisibleCellViews.Select(CellName))).Append('\n');

@@ -198,21 +198,22 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 			foreach(PlayFabMoreGamesEntry g  in games)
 			{
 				i = i + 1;
+				int slot = i;
 				Print ("The game: " + g.name);
 				
 				void tempCheck(PlayFabMoreGamesManager m_lambda2, Texture2D texture)
 				{
-					if(i == 1)
+					if(slot == 1)
 					{
 						icon1.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 						
 					}
-					else if(i == 2)
+					else if(slot == 2)
 					{
 						icon2.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 						
 					}
-					else if(i == 3)
+					else if(slot == 3)
 					{
 						icon3.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 						

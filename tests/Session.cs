@@ -18,11 +18,18 @@ public static class Session
     /// <summary>A first start on a new data folder, with no other settings; the welcome reward is taken unless asked not to.</summary>
     public static void StartNew(bool welcome = true)
     {
+        NewFolder();
+        Restart();
+        if (welcome) Run("click Managers/Modals/InitialReward/InitialRewardModal/ConfirmButton", "wait 3");
+    }
+
+    /// <summary>A new data folder, with no other settings.</summary>
+    public static void NewFolder()
+    {
         foreach (string setting in settings) Environment.SetEnvironmentVariable(setting, null);
         DataFolder = Path.Combine(Path.GetTempPath(), "arcade-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("ARCADE_PLAYFAB", Path.Combine(DataFolder, "playfab.json"));
-        Restart();
-        if (welcome) Run("click Managers/Modals/InitialReward/InitialRewardModal/ConfirmButton", "wait 3");
+        Environment.SetEnvironmentVariable("ARCADE_DATA", DataFolder);
     }
 
     /// <summary>A first start on another device: new local data and device id, the same server.</summary>
@@ -62,5 +69,30 @@ public static class Session
         }
         finally { Console.SetOut(console); }
         return output.ToString();
+    }
+}
+
+public static class Demo
+{
+    /// <summary>Starts the framework's demo scene on a new data folder, with the PlayFab stand-in's store holding the given title data.</summary>
+    public static void Start(Newtonsoft.Json.Linq.JObject store = null)
+    {
+        Session.NewFolder();
+        Directory.CreateDirectory(Session.DataFolder);
+        if (store != null) File.WriteAllText(Environment.GetEnvironmentVariable("ARCADE_PLAYFAB"), store.ToString());
+        Debug.exceptions.Clear();
+        Player.Boot("Demo");
+        Player.Wait(0.5f);
+    }
+
+    /// <summary>Runs the commands and returns what the demo logged.</summary>
+    public static string Log(params string[] commands)
+    {
+        TextWriter errors = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try { Session.Run(commands); }
+        finally { Console.SetError(errors); }
+        return log.ToString();
     }
 }

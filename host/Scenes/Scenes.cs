@@ -19,6 +19,8 @@ public static partial class Scenes
         SceneManager.builders["gs_coin_pusher"] = CoinPusher;
         SceneManager.builders["gs_prize_wall"] = PrizeWall;
         SceneManager.builders["gs_hoop_hero"] = Hoop;
+        SceneManager.builders[DEMO_SCENE] = Demo;
+        SceneManager.builders["Two"] = () => Make("Two");
     }
 
     /// <summary>Makes an object under a parent, with components of the given types.</summary>

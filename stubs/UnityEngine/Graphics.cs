@@ -11,8 +11,9 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        byte[] data = new byte[0];
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        byte[] data;
+        /// <summary>A new texture is blank: one byte a pixel, all zero.</summary>
+        public Texture2D(int width, int height) { this.width = width; this.height = height; data = new byte[Math.Max(0, width * height)]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public bool LoadImage(byte[] bytes) { data = bytes ?? new byte[0]; return data.Length > 0; }
         public byte[] EncodeToPNG() { return data; }
