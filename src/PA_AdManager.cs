@@ -10,7 +10,7 @@ public class PA_AdManager: SingletonBehaviour<PA_AdManager>
 		EventManager.Instance.AddListener<OnExitGameMachineEvent> (OnExitGameMachine);
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		EventManager.Instance.RemoveListener<OnExitGameMachineEvent> (OnExitGameMachine);
 	}
@@ -32,18 +32,19 @@ public class PA_AdManager: SingletonBehaviour<PA_AdManager>
 	}
 
 	/// <summary>
-	/// Both callbacks are optional, and null ones are skipped. They go straight to post_show_video.
+	/// Both callbacks are optional, and null ones are skipped. A failed video goes to the failure
+	/// modal, whose closing runs the failure callback.
 	/// </summary>
 	public void ShowAd(Action onWatchAdSuccessCallback = null, Action onWatchAdFailedCallback = null)
 	{
+		_onWatchAdSuccessCallback = onWatchAdSuccessCallback;
+		_onWatchAdFailedCallback = onWatchAdFailedCallback;
 		CcClass.post_show_video (()=>{
 			if (onWatchAdSuccessCallback != null) {
 				onWatchAdSuccessCallback();
 			}
 		},()=>{
-			if (onWatchAdFailedCallback != null) {
-				onWatchAdFailedCallback();
-			}
+			CheckFailedAd ();
 		}, 1L);
 	}
 
@@ -149,6 +150,7 @@ public class PA_AdManager: SingletonBehaviour<PA_AdManager>
 
 	public void ShowInterstitialAd()
 	{
+		AdManager.Instance.ShowInterstitialAd ();
 	}
 	#endregion
 	
