@@ -212,7 +212,7 @@ public class RewardsManager : MonoBehaviour {
 
     public void BeginClaimReward(RewardType rewardType) {
         RewardState state = SingletonBehaviour<AccountManager>.Instance.SaveData.GetGameReward(rewardType);
-        // Only a reward still in None moves to BeginClaim; rewards already begun or claimed keep
+        // Only a reward still Unclaimed moves to BeginClaim; rewards already begun or claimed keep
         // their state.
         if (state == RewardState.Unclaimed) {
             SingletonBehaviour<AccountManager>.Instance.SaveData.SetGameReward(rewardType, RewardState.BeginClaim);
