@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using System;
 
 /// <summary>
-/// Settings screen. Its controls refresh from saved data each time the sync manager initialises or
-/// syncs user data, not when the modal opens.
+/// Settings screen. Its controls refresh from saved data when it first opens once the account is
+/// initialised, and each time the sync manager initialises or syncs user data.
 /// </summary>
 public class SettingsModal : BaseModal {
 
@@ -48,6 +48,10 @@ public class SettingsModal : BaseModal {
 
 		SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerInitEvent>(OnInitUserData);
 		SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerSyncEvent>(OnSyncUserData);
+
+		if(SingletonBehaviour<AccountManager>.Instance.IsInitialized){
+			UpdateInfo();
+		}
 	}
 
 	void OnLocalizeText(){

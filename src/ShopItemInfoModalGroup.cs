@@ -16,7 +16,7 @@ public class ShopItemInfoModalGroup : ModalGroup
 
 	ShopItem shopItem;
 	BaseModal nextModal;
-	HashSet<BaseModal> openModals = new HashSet<BaseModal>();
+	List<BaseModal> openModals = new List<BaseModal>();
 
 	// Monobehaviour Methods ------------------------------------------------------------
 	void Start()
@@ -33,20 +33,34 @@ public class ShopItemInfoModalGroup : ModalGroup
 	// Custom Methods -------------------------------------------------------------------
 	void OnModalShow(BaseModal modal)
 	{
-		openModals.Add(modal);
+		if (!openModals.Contains(modal))
+		{
+			openModals.Add(modal);
+		}
 		QueueModal(modal);
 	}
 
 	/// <summary>
-	/// A modal that reports its close twice is popped once.
+	/// A modal that reports its close twice is popped once. The stack is popped down to the closing
+	/// modal and the modals shown after it are queued again, so a modal that closes under another
+	/// leaves the top one answering the back button.
 	/// </summary>
 	void OnModalClose(BaseModal modal)
 	{
-		if (!openModals.Remove(modal))
+		int index = openModals.IndexOf(modal);
+		if (index < 0)
 		{
 			return;
 		}
-		DequeueModal();
+		for (int i = index; i < openModals.Count; i++)
+		{
+			DequeueModal();
+		}
+		openModals.RemoveAt(index);
+		for (int i = index; i < openModals.Count; i++)
+		{
+			QueueModal(openModals[i]);
+		}
 		if (openModals.Count == 0)
 		{
 			Close();

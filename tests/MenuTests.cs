@@ -56,9 +56,20 @@ public class MenuTests
         Assert.False(Grid.soundManager.IsMusicEnabled);
         Assert.True(Grid.soundManager.IsSoundEffectEnabled);
 
+        Session.Data.DailyRewardClaimDate = System.DateTime.Now;
+        Session.Data.ReviewedVersion = "1.0";
         Session.Run("click " + Settings + "SettingsModal/CloseButton", "wait 0.5");
         Assert.False(Session.Data.IsMusicEnabled);
         Assert.True(Session.Data.IsSFXEnabled);
+
+        Session.Run("quit");
+        Session.Restart();
+        string shown = Session.Run("click Menu/SettingsButton", "wait 0.5", "show");
+        Assert.Contains("modal: SettingsModal\n", shown);
+        Assert.DoesNotContain("MusicSwitch/OffText", shown);
+        Assert.Contains("no active object", Session.Run("click " + Settings + "SettingsModal/FacebookLogoutButton"));
+        Session.Run("click " + Settings + "SettingsModal/MusicSwitch/Handle");
+        Assert.True(Grid.soundManager.IsMusicEnabled);
     }
 
     [Fact]

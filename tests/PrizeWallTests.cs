@@ -17,11 +17,9 @@ public class PrizeWallTests
     public void TheWallCountsTheCollectedPrizesAndMovesRackByRack()
     {
         Session.StartNew();
-        UnityEngine.Object.FindObjectOfType<EnhancedUI.EnhancedScroller.EnhancedScroller>().JumpToDataIndex(4);
-        Session.Run("wait 0.1", "click Menu/ScrollerContainer/Scroller/Container/Cell4/Button", "wait 0.5");
         Grid.prizeManager.CollectPrize("uc_robot");
-        Grid.gameManager.LoadScene("gs_prize_wall");
-        string shown = Session.Run("wait 0.5", "show");
+        Session.SwipeMenu(-4320);
+        string shown = Session.Run("click Menu/ScrollerContainer/Scroller/Container/Cell4/Button", "wait 0.5", "show");
         Assert.Contains("scene: gs_prize_wall", shown);
         Assert.Contains(Wall + "UI/Gallery/Collected: 1 / 16 collected", shown);
         Assert.Contains("Pager/Page: 1 / 2", shown);
@@ -31,6 +29,8 @@ public class PrizeWallTests
         Assert.Equal(12f, GameObject.Find("gs_prize_wall").transform.position.x, 1);
         string flicked = Session.Run("press " + Wall + "UI/PanControl", "drag " + Wall + "UI/PanControl 100 0", "release " + Wall + "UI/PanControl", "wait 1.5", "show");
         Assert.Contains("Pager/Page: 1 / 2", flicked);
+
+        Assert.Contains("view Menu/ScrollerContainer/Scroller: Cell4 gs_prize_wall\n", Session.Run("back", "wait 0.5", "show"));
     }
 
     [Fact]

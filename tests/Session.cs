@@ -57,6 +57,13 @@ public static class Session
     /// <summary>The PlayFab stand-in's accounts.</summary>
     public static JArray Accounts { get { return (JArray)JObject.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("ARCADE_PLAYFAB")))["Accounts"]; } }
 
+    /// <summary>Swipes the menu's carousel by the given pixels and lets go.</summary>
+    public static string SwipeMenu(int pixels)
+    {
+        const string scroller = "Menu/ScrollerContainer/Scroller";
+        return Run("press " + scroller, "drag " + scroller + " " + pixels + " 0", "release " + scroller);
+    }
+
     /// <summary>Runs the start's commands, one a line, and returns what they print.</summary>
     public static string Run(params string[] commands)
     {

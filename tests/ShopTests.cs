@@ -29,15 +29,15 @@ public class ShopTests : IDisposable
     public void TheShopOpensFromTheMenuCellAndAMachineAndCloseOrBackUnloadsAndSaves()
     {
         Session.StartNew();
-        UnityEngine.Object.FindObjectOfType<EnhancedScroller>().JumpToDataIndex(5);
-        Assert.Contains("scene: _MainMenu + gs_shop", Session.Run("wait 0.1", "click Menu/ScrollerContainer/Scroller/Container/Cell5/Button", "wait 0.5", "show"));
+        Session.SwipeMenu(-5400);
+        Assert.Contains("scene: _MainMenu + gs_shop", Session.Run("click Menu/ScrollerContainer/Scroller/Container/Cell5/Button", "wait 0.5", "show"));
         System.IO.File.Delete(Session.SaveFile);
         Session.Data.Coins = 99;
         Assert.Contains("scene: _MainMenu\n", Session.Run("click Shop/CloseButton", "wait 0.5", "show"));
         Assert.True(System.IO.File.Exists(Session.SaveFile));
 
-        UnityEngine.Object.FindObjectOfType<EnhancedScroller>().JumpToDataIndex(0);
-        Session.Run("wait 0.1", "click Menu/ScrollerContainer/Scroller/Container/Cell0/Button", "wait 0.5");
+        Session.SwipeMenu(5400);
+        Session.Run("click Menu/ScrollerContainer/Scroller/Container/Cell0/Button", "wait 0.5");
         Assert.Contains("scene: gs_ufo_catcher + gs_shop", Session.Run("click gs_ufo_catcher/UI/ShopButton", "wait 0.5", "show"));
         Assert.Contains("scene: gs_ufo_catcher\n", Session.Run("back", "wait 0.5", "show"));
     }
@@ -98,6 +98,9 @@ public class ShopTests : IDisposable
         Assert.Contains("PurchaseFailedModal", Session.Run("show"));
         Assert.Equal(150, Session.Data.Coins);
         Assert.False(Session.Data.HasPurchasedInApp);
+
+        Assert.Contains("scene: _MainMenu + gs_shop\nmodal: none", Session.Run("back", "wait 0.5", "show"));
+        Assert.Contains("scene: _MainMenu\n", Session.Run("back", "wait 0.5", "show"));
     }
 
     [Fact]

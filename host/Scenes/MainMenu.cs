@@ -222,6 +222,7 @@ public static partial class Scenes
         RectTransform scrollerRect = UI("Scroller", container);
         EnhancedScroller scroller = scrollerRect.gameObject.AddComponent<EnhancedScroller>();
         scroller.scrollDirection = EnhancedScroller.ScrollDirectionEnum.Horizontal;
+        scroller.snapping = true;
         scroller.container = UI("Container", scrollerRect);
         controller.scroller = scroller;
         controller.menuCellViewPrefab = MenuCell("MenuItemCell", "menu_item");

@@ -1,12 +1,14 @@
 // Replacement for the EnhancedScroller library: a scroller that asks its delegate for the number of
 // cells, their sizes and their views, shows the cells that fall in its view, recycles the views of
 // cells that leave it, and jumps to a data index at once or over a tween, with a completion callback.
-// There is no drag input here, so it only snaps where a jump puts it.
+// A finger drags it as the real library's does: press, drag (the finger's offset from where it was
+// pressed) and release; with snapping on, letting go settles on the nearest cell and calls scrollerSnapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace EnhancedUI.EnhancedScroller
 {
@@ -25,7 +27,7 @@ namespace EnhancedUI.EnhancedScroller
         public virtual void RefreshCellView() { }
     }
 
-    public class EnhancedScroller : MonoBehaviour
+    public class EnhancedScroller : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
     {
         public enum TweenType { immediate, linear, spring, easeInQuad, easeOutQuad, easeInOutQuad }
         public enum ScrollDirectionEnum { Vertical, Horizontal }
@@ -46,7 +48,7 @@ namespace EnhancedUI.EnhancedScroller
         readonly List<float> sizes = new List<float>();
         readonly List<EnhancedScrollerCellView> visible = new List<EnhancedScrollerCellView>();
         readonly List<EnhancedScrollerCellView> recycled = new List<EnhancedScrollerCellView>();
-        float scrollPosition;
+        float scrollPosition, pressPosition;
 
         public int NumberOfCells { get { return Delegate == null ? 0 : Delegate.GetNumberOfCells(this); } }
         public float ViewSize { get { Rect r = ((RectTransform)transform).rect; return scrollDirection == ScrollDirectionEnum.Horizontal ? r.width : r.height; } }
@@ -135,6 +137,22 @@ namespace EnhancedUI.EnhancedScroller
                 return;
             }
             StartCoroutine(Tween(target, tweenTime, jumpComplete));
+        }
+
+        public void OnPointerDown(PointerEventData eventData) { pressPosition = scrollPosition; }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            Vector2 moved = eventData.position - eventData.pressPosition;
+            ScrollPosition = pressPosition - (scrollDirection == ScrollDirectionEnum.Horizontal ? moved.x : -moved.y);
+        }
+
+        public void OnPointerUp(PointerEventData eventData)
+        {
+            if (!snapping || sizes.Count == 0) return;
+            int nearest = Enumerable.Range(0, sizes.Count).OrderBy(i => Mathf.Abs(Offset(i) - scrollPosition)).First();
+            ScrollPosition = Offset(nearest);
+            if (scrollerSnapped != null) scrollerSnapped(this, nearest, nearest);
         }
 
         IEnumerator Tween(float target, float time, Action jumpComplete)
