@@ -125,6 +125,7 @@ public static class Player
                     return "";
                 case "collide":
                     Collision collision = new Collision { collider = Find(words[2]).GetComponent<Collider>() };
+                    if (words.Length > 5) collision.relativeVelocity = new Vector3(float.Parse(words[3], CultureInfo.InvariantCulture), float.Parse(words[4], CultureInfo.InvariantCulture), float.Parse(words[5], CultureInfo.InvariantCulture));
                     if (!Engine.Call(Find(words[1]), "OnCollisionEnter", collision)) return "no OnCollisionEnter on " + words[1] + "\n";
                     Frames(1);
                     return "";

@@ -54,6 +54,7 @@ public class CraneMachine : MonoBehaviour
 		}
 		Phase = CraneMachinePhase.Open;
 		manager.EnableCraneButton(false);
+		manager.ActivatePowerupMenu(false);
 		claw.OpenClaw(Lower);
 	}
 

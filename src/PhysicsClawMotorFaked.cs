@@ -159,17 +159,19 @@ public class PhysicsClawMotorFaked : MovingClaw, ICollisionForwarder
     }
 
     /// <summary>
-    /// Fixes to the claw the item its grab colliders touched while it closed: with useLock, one
-    /// touched by all of them, otherwise by any. The touches are used up.
+    /// Fixes to the claw, once, the first item its grab colliders touched while it closed: with
+    /// useLock, one touched by all of them, otherwise by any. The touches are used up.
     /// </summary>
     void Grab()
     {
+        bool attached = false;
         foreach (HashSet<Collider> set in colliderSets)
         {
             foreach (Collider held in set)
             {
-                if (held != null && held.attachedRigidbody != null && (!useLock || colliderSets.TrueForAll(other => other.Contains(held))))
+                if (!attached && held != null && held.attachedRigidbody != null && (!useLock || colliderSets.TrueForAll(other => other.Contains(held))))
                 {
+                    attached = true;
                     magnetJoint = magnetParent.AddComponent<FixedJoint>();
                     magnetJoint.connectedBody = held.attachedRigidbody;
                     magnetJoint.breakForce = breakForce;

@@ -115,8 +115,12 @@ public class CoinPusherTests
         Enter();
         UsePowerup(PowerupType.CP_Shake);
         Assert.Equal(1, Session.Data.GetStat(StatConstants.CP_Shake_Used));
+        Rigidbody[] bed = GameObject.Find(Items).GetComponentsInChildren<Rigidbody>();
+        Assert.All(bed, item => Assert.Equal(new Vector3(0, 2, -2), Assert.Single(item.forces)));
         UsePowerup(PowerupType.CP_GiantCoin);
         Assert.Equal(1, Count("GiantCoin(Clone)"));
+        Session.Run("collide " + Items + "/GiantCoin(Clone) " + Pusher + "Machine/Floor 0 -8 0");
+        Assert.Contains(bed, item => item.forces.Count > 1);
         Session.Run("trigger " + Pusher + "Collector " + Items + "/GiantCoin(Clone)");
         Assert.Equal(160, Session.Data.Coins);
         Assert.Equal(1, Session.Data.GetStat(StatConstants.CP_Giant_Coins_Earned));

@@ -40,6 +40,7 @@ public class CraneTests
 
         Vector3 grabbedAt = Arm(Ufo), coin = GameObject.Find(Ufo + "Items/Coin").transform.position;
         Session.Run("press " + button, "release " + button, "wait 1");
+        Assert.Contains("not clickable", Session.Run("click " + Ufo + "UI/PowerupMenu/Button"));
         Session.Run("trigger " + Ufo + "Claw/Arm/Finger0 " + Ufo + "Items/Coin", "trigger " + Ufo + "Claw/Arm/Finger1 " + Ufo + "Items/Coin", "wait 5");
         Vector3 carried = GameObject.Find(Ufo + "Items/Coin").transform.position - coin;
         Vector3 travel = GameObject.Find(Ufo + "Claw/DropMarker").transform.position - grabbedAt;
@@ -47,6 +48,7 @@ public class CraneTests
         Assert.Contains("CraneButton/Label: FORWARD", Session.Run("show"));
         Assert.Equal(145, Session.Data.Coins);
         Assert.Equal(1, Session.Data.GetStat(StatConstants.UC_Play));
+        Assert.Empty(Object.FindObjectsOfType<FixedJoint>());
     }
 
     [Fact]
@@ -120,6 +122,10 @@ public class CraneTests
         Assert.True(GameObject.Find(Ufo + "UI/CraneButton").GetComponent<UnityEngine.UI.Button>().interactable);
 
         Assert.Contains("modal: PowerupShopItemInfoModal", Session.Run("click " + Ufo + "UI/PowerupMenu/Button", "click " + Ufo + "UI/PowerupMenu/Menu/UC_Bomb", "wait 0.5", "show"));
+        Assert.Contains("modal: none", Session.Run("click Managers/Modals/NoPowerupsWarning/PowerupShopItemInfoModal/BuyButton", "wait 3", "show"));
+        Assert.Equal(100, Session.Data.Coins);
+        Assert.Equal(1, Grid.powerupManager.GetCount(PowerupType.UC_Bomb));
+        Assert.Empty(Debug.exceptions);
     }
 
     [Fact]

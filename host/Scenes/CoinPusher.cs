@@ -60,6 +60,8 @@ public static partial class Scenes
         machine.items = Make("Items", machine.transform);
         machine.floorCollider = Make("Floor", machine.transform, typeof(BoxCollider));
         machine.floorCollider.layer = LayerMask.NameToLayer("Default");
+        machine.floorCollider.transform.localPosition = new Vector3(0, -0.5f, 0);
+        machine.floorCollider.transform.localScale = new Vector3(4, 1, 6);
         GameObject pusherObject = Make("Pusher", machine.transform, typeof(BoxCollider));
         pusherObject.AddComponent<Rigidbody>().isKinematic = true;
         pusherObject.transform.localPosition = new Vector3(0, 0.5f, 2);
@@ -142,7 +144,9 @@ public static partial class Scenes
         ui.gameObject.AddComponent<Canvas>();
         manager.uiCanvas = ui;
         manager.bannerParent = UI("Banners", ui);
-        BuildCoinPanel("CoinPanel", ui).tag = "CoinPanel";
+        CoinPanel coinPanel = BuildCoinPanel("CoinPanel", ui);
+        coinPanel.tag = "CoinPanel";
+        BuildParticleRewarder(ui, coinPanel);
         Button("DropButton", ui, machine.SpawnCoin);
         manager.coinDropCounter = UI("DropStock", ui).gameObject.AddComponent<StockCounter>();
         manager.coinDropCounter.stockCount = 3;

@@ -103,7 +103,9 @@ public static partial class Scenes
         RectTransform ui = UI("UI", root.transform, 1080, 1920);
         ui.gameObject.AddComponent<Canvas>();
         manager.uiCanvas = ui;
-        BuildCoinPanel("CoinPanel", ui).tag = "CoinPanel";
+        CoinPanel coinPanel = BuildCoinPanel("CoinPanel", ui);
+        coinPanel.tag = "CoinPanel";
+        BuildParticleRewarder(ui, coinPanel);
         manager.coinBannerPrefab = CoinBannerPrefab();
         manager.coinBannerSpendTarget = UI("CoinBannerTarget", ui);
         manager.helpPanel = Label("Help", ui, food ? "Steer with the stick, press to grab" : "Hold to move forward, then right; press to grab").gameObject;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (no simulation): bodies and colliders keep their values
 // and record the forces put on them. Contacts come from the start's trigger and collide commands;
-// a raycast hits the collider that the start's press names.
+// a ray through a screen point hits the collider that the start's aim names; a ray from a point
+// hits the enabled colliders' bounds that it crosses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,7 +96,29 @@ namespace UnityEngine
             hit.collider = pressed; hit.point = pressed.transform.position; hit.distance = Vector3.Distance(ray.origin, hit.point);
             return true;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) { return false; }
+        /// <summary>True when the ray crosses an enabled collider's bounds within the distance, other than one it starts inside.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            return Object.FindObjectsOfType<Collider>().Any(c => c.enabled && c.gameObject.activeInHierarchy && (layerMask & 1 << c.gameObject.layer) != 0
+                && !c.bounds.Contains(origin) && Crosses(c.bounds, origin, direction.normalized, maxDistance));
+        }
+
+        static bool Crosses(Bounds b, Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            float near = 0, far = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(direction[i]) < 1e-6f)
+                {
+                    if (origin[i] < b.min[i] || origin[i] > b.max[i]) return false;
+                    continue;
+                }
+                float t1 = (b.min[i] - origin[i]) / direction[i], t2 = (b.max[i] - origin[i]) / direction[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            return near <= far;
+        }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1) { return Raycast(ray, out hit, maxDistance, layerMask); }
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
