@@ -119,6 +119,7 @@ public class CoinPusherTests
         Assert.All(bed, item => Assert.Equal(new Vector3(0, 2, -2), Assert.Single(item.forces)));
         UsePowerup(PowerupType.CP_GiantCoin);
         Assert.Equal(1, Count("GiantCoin(Clone)"));
+        GameObject.Find(Items + "/GiantCoin(Clone)").transform.position = new Vector3(0, 0.1f, 0);
         Session.Run("collide " + Items + "/GiantCoin(Clone) " + Pusher + "Machine/Floor 0 -8 0");
         Assert.Contains(bed, item => item.forces.Count > 1);
         Session.Run("trigger " + Pusher + "Collector " + Items + "/GiantCoin(Clone)");
