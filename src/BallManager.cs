@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The balls in play: the machine starts with ballCount of them; a ball leaving play is destroyed
-/// and, while respawning is on, replaced at the rack.
+/// The balls in play: each round starts with the rack filled to ballCount; a ball leaving play is
+/// destroyed and, while respawning is on, replaced at the rack.
 /// </summary>
 public class BallManager : MonoBehaviour
 {
@@ -27,9 +27,9 @@ public class BallManager : MonoBehaviour
 		get { return balls.Count == 0; }
 	}
 
-	void Start()
+	public void FillRack()
 	{
-		for (int i = 0; i < ballCount; i++)
+		for (int i = balls.Count; i < ballCount; i++)
 		{
 			SpawnBall(spawnPoints[i % spawnPoints.Length], BallType.Regular);
 		}

@@ -299,7 +299,8 @@ public class BonusManager : MonoBehaviour
         if (!_isActivated)
             return;
 
-        if (_isShowing)
+        // A prize still showing or queued keeps the round going.
+        if (_isShowing || activePrizes.Count > 0)
             return;
 
         // Balls are still in play, so the round continues.

@@ -49,6 +49,7 @@ public class HoopGameManager : PAGameScene, IContinue, ILife, IHoopPowerupHandle
 		isInBonusRound = false;
 		roundScore = 0;
 		timeLeft = GetCurrentLevelData.time;
+		ballManager.FillRack();
 		machine.StartGame();
 		UpdateTexts();
 	}

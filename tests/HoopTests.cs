@@ -73,30 +73,31 @@ public class HoopTests
     }
 
     [Fact]
-    public void APassedRoundRunsABonusRoundWhosePrizeBallsPayEachPrize()
+    public void APassedRoundRunsABonusRoundWhosePrizeBallsPayEachPrizeAndTheNextRoundHasAFullRack()
     {
         Session.StartNew();
         Enter();
-        Manager.AddScore(6);
-        Session.Run("wait 31");
-        Assert.Equal(3, Balls.Count(b => b.type == BallType.Prize));
-        Assert.Contains(Hoop + "UI/Level: BONUS TIME", Session.Run("show"));
-        Ball[] prizeBalls = Balls.Where(b => b.type == BallType.Prize).ToArray();
-        LevelData round = Manager.GetCurrentLevelData;
-        (round.singleCoinChance, round.coinBundleChance, round.prizeChance) = (1, 0, 0);
-        int coins = Session.Data.Coins;
-        foreach (Ball ball in prizeBalls.Take(2))
+        for (int i = 0; i < 3; i++)
         {
-            ball.IsThrown = true;
+            Ball ball = Flick();
             Score(ball);
+            Fall(ball);
         }
-        Session.Run("wait 5");
-        Assert.Equal(coins + 2, Session.Data.Coins);
-
-        foreach (Ball ball in Balls.ToArray()) Fall(ball);
-        Session.Run("wait 0.5");
+        Assert.Contains(Hoop + "UI/Level: BONUS TIME", Session.Run("wait 31", "show"));
+        Assert.Equal(3, Balls.Count(b => b.type == BallType.Prize));
+        foreach (LevelData level in Manager.levels) (level.singleCoinChance, level.coinBundleChance, level.prizeChance) = (1, 0, 0);
+        int coins = Session.Data.Coins;
+        while (Balls.Length > 0)
+        {
+            Ball ball = Flick();
+            Score(ball);
+            Fall(ball);
+        }
+        Session.Run("wait 7");
+        Assert.Equal(coins + 3, Session.Data.Coins);
         Assert.Equal(2, Manager.level);
         Assert.Contains(Hoop + "UI/Level: Round 2", Session.Run("show"));
+        Assert.Equal(3, Balls.Count(b => b.type == BallType.Regular));
     }
 
     [Fact]
