@@ -46,7 +46,7 @@ public static class Player
         HasQuit = false;
         Engine.Reset();
         PlayFab.PlayFabClientAPI.ForgetAllCredentials();
-        Facebook.Unity.FB.LogOut();
+        Facebook.Unity.FB.AppStarted();
         Scenes.Register();
         SceneManager.LoadScene(firstScene);
         Frames(1);
@@ -127,6 +127,12 @@ public static class Player
                     Collision collision = new Collision { collider = Find(words[2]).GetComponent<Collider>() };
                     if (words.Length > 5) collision.relativeVelocity = new Vector3(float.Parse(words[3], CultureInfo.InvariantCulture), float.Parse(words[4], CultureInfo.InvariantCulture), float.Parse(words[5], CultureInfo.InvariantCulture));
                     if (!Engine.Call(Find(words[1]), "OnCollisionEnter", collision)) return "no OnCollisionEnter on " + words[1] + "\n";
+                    Frames(1);
+                    return "";
+                case "type":
+                    InputField field = Find(words[1]).GetComponent<InputField>();
+                    if (field == null) return "no InputField on " + words[1] + "\n";
+                    field.text = string.Join(" ", words.Skip(2));
                     Frames(1);
                     return "";
                 case "aim":

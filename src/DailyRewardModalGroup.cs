@@ -31,13 +31,19 @@ public class DailyRewardModalGroup : ModalGroup
 		QueueModal(dailyRewardModal);
 	}
 
+	/// <summary>
+	/// A day already claimed (shown again from Settings) awards nothing; confirming just closes.
+	/// </summary>
 	void OnDailyRewardModalConfirm()
 	{
-		Grid.dailyRewardManager.EarnRewardData();
-		RewardData rewardData = Grid.dailyRewardManager.GetRewardData();
-		rewardData.startingCoins = Grid.coinManager.Coins;
-		rewardHandler.SetRewards(rewardData);
-		hasClaimed = true;
+		if (Grid.dailyRewardManager.CanEarnReward())
+		{
+			Grid.dailyRewardManager.EarnRewardData();
+			RewardData rewardData = Grid.dailyRewardManager.GetRewardData();
+			rewardData.startingCoins = Grid.coinManager.Coins;
+			rewardHandler.SetRewards(rewardData);
+			hasClaimed = true;
+		}
 		dailyRewardModal.Close();
 	}
 

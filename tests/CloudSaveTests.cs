@@ -102,11 +102,20 @@ public class CloudSaveTests
         Assert.Equal("fb1", (string)Account()["FacebookId"]);
         Assert.False(GameObject.Find("Menu/FacebookButton") != null);
 
+        Session.Data.DailyRewardClaimDate = System.DateTime.Now;
+        Session.Data.ReviewedVersion = "1.0";
+        Session.Run("quit");
+        Session.Restart();
+        Assert.Contains("playfab: " + id + " facebook fb1", Session.Run("show"));
+
         Session.Run("click Menu/SettingsButton", "wait 0.5", "click Managers/Modals/Settings/SettingsModal/FacebookLogoutButton", "wait 0.5");
         string shown = Session.Run("show");
         Assert.DoesNotContain("facebook fb1", shown);
         Assert.Contains("playfab: ", shown);
         Assert.NotNull(GameObject.Find("Menu/FacebookButton"));
+        Session.Run("quit");
+        Session.Restart();
+        Assert.DoesNotContain("facebook fb1", Session.Run("show"));
     }
 
     [Fact]

@@ -92,7 +92,7 @@ public class OnlineTests
         Environment.SetEnvironmentVariable("ARCADE_FB_FRIENDS", "fb2:Bob");
         Environment.SetEnvironmentVariable("ARCADE_FB_INVITABLE", "fb9:Carol");
         Environment.SetEnvironmentVariable("ARCADE_FB_USER", "fb1:Alice");
-        FacebookManager.Instance.LogInWithReadPermissions();
+        Session.Run("click Demo/LogInWithReadPermissions");
         string log = Demo.Log("wait 0.5", "click Demo/PrintNews", "click Demo/PrintTime", "click Demo/PrintFriends", "click Demo/PrintInvitableFriends", "wait 0.3");
         Assert.Contains("The title: Update", log);
         Assert.Contains("The body: New machine", log);
@@ -137,7 +137,7 @@ public class OnlineTests
     {
         Demo.Start();
         Environment.SetEnvironmentVariable("ARCADE_FB_USER", "fb1:Alice");
-        FacebookManager.Instance.LogInWithReadPermissions();
+        Session.Run("click Demo/LogInWithReadPermissions");
         Session.Run("wait 0.5");
         string id = PlayFabManager.Instance.PlayFabId;
         string name = null;

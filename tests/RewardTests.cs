@@ -112,6 +112,13 @@ public class RewardTests
         Assert.Equal(coins + 100, Session.Data.Coins);
         Assert.Equal(7, Session.Data.DailiesEarned);
         Assert.Equal(DateTime.Today, Session.Data.DailyRewardClaimDate.Date);
+
+        Session.Run("click Menu/SettingsButton", "wait 0.5", "click " + Modals + "Settings/SettingsModal/DailyRewardButton", "wait 1");
+        Assert.Contains("modal: DailyRewardModal", Session.Run("show"));
+        Session.Run("click " + Modals + "DailyReward/DailyRewardModal/ClaimButton", "wait 1");
+        Assert.False(Grid.modalManager.IsShowingModal());
+        Assert.Equal(coins + 100, Session.Data.Coins);
+        Assert.Equal(7, Session.Data.DailiesEarned);
     }
 
     [Fact]
@@ -206,18 +213,20 @@ public class RewardTests
     }
 
     [Fact]
-    public void TheCheatsAddTheTypedCoinsAndUnlockEveryPrize()
+    public void InADevelopmentBuildTheCheatsAddTheTypedCoinsAndUnlockEveryPrize()
     {
+        const string Panel = Modals + "Settings/SettingsModal/CheatPanel/";
         Session.StartNew();
-        CheatPanel cheats = UnityEngine.Object.FindObjectOfType<SettingsModalGroup>().settingsModal.cheatPanel.GetComponent<CheatPanel>();
-        int coins = Session.Data.Coins;
-        cheats.coinAmount.text = "25";
-        cheats.AddCoins();
-        cheats.coinAmount.text = "lots";
-        cheats.AddCoins();
-        Assert.Equal(coins + 25, Session.Data.Coins);
+        Session.Run("click Menu/SettingsButton", "wait 0.5", "click " + Modals + "Settings/SettingsModal/CheatButton");
+        Assert.Contains("no active object", Session.Run("type " + Panel + "CoinAmount 250"));
 
-        cheats.UnlockAllPrizes();
+        Environment.SetEnvironmentVariable("ARCADE_DEBUG_BUILD", "1");
+        int coins = Session.Data.Coins;
+        Session.Run("click " + Modals + "Settings/SettingsModal/CheatButton", "type " + Panel + "CoinAmount 250", "click " + Panel + "AddCoinsButton",
+            "type " + Panel + "CoinAmount abc", "click " + Panel + "AddCoinsButton", "type " + Panel + "CoinAmount", "click " + Panel + "AddCoinsButton");
+        Assert.Equal(coins + 250, Session.Data.Coins);
+
+        Session.Run("click " + Panel + "UnlockAllPrizesButton");
         Assert.Equal(16, Session.Data.CollectedPrizes.Count);
     }
 }

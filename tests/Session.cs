@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public static class Session
 {
-    static readonly string[] settings = { "ARCADE_PLAYFAB", "ARCADE_DEVICE_ID", "ARCADE_FB_USER", "ARCADE_FB_FRIENDS", "ARCADE_IAP_PRICES" };
+    static readonly string[] settings = { "ARCADE_PLAYFAB", "ARCADE_DEVICE_ID", "ARCADE_FB_USER", "ARCADE_FB_FRIENDS", "ARCADE_IAP_PRICES", "ARCADE_DEBUG_BUILD" };
 
     public static string DataFolder { get; private set; }
 

@@ -128,14 +128,19 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void ABoughtMembershipIsSet()
+    public void ABoughtMembershipIsSetAndTheStartsEventCommandCannotSetOne()
     {
         Session.StartNew();
+        Assert.Contains("refused: MembershipManager.SetMembership", Session.Run("event Managers SetMembership 4"));
+        Assert.Equal((int)MembershipType.None, Session.Data.MembershipType);
         UnityPurchasing.PaymentsSucceed = true;
         PlayFabClientAPI.ReceiptsPass = true;
+        Environment.SetEnvironmentVariable("ARCADE_IAP_PRICES", "membership_silver=4.99");
         OpenShop();
-        Grid.shopManager.ShowItem(Item("membership_silver"));
-        Session.Run("wait 0.5", "click " + Purchase + "ShopItemInfoModal/BuyButton", "wait 0.5");
+        string shown = Session.Run("press Shop/Scroller", "drag Shop/Scroller 0 1500", "release Shop/Scroller", "show");
+        Assert.Contains(Cells + "Cell8/MembershipItem(Clone)/Price: $4.99", shown);
+        Assert.DoesNotContain("MembershipItem(Clone)/Price: 4.99", shown);
+        Session.Run("click " + Cells + "Cell8/MembershipItem(Clone)[1]/Button", "wait 0.5", "click " + Purchase + "ShopItemInfoModal/BuyButton", "wait 0.5");
         Assert.Equal((int)MembershipType.Silver, Session.Data.MembershipType);
         Assert.Equal(DateTime.Today, Session.Data.MembershipStartDate.Date);
     }

@@ -39,6 +39,7 @@ public static partial class Scenes
         manager.icon3 = UI("Icon3", demo).gameObject.AddComponent<Image>();
         manager.ad = UI("Ad", demo).gameObject.AddComponent<Image>();
         PromoHandlerDemo promos = demo.gameObject.AddComponent<PromoHandlerDemo>();
+        Button("LogInWithReadPermissions", demo, framework.GetComponent<FacebookManager>().LogInWithReadPermissions);
         Button("LoadScene", demo, manager.LoadScene);
         Button("LoadSceneOne", demo, manager.LoadSceneOne);
         Button("Save", demo, manager.Save);

@@ -285,7 +285,7 @@ public static partial class Scenes
         else if (kind == typeof(MembershipShopItemCell))
         {
             MembershipShopItemCell membership = prefab.AddComponent<MembershipShopItemCell>();
-            membership.price = cell.itemPrice;
+            membership.price = Label("Cost", prefab.transform);
         }
         else if (kind == typeof(PiggyBankShopItemCell))
         {

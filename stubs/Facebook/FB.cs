@@ -1,9 +1,12 @@
 // Stand-in for the Facebook SDK (a sign-in service, not rebuilt). Init calls back on the next frame.
 // A login succeeds for the user that the setting ARCADE_FB_USER names ("id" or "id:Full Name") and
 // is cancelled when none is set. Graph calls answer from the same kind of settings: ARCADE_FB_FRIENDS
-// and ARCADE_FB_INVITABLE ("id:Name,id:Name"); a picture is a blank texture.
+// and ARCADE_FB_INVITABLE ("id:Name,id:Name"); a picture is a blank texture. As the SDK keeps its
+// token on the device, the signed-in user is kept in the data folder: written at login, removed at
+// LogOut and read back by Init.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -74,9 +77,23 @@ namespace Facebook.Unity
             return Users("ARCADE_FB_USER").Concat(Friends()).Where(u => u.Key == id).Select(u => u.Value).FirstOrDefault() ?? "User " + id;
         }
 
+        static string SessionFile { get { return Path.Combine(Application.persistentDataPath, "facebook_session"); } }
+
+        /// <summary>A new start of the app: not initialized, and no session until Init reads the one kept on the device.</summary>
+        public static void AppStarted() { IsInitialized = false; AccessToken.CurrentAccessToken = null; }
+
         public static void Init(InitDelegate onInit, HideUnityDelegate onHideUnity = null)
         {
-            Engine.Later(() => { IsInitialized = true; onInit?.Invoke(); });
+            Engine.Later(() =>
+            {
+                IsInitialized = true;
+                if (File.Exists(SessionFile))
+                {
+                    string[] kept = File.ReadAllLines(SessionFile);
+                    AccessToken.CurrentAccessToken = new AccessToken { UserId = kept[0], TokenString = "fb-token-" + kept[0], Permissions = kept[1].Split(',').ToList(), ExpirationTime = DateTime.Now.AddDays(60) };
+                }
+                onInit?.Invoke();
+            });
         }
         public static void ActivateApp() { }
 
@@ -98,13 +115,15 @@ namespace Facebook.Unity
                         UserId = user.Key, TokenString = "fb-token-" + user.Key, Permissions = granted.Union(permissions).ToList(), ExpirationTime = DateTime.Now.AddDays(60)
                     };
                     r.AccessToken = AccessToken.CurrentAccessToken;
+                    Directory.CreateDirectory(Application.persistentDataPath);
+                    File.WriteAllLines(SessionFile, new[] { user.Key, string.Join(",", AccessToken.CurrentAccessToken.Permissions) });
                     r.ResultDictionary = new Dictionary<string, object> { { "user_id", user.Key }, { "access_token", r.AccessToken.TokenString } };
                 }
                 callback?.Invoke(r);
             });
         }
 
-        public static void LogOut() { AccessToken.CurrentAccessToken = null; }
+        public static void LogOut() { AccessToken.CurrentAccessToken = null; if (File.Exists(SessionFile)) File.Delete(SessionFile); }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
         {

@@ -77,10 +77,12 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message on a component, if it has one; an exception is logged, as Unity does.</summary>
-        internal static object Send(Component c, string name, object[] args = null)
+        internal static object Send(Component c, string name, object[] args = null) { return Invoke(c, Find(c.GetType(), name), args); }
+
+        static object Invoke(Component c, MethodInfo m, object[] args)
         {
-            MethodInfo m = Find(c.GetType(), name);
             if (m == null) return null;
+            string name = m.Name;
             ParameterInfo[] ps = m.GetParameters();
             object[] call = ps.Select((p, i) => args != null && i < args.Length ? args[i] : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
             try
@@ -399,12 +401,23 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live().ToList()) Send(mb, message, args);
         }
 
-        /// <summary>Calls a named method on the components of an object, as an animation event or a physics contact does.</summary>
+        /// <summary>Calls a named method on the components of an object, as an animation event or a physics contact does.
+        /// Only a method whose required parameters are no more than the arguments given is called;
+        /// one that needs more is refused, and that is printed.</summary>
         public static bool Call(GameObject g, string method, params object[] args)
         {
             bool found = false;
             foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
-                if (Find(mb.GetType(), method) != null) { found = true; Send(mb, method, args); }
+            {
+                if (Find(mb.GetType(), method) == null) continue;
+                found = true;
+                MethodInfo fits = null;
+                for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour) && fits == null; t = t.BaseType)
+                    fits = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
+                if (fits != null) Invoke(mb, fits, args);
+                else Console.WriteLine("refused: " + mb.GetType().Name + "." + method + " takes more arguments than " + args.Length);
+            }
             return found;
         }
     }

@@ -42,7 +42,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static Logger logger = new Logger();
-        public static bool isDebugBuild = false;
+        /// <summary>A development build when the setting ARCADE_DEBUG_BUILD is 1; otherwise a release build.</summary>
+        public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("ARCADE_DEBUG_BUILD") == "1"; } }
         /// <summary>Every exception logged since the start, so a run or a test can see what failed.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
         public static void Log(object message) { if (logger.logEnabled) Console.Error.WriteLine(message); }
