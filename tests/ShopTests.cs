@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using EnhancedUI.EnhancedScroller;
 using PlayFab;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -22,8 +21,6 @@ public class ShopTests : IDisposable
     {
         Session.Run("click Menu/MembershipBadge/Button", "wait 0.5");
     }
-
-    static ShopItem Item(string key) { return Grid.shopManager.shopItemData.shopItemList.Find(i => i.key == key); }
 
     [Fact]
     public void TheShopOpensFromTheMenuCellAndAMachineAndCloseOrBackUnloadsAndSaves()
