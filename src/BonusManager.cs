@@ -56,7 +56,7 @@ public class BonusManager : MonoBehaviour
         activePrizes = new List<PrizeItem>();
         machine.OnPauseGame += StopPrize;
         // The round can end as soon as the last ball is destroyed, unless a prize is still being
-        // shown.
+        // shown or queued.
         ballManager.OnDestroyBall += () => CheckBonus();
     }
 
