@@ -30,8 +30,8 @@ public class PrizeItemData : ScriptableObject
         // generates a number within the chance sum space
         int r = Random.Range(0, totalChance);
 
-        // The draw walks cumulative chance bands. With chances 3 and 5 (total 8), r of 0 to 3
-        // picks the first and r of 4 to 7 the second.
+        // The draw walks cumulative chance bands. With chances 3 and 5 (total 8), r of 0 to 2
+        // picks the first and r of 3 to 7 the second.
         for (int i = 0; i < itemList.Count; i++)
         {
             // start searching for a item which contains the generated random value within its chance zone
@@ -39,7 +39,7 @@ public class PrizeItemData : ScriptableObject
             r -= item.chance;
             // Zero-chance items are skipped even when r already sits at or below zero, so they are
             // never picked.
-            if (item.chance > 0 && r <= 0) {
+            if (item.chance > 0 && r < 0) {
                 return item;
             }
         }
@@ -65,7 +65,7 @@ public class PrizeItemData : ScriptableObject
             PrizeItem item = itemList[i];
             if (item.isPrize) {
                 r -= item.chance;
-                if (item.chance > 0 && r <= 0) {
+                if (item.chance > 0 && r < 0) {
                     return item;
                 }
             }

@@ -73,6 +73,32 @@ public class CoinPusherTests
         Assert.Equal(10, Count("Coin(Clone)"));
     }
 
+    [Fact]
+    public void EachPrizeOfABatchCountsAgainstThePrizeLimit()
+    {
+        Session.StartNew();
+        Enter();
+        DozerPrizeManager prizes = GameObject.Find(Pusher + "Machine/ItemSpawner").GetComponent<DozerPrizeManager>();
+        prizes.scoreBeforeFirstPrizeSpawn = prizes.scoreBeforePrizeSpawn = 1;
+        for (int i = 0; i < 5; i++) Session.Run("trigger " + Pusher + "Collector " + Items + "/Coin");
+        Session.Run("trigger " + Pusher + "Collector " + Items + "/cp_mayan_mask", "trigger " + Pusher + "Collector " + Items + "/cp_idol");
+        for (int i = 0; i < 2; i++) Session.Run("trigger " + Pusher + "Collector " + Items + "/Coin");
+        Session.Run("wait 0.1");
+        Assert.Equal(5, GameObject.Find(Items).GetComponentsInChildren<DozerItem>().Count(item => item.isPrize));
+    }
+
+    [Fact]
+    public void EveryItemWithAChanceCanBeDrawn()
+    {
+        var dozerData = ScriptableObject.CreateInstance<DozerItemData>();
+        var prizeData = ScriptableObject.CreateInstance<PrizeItemData>();
+        dozerData.itemList = prizeData.itemList = new System.Collections.Generic.List<PrizeItem> { new PrizeItem { key = "a", chance = 1, isPrize = true }, new PrizeItem { key = "b", chance = 1, isPrize = true } };
+        dozerData.RecalculateTotal();
+        prizeData.RecalculateTotal();
+        foreach (System.Func<PrizeItem> draw in new System.Func<PrizeItem>[] { dozerData.RandomItem, dozerData.RandomPrize, prizeData.RandomItem, prizeData.RandomPrize })
+            Assert.Equal(new[] { "a", "b" }, Enumerable.Range(0, 200).Select(_ => draw().key).Distinct().OrderBy(k => k));
+    }
+
     static void UsePowerup(PowerupType type) { Session.Run("click " + Pusher + "UI/" + type, "wait 0.1"); }
 
     [Fact]

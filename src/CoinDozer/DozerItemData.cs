@@ -12,13 +12,13 @@ namespace CoinDozer {
 		public int totalPrizeChance;
 
 		public PrizeItem RandomItem() {
-			// With chances 3 and 2 (total 5), pos 0 to 3 picks the first item and 4 the second;
+			// With chances 3 and 2 (total 5), pos 0 to 2 picks the first item and 3 to 4 the second;
 			// zero-chance items are skipped.
 			int pos = Random.Range(0, totalChance);
 			for (int i = 0; i < itemList.Count; i++) {
 				PrizeItem prizeItem = itemList[i];
 				pos -= prizeItem.chance;
-				if (prizeItem.chance > 0 && pos <= 0) {
+				if (prizeItem.chance > 0 && pos < 0) {
 					return prizeItem;
 				}
 			}
@@ -32,7 +32,7 @@ namespace CoinDozer {
 				PrizeItem prizeItem = itemList[i];
 				if (prizeItem.isPrize) {
 					pos -= prizeItem.chance;
-					if (prizeItem.chance > 0 && pos <= 0) {
+					if (prizeItem.chance > 0 && pos < 0) {
 						return prizeItem;
 					}
 				}

@@ -43,9 +43,7 @@ namespace CoinDozer {
 
 		void SpawnPrize(int scoreThreshold, int qty) {
 			if (prizeManagerDelegate != null) {
-				// The counter counts spawn calls, not prizes, so a batch of several prizes counts
-				// once.
-				prizeSpawnCount++;
+				prizeSpawnCount += qty;
 				prizeManagerDelegate.SpawnPrize(qty);
 			}
 			// Score is spent even when no delegate is set.

@@ -30,8 +30,8 @@ namespace CoinDozer
         void Start()
         {
             // Get the start & end position
-            vStart = new Vector3(transform.position.x, transform.position.y, maxZ);
-            vEnd = new Vector3(transform.position.x, transform.position.y, minZ);
+            vStart = new Vector3(transform.localPosition.x, transform.localPosition.y, maxZ);
+            vEnd = new Vector3(transform.localPosition.x, transform.localPosition.y, minZ);
 
             // Ref. to the pusher's rigidbody
             theRigidBody = GetComponent<Rigidbody>();
