@@ -153,7 +153,7 @@ public static class Player
                     Frames(1);
                     return "";
                 case "touch":
-                    TouchPhase phase = words[1] == "began" ? TouchPhase.Began : words[1] == "ended" ? TouchPhase.Ended : TouchPhase.Moved;
+                    TouchPhase phase = words[1] == "began" ? TouchPhase.Began : words[1] == "ended" ? TouchPhase.Ended : words[1] == "canceled" ? TouchPhase.Canceled : TouchPhase.Moved;
                     Input.touches = new[] { new Touch { fingerId = 0, phase = phase, position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)) } };
                     Frames(1);
                     Input.touches = new Touch[0];

@@ -14,9 +14,9 @@ public class AudioPlayer : MonoBehaviour
             Grid.soundManager.PlaySingleClip("fire_impact", 1);
     }
 
-    void Update()
+    void Awake()
     {
-        // While set, the clip plays on every frame, not just once.
+        // Plays the clip once, when the object wakes.
         if ( OnAwake )
             Grid.soundManager.PlaySingleClip("fire_impact", 1);
 

@@ -250,11 +250,8 @@ public class CcClass : MonoBehaviour {
 		}
 
 		public static bool getStatre () {
-			if (get_isPlayFinsh (1)) {
-				return true;
-			} else {
+			while (!get_isPlayFinsh (1)) {
 				System.Threading.Thread.Sleep (1000);
-				getStatre ();
 			}
 
 			return true;

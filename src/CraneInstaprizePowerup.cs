@@ -87,7 +87,7 @@ public class CraneInstaprizePowerup : MonoBehaviour
         // Progress grows by deltaTime, so this lift runs for about one second.
         while (progress <= 1f)
         {
-            Vector3 movePos = Vector3.MoveTowards(startPosition, endFloatPosition, progress);
+            Vector3 movePos = Vector3.Lerp(startPosition, endFloatPosition, progress);
             throwable.transform.position = movePos;
             progress += Time.deltaTime;
 

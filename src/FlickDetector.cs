@@ -176,6 +176,7 @@ public class FlickDetector : MonoBehaviour {
                         }                        
                         break;
                     case TouchPhase.Ended:
+                    case TouchPhase.Canceled:
                         if (_flickData.Length <= touch.fingerId) return;
                         try
                         {

@@ -16,9 +16,9 @@ public class LightScript : MonoBehaviour {
 	
 	void Update () {
 		if (Impact == true) {
-			// Drain per frame is frame rate times Sqr times 0.0001, about 0.29 at 60 fps; the
-			// object is destroyed once intensity reaches zero.
-			light.intensity -= (((1 / Time.deltaTime) * Sqr) * 0.0001f);
+			// Drain per second is Sqr times 0.36, about 0.29 a frame at 60 fps; the object is
+			// destroyed once intensity reaches zero.
+			light.intensity -= ((Time.deltaTime * Sqr) * 0.36f);
 			if (light.intensity <= 0) {
 				Destroy(this.gameObject);
 			}

@@ -75,9 +75,9 @@ public class MenuScrollerController : MonoBehaviour, IEnhancedScrollerDelegate
 
     public void ScrollToLastMachine()
     {
-        // Searches the unfiltered asset list, so the index can differ from the filtered one when
-        // inactive items sit earlier; a missing scene gives -1, clamped to 0.
-        int menuIndex = _data.menuItemList.FindIndex(x => x.gameSceneKey == Grid.gameManager.LoadedGameScene.key);
+        // Searches the active items, as the scroller's data holds them; a missing scene gives -1,
+        // clamped to 0.
+        int menuIndex = _data.menuItemList.FindAll(x => x.isActive).FindIndex(x => x.gameSceneKey == Grid.gameManager.LoadedGameScene.key);
 
         menuIndex = Mathf.Max(0, Mathf.Min(menuIndex));
 

@@ -65,6 +65,7 @@ public abstract class PAGameScene : MonoBehaviour {
 
 	void OnApplicationQuit(){		
 		// The event is sent before saving, the same order BackToMenu uses.
+		RecordTime();
 		SendMachineEvent();
 		SaveData();
 	}
@@ -75,8 +76,10 @@ public abstract class PAGameScene : MonoBehaviour {
 
 	void RecordTime() {
         TimeSpan elapsedTime = DateTime.Now.Subtract(startTime);
-        // The total grows only here, and this runs only when the app pauses.
+        // The total grows only here: on pause, on quit and on leaving the machine. The start moves
+        // up, so no stretch is counted twice.
         totalTimePlayed += elapsedTime;
+        ResetTime();
     }
 
 	protected void OnBackPressed(OnBackPressedEvent aEvent) {
@@ -104,6 +107,7 @@ public abstract class PAGameScene : MonoBehaviour {
 		// Gravity is set back to the standard downward value before leaving the machine.
 		Physics.gravity = new Vector3(0f, -9.81f, 0f);
 
+		RecordTime();
 		SendMachineEvent();
 		SaveData();
 		Grid.gameManager.LoadMenu();

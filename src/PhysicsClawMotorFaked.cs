@@ -378,9 +378,9 @@ public class PhysicsClawMotorFaked : MovingClaw, ICollisionForwarder
             }
             else
             {
-                // The renderer stays in previousObject, so a later hit on the same object does not
-                // highlight it again.
+                // previousObject is cleared, so a later hit on the same object highlights it again.
                 RemoveHighlight(previousObject);
+                previousObject = null;
             }
             yield return null;
         }

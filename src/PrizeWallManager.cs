@@ -327,6 +327,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
             if (lastSelected != null)
             {
                 lastSelected.transform.position = lastSelected.startPosition;
+                lastSelected.transform.rotation = lastSelected.startRotation;
             }
             routine = StartCoroutine(MoveTowardsPoint(obj.gameObject, observeTransform.position, obj.transform.rotation, true));
 

@@ -73,4 +73,11 @@ public class PurchasePowerupFailedModal : BaseModal
 		particleRewarder.didCompleteAnim.RemoveListener(RewardFinished);
 		Hide();
 	}
+
+	// The shared rewarder outlives this modal's showing, so its listener goes with the modal.
+	protected override void OnHideAnimation()
+	{
+		particleRewarder.didCompleteAnim.RemoveListener(RewardFinished);
+		base.OnHideAnimation();
+	}
 }

@@ -22,7 +22,7 @@ public class ReviewHandler : MonoBehaviour
 		EventManager.Instance.AddListener<OnSyncManagerInitEvent>(OnInitUserData);
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		EventManager.Instance.RemoveListener<OnExitGameMachineEvent>(OnExitGameMachine);
 		EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(OnInitUserData);

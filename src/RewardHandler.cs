@@ -41,12 +41,11 @@ public class RewardHandler : MonoBehaviour
 			keys = new string[rewardData.rewardTable.Keys.Count];
 			rewardData.rewardTable.Keys.CopyTo(keys, 0);
 			_rewardsIndex = 0;
+			_startingCoins = rewardData.startingCoins;
 		}
 
 		_rewardMultiplier = 1;
 		_hasWatchedAd = false;
-
-		_startingCoins = rewardData.startingCoins;
 	}
 
 	public void ShowRewards()

@@ -42,6 +42,9 @@ public class RewardWindow : MonoBehaviour
 		if (count < 1) {
 			completionCallback (data);
 		}
+		// Only the first chest, the first coins entry with an amount and the power-ups get a dialog.
+		var coins = data.rewardTable.Where(x => x.Key.Contains("coins")).FirstOrDefault();
+		count = data.rewardTable.Count(x => x.Key.StartsWith("pup")) + (data.rewardTable.Any(x => x.Key.StartsWith("chest")) ? 1 : 0) + (coins.Key != null && coins.Value.amount > 0 ? 1 : 0);
 		var chest = data.rewardTable.Where(x => x.Key.StartsWith("chest")).FirstOrDefault();
 		// FirstOrDefault on pairs yields a default pair with a null Key when nothing matches.
 		if (chest.Key != null) {

@@ -11,11 +11,11 @@ public class Switch : MonoBehaviour {
 
     /// <summary>
     /// An on value shows the on handle sprite for anything non-zero; offText is shown only for
-    /// exactly 1.
+    /// exactly 0.
     /// </summary>
     public void Toggle(float value) {
         slider.value = value;
-        offText.SetActive(value == 1);
+        offText.SetActive(value == 0);
         handleImage.sprite = value != 0 ? handleOn : handleOff;
         handleImage.SetNativeSize();
     }

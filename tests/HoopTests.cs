@@ -42,7 +42,11 @@ public class HoopTests
         Session.StartNew();
         Enter();
         Assert.Equal(3, Balls.Length);
+        Ball held = Balls.OrderBy(b => Mathf.Abs(b.transform.position.x)).First();
+        Vector3 screen = Camera.main.WorldToScreenPoint(held.transform.position);
+        Session.Run("touch began " + (int)screen.x + " " + (int)screen.y, "touch canceled " + (int)screen.x + " " + (int)screen.y);
         Ball ball = Flick();
+        Assert.Same(held, ball);
         Assert.True(ball.IsThrown);
         Assert.True(ball.GetComponent<Rigidbody>().velocity.y > 0);
 

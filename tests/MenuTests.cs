@@ -31,6 +31,7 @@ public class MenuTests
         string shown = Session.Run("back", "wait 0.5", "show");
         Assert.Contains("scene: _MainMenu", shown);
         Assert.Contains("Cell1 gs_food_crane", shown);
+        Assert.Matches(@"total_time_played=00:00:0\d\.\d+", shown);
         Assert.True(File.Exists(Session.SaveFile));
         Assert.Empty(Debug.exceptions);
     }
@@ -66,7 +67,8 @@ public class MenuTests
         Session.Restart();
         string shown = Session.Run("click Menu/SettingsButton", "wait 0.5", "show");
         Assert.Contains("modal: SettingsModal\n", shown);
-        Assert.DoesNotContain("MusicSwitch/OffText", shown);
+        Assert.Contains("MusicSwitch/OffText: OFF", shown);
+        Assert.DoesNotContain("SoundSwitch/OffText", shown);
         Assert.Contains("no active object", Session.Run("click " + Settings + "SettingsModal/FacebookLogoutButton"));
         Session.Run("click " + Settings + "SettingsModal/MusicSwitch/Handle");
         Assert.True(Grid.soundManager.IsMusicEnabled);

@@ -47,7 +47,12 @@ public class PrizeWallTests
 
         Session.Run("back", "wait 2");
         Assert.Equal(start, robot.position);
-        Assert.Contains("scene: _MainMenu", Session.Run("back", "wait 0.5", "show"));
+
+        Quaternion rest = robot.rotation;
+        Session.Run("aim uc_robot", "press " + Wall + "UI/PanControl", "release " + Wall + "UI/PanControl", "aim", "wait 4", "back");
+        Session.Run("aim cp_idol", "press " + Wall + "UI/PanControl", "release " + Wall + "UI/PanControl", "aim", "wait 2");
+        Assert.Equal((start, rest), (robot.position, robot.rotation));
+        Assert.Contains("scene: _MainMenu", Session.Run("back", "wait 2", "back", "wait 0.5", "show"));
     }
 
     [Fact]
