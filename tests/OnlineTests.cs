@@ -59,6 +59,33 @@ public class OnlineTests
     }
 
     [Fact]
+    public void TitleDataThatDoesNotParseGivesNoGiftsOrPromosAndLaterFetchesStillAnswer()
+    {
+        Demo.Start(new JObject { ["TitleData"] = new JObject { ["Gifts"] = "not json", ["Promos"] = "not json" } });
+        PlayFabGiftManager gifts = PlayFabGiftManager.Instance;
+        gifts.Delegate = new Player();
+        int answers = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            gifts.FetchClaimableGifts((m, date, list) => answers += list.Count == 0 ? 1 : 0, null);
+            Assert.Contains("No active promo sets found", Demo.Log("click Demo/GetPromoItems", "wait 0.3"));
+        }
+        Assert.Equal(2, answers);
+    }
+
+    [Fact]
+    public void ADayIntervalSetShowsInItsFirstCycleAndARepeatedProductIdLeavesTheSetsLoaded()
+    {
+        Demo.Start(Store("Promos", new
+        {
+            items = new object[] { new { product_id = "p1", purchase_limit = 0 }, new { product_id = "p1", purchase_limit = 0 } },
+            sets = new object[] { new { set_id = "interval", items = new[] { "p1" }, show_count = 1, cycle_mode = "Loop", start_date = DateTime.Now.AddMinutes(-1).ToString("s"), end_date = Day(5), repeat_mode = "DayInterval", repeat_schedule = "1", show_duration = 172800 } }
+        }));
+        Session.Run("click Demo/GetPromoItems", "wait 0.3");
+        Assert.Equal("p1", UnityEngine.Object.FindObjectOfType<PromoHandlerDemo>().promoData.Single(set => set.setID == "interval").items.Single().productID);
+    }
+
+    [Fact]
     public void ThePromoSetsActiveNowOfferTheirItemsWithinThePurchaseLimits()
     {
         Demo.Start(Store("Promos", new
@@ -136,6 +163,7 @@ public class OnlineTests
     public void TheProfileNameAndPictureComeFromFacebookAndAreCached()
     {
         Demo.Start();
+        Assert.False(FacebookManager.Instance.HasReadPermissions);
         Environment.SetEnvironmentVariable("ARCADE_FB_USER", "fb1:Alice");
         Session.Run("click Demo/LogInWithReadPermissions");
         Session.Run("wait 0.5");

@@ -190,7 +190,7 @@ namespace Lanretor.Config
 						return value <= cur;
 					// The exact rule for a float needs a tolerance, because screen DPI is rarely
 					// equal to the parsed value bit for bit.
-					return Mathf.Abs(value - cur) < Mathf.Epsilon;
+					return Mathf.Approximately(value, cur);
 				}
 				else return false;
 			}

@@ -50,10 +50,10 @@ namespace Lanretor.Data
 			
 			//Load file if exists
 			if (File.Exists (filePath)) {
-				DateTime creationTime = File.GetCreationTime(filePath);
+				DateTime writeTime = File.GetLastWriteTime(filePath);
 				
 				//Load and return if found
-				if ((DateTime.Now - creationTime).TotalMilliseconds < expiryTime || expiryTime == 0) {
+				if ((DateTime.Now - writeTime).TotalMilliseconds < expiryTime || expiryTime == 0) {
 					byte[] data = File.ReadAllBytes (filePath);
 					Texture2D result = new Texture2D (width, height, TextureFormat.ARGB32, false);
 					result.LoadImage (data);
@@ -115,7 +115,7 @@ namespace Lanretor.Data
 			Print("Saving binary data file: " + filePath);
 			
 			//Save
-			using (FileStream file = File.Open (filePath, FileMode.OpenOrCreate)) {
+			using (FileStream file = File.Open (filePath, FileMode.Create)) {
 				Print("File opened/created");
 				
 				BinaryFormatter bf = new BinaryFormatter ();

@@ -122,10 +122,10 @@ namespace Lanretor.PlayFab
 
 					if (File.Exists(filePath))
 					{
-						// File age is taken from its creation time, and lastUpdateTime is set to
+						// File age is taken from its last write time, and lastUpdateTime is set to
 						// that time so the memory copy expires when the file does.
-						DateTime creationDate = File.GetCreationTime(filePath);
-						double timeDiff = (currentDate - creationDate).TotalSeconds;
+						DateTime writeDate = File.GetLastWriteTime(filePath);
+						double timeDiff = (currentDate - writeDate).TotalSeconds;
 
 						if (timeDiff < cacheDuration)
 						{
@@ -137,7 +137,7 @@ namespace Lanretor.PlayFab
 								Print("Found cached gift data");
 
 								_isFetching 			= false;
-								lastUpdateTime 			= creationDate;
+								lastUpdateTime 			= writeDate;
 
 								IngestGiftData(jsonData);
 								
@@ -224,13 +224,13 @@ namespace Lanretor.PlayFab
 			Dictionary<string, object> dict = Json.Deserialize(jsonData) as Dictionary<string, object>;
 
 			object giftsData;
-			if (dict.TryGetValue("gifts", out giftsData))
+			if (dict != null && dict.TryGetValue("gifts", out giftsData) && giftsData is List<object>)
 			{
 				foreach (object giftData in (giftsData as List<object>))
 				{
 					Dictionary<string, object> parsedGiftData = giftData as Dictionary<string, object>;
 
-					if (MeetsMinimumVersionRequirement(parsedGiftData))
+					if (parsedGiftData != null && MeetsMinimumVersionRequirement(parsedGiftData))
 					{
 						PlayFabGift gift = new PlayFabGift(parsedGiftData);
 						gifts.Add(gift);

@@ -1105,9 +1105,9 @@ namespace Lanretor.PlayFab
 						string filePath = nameDirectoryPath + "/" + playFabId + ".txt";
 						if (File.Exists(filePath))
 						{
-								DateTime fileCreationTime = File.GetCreationTime(filePath);
+								DateTime fileWriteTime = File.GetLastWriteTime(filePath);
 								DateTime currentTime = DateTime.Now;
-								TimeSpan difference = currentTime - fileCreationTime;
+								TimeSpan difference = currentTime - fileWriteTime;
 								if (difference.TotalDays < 31)
 								{
 										string name = File.ReadAllText(filePath);
@@ -1206,9 +1206,9 @@ namespace Lanretor.PlayFab
 						string filePath = photoDirectoryPath + "/" + socialScore.playFabId + "_" + width + "x" + height + ".png";
 						if (File.Exists(filePath))
 						{
-								DateTime fileCreationTime = File.GetCreationTime(filePath);
+								DateTime fileWriteTime = File.GetLastWriteTime(filePath);
 								DateTime currentTime = DateTime.Now;
-								TimeSpan difference = currentTime - fileCreationTime;
+								TimeSpan difference = currentTime - fileWriteTime;
 								if (difference.TotalDays < 8)
 								{
 										byte[] photoData = File.ReadAllBytes(filePath);
@@ -1266,9 +1266,9 @@ namespace Lanretor.PlayFab
 						string filePath = photoDirectoryPath + "/" + playFabId + "_" + width + "x" + height + ".png";
 						if (File.Exists(filePath))
 						{
-								DateTime fileCreationTime = File.GetCreationTime(filePath);
+								DateTime fileWriteTime = File.GetLastWriteTime(filePath);
 								DateTime currentTime = DateTime.Now;
-								TimeSpan difference = currentTime - fileCreationTime;
+								TimeSpan difference = currentTime - fileWriteTime;
 								if (difference.TotalDays < 8)
 								{
 										byte[] photoData = File.ReadAllBytes(filePath);

@@ -108,10 +108,10 @@ namespace Lanretor.PlayFab
 
 				// attempt to load cache
 				if(System.IO.File.Exists(filePath)) {
-					// Cache age is measured from the file's creation time, which becomes
+					// Cache age is measured from the file's last write time, which becomes
 					// lastUpdateTime when the cache is used.
-					DateTime fileCreationDate = System.IO.File.GetCreationTime(filePath);
-					timeDifference = ((currentDate - fileCreationDate).TotalSeconds);
+					DateTime fileWriteDate = System.IO.File.GetLastWriteTime(filePath);
+					timeDifference = ((currentDate - fileWriteDate).TotalSeconds);
 
 					if(timeDifference < cacheDuration) {
 						string loadString = (string)Lanretor.Data.FileHelper.LoadBinaryData(Lanretor.Data.DirectoryType.TemporaryCache, cacheDirectory, configFileName);
@@ -119,7 +119,7 @@ namespace Lanretor.PlayFab
 						if(!string.IsNullOrEmpty(loadString)) {
 							Print("Found cached promo data");
 							_isFetching = false;
-							lastUpdateTime = fileCreationDate;
+							lastUpdateTime = fileWriteDate;
 							IngestPromoData(loadString);
 							RefreshActivePromoSets(currentDate);
 							foreach(PlayFabPromoItemSet promoSet in activePromos) {
@@ -142,9 +142,10 @@ namespace Lanretor.PlayFab
 					lastUpdateTime = currentDate;
 					string JSONscript;
 					if(data.TryGetValue(titleDataKey, out JSONscript)) {
-						// Saved before parsing, so malformed JSON is still cached and reloaded
-						// until it expires.
-						Lanretor.Data.FileHelper.SaveBinaryData(Lanretor.Data.DirectoryType.TemporaryCache, cacheDirectory, configFileName, JSONscript);
+						// Saved only when it parses as an object, so malformed JSON is not cached.
+						if(MiniJSON.Json.Deserialize(JSONscript) is Dictionary<string, object>) {
+							Lanretor.Data.FileHelper.SaveBinaryData(Lanretor.Data.DirectoryType.TemporaryCache, cacheDirectory, configFileName, JSONscript);
+						}
 						IngestPromoData(JSONscript);
 						RefreshActivePromoSets(currentDate);
 						foreach(PlayFabPromoItemSet promoSet in activePromos) {
@@ -203,8 +204,8 @@ namespace Lanretor.PlayFab
 					promoSet.activeItems.AddRange(actives);
 					int total = promoSet.items.Count;
 					// Resume one past the last index the delegate reports for this set, wrapping;
-					// an empty items list would make this modulo throw.
-					int startIndex = (_delegate.GetLastActiveItemIndex(promoSet.setID) + 1) % total;
+					// an empty items list starts at 0 and adds nothing.
+					int startIndex = total == 0 ? 0 : (_delegate.GetLastActiveItemIndex(promoSet.setID) + 1) % total;
 					Print("start index: " + startIndex + " total: " + total);
 					int alreadyActive = promoSet.activeItems.Count;
 					Print("already active: " + alreadyActive + " limit: " + promoSet.showCount);
@@ -474,9 +475,10 @@ namespace Lanretor.PlayFab
 				else if(set.repeatMode == PromoRepeatMode.DayInterval) {
 
 					int interval = 1; // one day per cycle
-					// Sets whose schedule does not parse as an integer fall through and are added
-					// with no cycle dates set; an interval of 0 would throw on the division below.
-					if(int.TryParse(set.repeatSchedule, out interval)) {
+					// A schedule that does not parse as an integer keeps the one-day interval; a
+					// set with an interval of 0 is added with no cycle dates set.
+					if(!int.TryParse(set.repeatSchedule, out interval)) { interval = 1; }
+					if(interval != 0) {
 						int daysDiff;
 						// Truncates to whole days since the start date, then rounds down to a
 						// multiple of the interval, e.g. 10 days with interval 3 gives a cycle
@@ -487,9 +489,9 @@ namespace Lanretor.PlayFab
 						DateTime chosenStartDate = set.startDate.AddDays(daysBack);
 						chosenStartDate = new DateTime(chosenStartDate.Year, chosenStartDate.Month, chosenStartDate.Day, 0, 0, 0);
 
-						// Dates before startDate give a negative day count, and the resulting
-						// cycle start lands on or before startDate.
-						if(chosenStartDate < set.startDate) { continue; }
+						// The cycle start is truncated to midnight, so it is compared with the start
+						// date's day; a start date with a time of day keeps its first cycle.
+						if(chosenStartDate < set.startDate.Date) { continue; }
 
 						DateTime chosenEndDate = chosenStartDate.AddSeconds(set.showDuration);
 						if(date > chosenEndDate) { continue; }
@@ -519,9 +521,9 @@ namespace Lanretor.PlayFab
 			availablePromoItems.Clear();
 			availablePromoItemsDict.Clear();
 			availablePromoSets.Clear();
-			// The result is assumed to be a JSON object; a top-level array or invalid text leaves
-			// this null and the lookups below throw.
+			// A top-level array or invalid text leaves this null, and nothing is ingested.
 			Dictionary<string, object> serverResult = MiniJSON.Json.Deserialize(jsonData) as Dictionary<string, object>;
+			if(serverResult == null) { return; }
 
 			// fetch all available items
 			object obj;
@@ -538,8 +540,8 @@ namespace Lanretor.PlayFab
 
 			// add them all to the dictionary for easy lookup
 			foreach(PlayFabPromoItem item in availablePromoItems) {
-				// Duplicate productIDs make Add throw, which stops ingestion partway through.
-				availablePromoItemsDict.Add(item.productID, item);
+				// A duplicate productID keeps the last item listed with it.
+				availablePromoItemsDict[item.productID] = item;
 			}
 
 			// fetch all available sets

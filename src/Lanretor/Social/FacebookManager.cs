@@ -96,7 +96,8 @@ namespace Lanretor.Social
 
 		public bool HasPermission(string permission)
 		{
-			// Reads the permissions of the current access token, so this expects a logged-in user.
+			// Reads the permissions of the current access token; with no user logged in there is none.
+			if (AccessToken.CurrentAccessToken == null) return false;
 			foreach (string currentPermission in AccessToken.CurrentAccessToken.Permissions)
 			{
 				if (permission == currentPermission) return true;
@@ -518,7 +519,7 @@ namespace Lanretor.Social
 			string filePath = cacheFolderPath + "/" + user.id + ".png";
 			if (File.Exists(filePath)) 
 			{
-				DateTime lastWriteDate = File.GetCreationTime(filePath);
+				DateTime lastWriteDate = File.GetLastWriteTime(filePath);
 				// A cached file under 8 days old is reused, e.g. one 7.9 days old is read from
 				// disk and one 8.0 days old is downloaded again.
 				if ((DateTime.Now - lastWriteDate).TotalDays < 8)
