@@ -45,9 +45,8 @@ namespace CoinDozer {
 			SpawnInitial();
 			// Without save data the machine keeps its default phase and SpawnInitial spawns
 			// nothing.
-			if (Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData != null
-			    ) {
-				coinDozerMachine.SetInitialTime(Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.LerpTime);
+			if (AccountManager.Instance.SaveData != null) {
+				coinDozerMachine.SetInitialTime(AccountManager.Instance.SaveData.LerpTime);
 			}
 		}
 
@@ -60,14 +59,14 @@ namespace CoinDozer {
 		protected override void InitGameScene () {
 			base.InitGameScene();
 
-			Lanretor.Util.SingletonBehaviour<EventManager>.Instance.AddListener<OnDropGiantCoinEvent>(OnDropGiantCoin);
+			EventManager.Instance.AddListener<OnDropGiantCoinEvent>(OnDropGiantCoin);
 			// Forces standard gravity for this scene, replacing whatever value an earlier scene
 			// left.
 			Physics.gravity = new Vector3(0, -9.81f, 0f);
 		}
 
 		void OnDestroy() {
-			Lanretor.Util.SingletonBehaviour<EventManager>.Instance.RemoveListener<OnDropGiantCoinEvent>(OnDropGiantCoin);
+			EventManager.Instance.RemoveListener<OnDropGiantCoinEvent>(OnDropGiantCoin);
 		}
 		
 		void OnDropGiantCoin(OnDropGiantCoinEvent onDropGiantCoinEvent) {
@@ -75,13 +74,13 @@ namespace CoinDozer {
 		}
 
 		public void SpawnInitial() {
-			if (Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData == null) {
+			if (AccountManager.Instance.SaveData == null) {
 				return;
 			}
 			// A non-empty saved item list restores the previous machine layout; otherwise the
 			// default layout is spawned.
-			if (Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.CoinDozerItems.Count > 0) {
-				initialCoinSpawner.Spawn(Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.CoinDozerItems);
+			if (AccountManager.Instance.SaveData.CoinDozerItems.Count > 0) {
+				initialCoinSpawner.Spawn(AccountManager.Instance.SaveData.CoinDozerItems);
 			} else {
 				initialCoinSpawner.Spawn();
 			}
@@ -105,7 +104,7 @@ namespace CoinDozer {
 
 		protected override void CollectData() {
 			base.CollectData();
-			Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.LerpTime = coinDozerMachine.GetLerpTime();
+			AccountManager.Instance.SaveData.LerpTime = coinDozerMachine.GetLerpTime();
 
 		}
 
@@ -145,7 +144,7 @@ namespace CoinDozer {
 			Grid.coinManager.UseCoin(coinsToUse);
 			coinsSpent += coinsToUse;
 
-			Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.SetStat("CP_Play", 1);
+			AccountManager.Instance.SaveData.SetStat("CP_Play", 1);
 			Grid.achievementReporter.CheckStat("CP_Play");
 		}
 
@@ -159,7 +158,7 @@ namespace CoinDozer {
 			if (simultaneousCounter.IsRunning) {
 				simultaneousCoinCount++;
 				if (simultaneousCoinCount == 10) {
-					Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.SetStat("CP_Coins_Simultaneous", 1);
+					AccountManager.Instance.SaveData.SetStat("CP_Coins_Simultaneous", 1);
 					Grid.achievementReporter.CheckStat("CP_Coins_Simultaneous");
 				}
 			} else {
@@ -179,9 +178,9 @@ namespace CoinDozer {
 			int prizeValue = 0;
 			if (item.isPrize) {
 				ShowPrizeEffect();
-				GameObject earnEffect = GameObject.Instantiate(earnPrefab);
+				GameObject.Instantiate(earnPrefab);
 				// A prize already owned is turned into the duplicate coin reward instead.
-				if (Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.HasCollectedPrize(item.key)) {
+				if (AccountManager.Instance.SaveData.HasCollectedPrize(item.key)) {
 					int prizeReward = Grid.rewardsManager.duplicatePrizeReward;
 					// currency spawner
 					PACurrencySpawner.Instance.SpawnDaily(
@@ -214,31 +213,31 @@ namespace CoinDozer {
 
 
 			if (item.key == "GiantCoin") {
-				Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_Giant_Coins_Earned", 1);
+				AccountManager.Instance.SaveData.IncrementStat("CP_Giant_Coins_Earned", 1);
 				Grid.achievementReporter.CheckStat("CP_Giant_Coins_Earned");
 			}
 			// Adds the item's own value, so prizes add their value even when no coins were paid.
-			Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_Coins_Earned", item.value);
+			AccountManager.Instance.SaveData.IncrementStat("CP_Coins_Earned", item.value);
 			Grid.achievementReporter.CheckStat("CP_Coins_Earned");
 		}
 
-		void ShowEarnEffect(int value, Transform transform) {
+		void ShowEarnEffect(int value, Transform itemTransform) {
 			GameObject coinBanner = GameObject.Instantiate(coinBannerPrefab);
 
-			Vector3 position = transform.position;
+			Vector3 position = itemTransform.position;
 			// The banner is placed at a fixed height and never further in z than minimumHeight,
 			// keeping it visible.
 			position.y = minimumHeight.position.y;
-			position.z = Mathf.Min(minimumHeight.position.z, transform.position.z);
+			position.z = Mathf.Min(minimumHeight.position.z, itemTransform.position.z);
 			CoinBanner banner = coinBanner.GetComponent<CoinBanner>();
 			banner.EarnBigAt(bannerParent, position, Quaternion.identity, Vector3.one, value);
 			coinBanner.transform.localRotation = Quaternion.identity;
 		}
 
 		void ShowPrizeEffect() {
-			GameObject prizePrefab = GameObject.Instantiate(prizeEffectPrefab);
-			prizePrefab.transform.position = spawnPoint.position;
-			prizePrefab.transform.SetParent(uiCanvas, false);
+			GameObject prizeEffect = GameObject.Instantiate(prizeEffectPrefab);
+			prizeEffect.transform.position = spawnPoint.position;
+			prizeEffect.transform.SetParent(uiCanvas, false);
 		}
 
 		public void ToggleCheatPanel() {
@@ -263,23 +262,23 @@ namespace CoinDozer {
 			// check.
 			if (powerup.HasStock()) {
 				powerup.Use(1);
-				Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("Powerup_Used", 1);
+				AccountManager.Instance.SaveData.IncrementStat("Powerup_Used", 1);
 				Grid.achievementReporter.CheckStat("Powerup_Used");
 				switch(powerup.powerupType) {
 					case PowerupType.CP_CoinWall:
-						Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_CoinWall_Used", 1);
+						AccountManager.Instance.SaveData.IncrementStat("CP_CoinWall_Used", 1);
 						Grid.achievementReporter.CheckStat("CP_CoinWall_Used");
 						break;
 					case PowerupType.CP_Bonus:
-						Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_Bonus_Used", 1);
+						AccountManager.Instance.SaveData.IncrementStat("CP_Bonus_Used", 1);
 						Grid.achievementReporter.CheckStat("CP_Bonus_Used");
 						break;
 					case PowerupType.CP_Shake:
-						Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_Shake_Used", 1);
+						AccountManager.Instance.SaveData.IncrementStat("CP_Shake_Used", 1);
 						Grid.achievementReporter.CheckStat("CP_Shake_Used");
 						break;
 					case PowerupType.CP_GiantCoin:
-						Lanretor.Util.SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("CP_GiantCoin_Used", 1);
+						AccountManager.Instance.SaveData.IncrementStat("CP_GiantCoin_Used", 1);
 						Grid.achievementReporter.CheckStat("CP_GiantCoin_Used");
 						break;
 				}
@@ -316,9 +315,7 @@ namespace CoinDozer {
 		public void ShowNoPowerupsWarning(PowerupType powerupType) {
 			// The cast assumes the NoPowerupsWarning group is a NoPowerUpWarningModalGroup; a
 			// missing group gives null here.
-			NoPowerUpWarningModalGroup modal = (NoPowerUpWarningModalGroup)Grid.modalManager.modalGroupList.Find((ModalGroup matching) => {
-				return matching.groupType == ModalGroupType.NoPowerupsWarning;
-			});
+			NoPowerUpWarningModalGroup modal = (NoPowerUpWarningModalGroup)Grid.modalManager.modalGroupList.Find(matching => matching.groupType == ModalGroupType.NoPowerupsWarning);
 			modal.SetPowerupType(powerupType);
 			Grid.modalManager.ShowModal(ModalGroupType.NoPowerupsWarning);
 		}

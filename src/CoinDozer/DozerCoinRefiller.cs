@@ -45,12 +45,12 @@ namespace CoinDozer {
 		}
 
 		void SpawnCoin(Vector3 position) {
-			GameObject gameObject = GameObject.Instantiate(coinData.itemObject.gameObject);
-			gameObject.transform.position = this.transform.TransformPoint(position);
+			GameObject coin = GameObject.Instantiate(coinData.itemObject.gameObject);
+			coin.transform.position = this.transform.TransformPoint(position);
 			// Coins start straight so they land flat.
-			gameObject.transform.rotation = Quaternion.identity; // should always start straight.
-			gameObject.transform.SetParent(itemParent.transform);
-			DozerItem dozerItem = gameObject.AddComponent<DozerItem>();
+			coin.transform.rotation = Quaternion.identity; // should always start straight.
+			coin.transform.SetParent(itemParent.transform);
+			DozerItem dozerItem = coin.AddComponent<DozerItem>();
 			dozerItem.key = coinData.key;
 			dozerItem.value = coinData.value;
 		}

@@ -24,18 +24,18 @@ namespace CoinDozer {
 			List<PrizeItem> prizeItems = itemData.itemList.FindAll(x => x.isPrize == true);
 			for (int i = 0; i < qty; i++) {
 				int itemIndex = Random.Range (0, prizeItems.Count);
-				GameObject gameObject = GameObject.Instantiate(prizeItems [itemIndex].itemObject.gameObject);
-				Renderer renderer = gameObject.GetComponent<Renderer> ();
+				GameObject prize = GameObject.Instantiate(prizeItems [itemIndex].itemObject.gameObject);
+				Renderer renderer = prize.GetComponent<Renderer> ();
 				// Each prize is raised by half its height and the raise accumulates, so a batch
 				// stacks upward.
 				position.Set (position.x, position.y + renderer.bounds.size.y / 2, position.z);
-				gameObject.transform.position = position;
+				prize.transform.position = position;
 				// A zero rotation keeps the prefab's own rotation.
 				if (rotation != Vector3.zero) {
-					gameObject.transform.rotation = Quaternion.Euler(rotation);
+					prize.transform.rotation = Quaternion.Euler(rotation);
 				}
-				gameObject.transform.SetParent (parent);
-				DozerItem dozerItem = gameObject.AddComponent<DozerItem> ();
+				prize.transform.SetParent (parent);
+				DozerItem dozerItem = prize.AddComponent<DozerItem> ();
 				dozerItem.key = prizeItems [itemIndex].key;
 				dozerItem.isPrize = prizeItems [itemIndex].isPrize;
 				dozerItem.value = prizeItems [itemIndex].value;
@@ -46,14 +46,14 @@ namespace CoinDozer {
 			// Needs an entry keyed GiantCoin in itemData or this throws.
 			PrizeItem giantCoinPrizeItem = itemData.itemList.Find(x => x.key == "GiantCoin");
 			Vector3 position = RandomVectorBetween (spawnMinPosition, spawnMaxPosition);
-			GameObject gameObject = GameObject.Instantiate(giantCoinPrizeItem.itemObject.gameObject);
-			gameObject.transform.position = this.transform.TransformPoint(position);
-			gameObject.transform.rotation = Quaternion.identity;
-			gameObject.transform.SetParent (itemParent.transform);
-			DozerItem dozerItem = gameObject.AddComponent<DozerItem> ();
+			GameObject giantCoin = GameObject.Instantiate(giantCoinPrizeItem.itemObject.gameObject);
+			giantCoin.transform.position = this.transform.TransformPoint(position);
+			giantCoin.transform.rotation = Quaternion.identity;
+			giantCoin.transform.SetParent (itemParent.transform);
+			DozerItem dozerItem = giantCoin.AddComponent<DozerItem> ();
 			dozerItem.key = giantCoinPrizeItem.key;
 			dozerItem.value = giantCoinPrizeItem.value;
-			AudioSource audioSource = gameObject.GetComponent<AudioSource>();
+			AudioSource audioSource = giantCoin.GetComponent<AudioSource>();
 
 			if (audioSource != null) {
 				Grid.soundManager.PlaySingle(audioSource, "cp_bigcoin_spawn", 1f, false);

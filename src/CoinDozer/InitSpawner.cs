@@ -52,10 +52,10 @@ namespace CoinDozer
 
 		void SpawnItem(PrizeItem item, Vector3 position, Quaternion rotation)
 		{
-			GameObject gameObject = Instantiate(item.itemObject.gameObject, position, rotation);
-			gameObject.name = item.key;
-			gameObject.transform.SetParent(itemParent.transform);
-			DozerItem dozerItem = gameObject.AddComponent<DozerItem>();
+			GameObject spawned = Instantiate(item.itemObject.gameObject, position, rotation);
+			spawned.name = item.key;
+			spawned.transform.SetParent(itemParent.transform);
+			DozerItem dozerItem = spawned.AddComponent<DozerItem>();
 			dozerItem.key = item.key;
 			dozerItem.value = item.value;
 			dozerItem.isPrize = item.isPrize;

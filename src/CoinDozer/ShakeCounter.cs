@@ -10,7 +10,7 @@ namespace CoinDozer
     {
         public int shakeCount = 3;
         /// <summary>
-        /// Not used by any of the code shown.
+        /// Not used.
         /// </summary>
         private int shakeCounter;
         private StockCounter stockCounter;
