@@ -149,7 +149,7 @@ namespace Lanretor.Data
         /// </summary>
         public void ResetData(int slotNumber, Action<DataManager, SaveData, DataFile> callback = null)
         {
-            CreateData(slotNumber, delegate(DataManager m_lambda, SaveData saveData, DataFile dataFile){
+            CreateData(slotNumber, delegate(DataManager manager, SaveData saveData, DataFile dataFile){
                 this.SaveData(slotNumber, savedCallback:callback);
             });
         }

@@ -27,9 +27,9 @@ namespace Lanretor.Data
 		}
 
 		/// <summary>
-		/// Loads the texture2 d from disk.  If not found, returns null.
+		/// Loads the Texture2D from disk.  If not found, returns null.
 		/// </summary>
-		/// <returns>The texture2 d.</returns>
+		/// <returns>The Texture2D.</returns>
 		/// <param name="directory">Directory.</param>
 		/// <param name="subDirectory">Sub directory.</param>
 		/// <param name="fileName">File name.</param>
@@ -43,7 +43,7 @@ namespace Lanretor.Data
 			
 			//Path
 			string path = GetPath (directory) + "/" + subDirectory;
-			CreateDirectoryIfNotExistsVoid(path);
+			CreateDirectoryIfNotExists(path);
 			
 			//File path
 			string filePath = path + "/" + fileName;
@@ -75,7 +75,7 @@ namespace Lanretor.Data
 			
 			//Path
 			string path = GetPath (directory) + "/" + subDirectory;
-			CreateDirectoryIfNotExistsVoid(path);
+			CreateDirectoryIfNotExists(path);
 			
 			//File path
 			string filePath = path + "/" + fileName;
@@ -107,7 +107,7 @@ namespace Lanretor.Data
 			
 			//Path
 			string path = GetPath (directory) + "/" + subDirectory;
-			CreateDirectoryIfNotExistsVoid(path);
+			CreateDirectoryIfNotExists(path);
 			
 			//File path
 			string filePath = path + "/" + fileName;
@@ -186,7 +186,7 @@ namespace Lanretor.Data
 			return File.Exists(filePath);
 		}	
 		
-		private static void CreateDirectoryIfNotExistsVoid(string directoryPath)
+		private static void CreateDirectoryIfNotExists(string directoryPath)
 		{
 			if (!Directory.Exists(directoryPath)) {
 				Print("Creating directory: " + directoryPath);

@@ -124,7 +124,7 @@ namespace Lanretor.Data
 			PreSerialize();
 		}
 		[OnSerialized()]
-		protected virtual void DidSerialize (StreamingContext sContext)
+		protected virtual void DidSerialize (StreamingContext sc)
 		{
 			PostSerialize();
 		}

@@ -89,7 +89,7 @@ namespace Lanretor.PlayFab
 			_isFetching = true;
 
 			_playFabManager.FetchTime(
-				delegate(PlayFabManager m_lambda, DateTime time)
+				delegate(PlayFabManager manager, DateTime time)
 				{
 					// Server time is converted to local time because it is compared with
 					// lastUpdateTime and file creation times, which are local.
@@ -155,7 +155,7 @@ namespace Lanretor.PlayFab
 
 					_playFabManager.FetchTitleData(
 						new List<string> { titleDataKey },
-						delegate(PlayFabManager m_lambda2, Dictionary<string, string> data)
+						delegate(PlayFabManager manager, Dictionary<string, string> data)
 						{						
 							// The timestamp is set before the key is checked, so a response
 							// without the key still marks the data as refreshed while gifts stays
@@ -190,7 +190,7 @@ namespace Lanretor.PlayFab
 									errorCallback(this, error);
 							}
 						},
-						delegate(PlayFabManager m_lambda2, string error)
+						delegate(PlayFabManager manager, string error)
 						{
 							Print("Error while fetching title data for gifts: " + error);
 
@@ -200,7 +200,7 @@ namespace Lanretor.PlayFab
 								errorCallback(this, error);
 						});
 				},
-				delegate(PlayFabManager m_lambda, string error)
+				delegate(PlayFabManager manager, string error)
 				{
 					Print("Error while fetching time for gift items: " + error);
 

@@ -359,7 +359,7 @@ namespace Lanretor.PlayFab
 						}
 				}
 
-				void OnFacebookLogOut(FacebookManager fFacebookManager)
+				void OnFacebookLogOut(FacebookManager facebookManager)
 				{
 			  		// After a Facebook logout the player falls back to a device-id session, and
 			  		// the Facebook id is cleared first so it no longer reports the old user.
@@ -1043,9 +1043,9 @@ namespace Lanretor.PlayFab
 						// The chain runs one request after another: board, own name, friends list.
 						// Any failure goes to errorCallback and no result is delivered.
 						FetchLeaderboardFeaturedScores(name, true,
-						(PlayFabManager m1,List<PlayerLeaderboardEntry> entries) => {
-								FetchProfileName(PlayFabId, (PlayFabManager m2, string playerName) => {	   
-										FetchFriendsList((PlayFabManager m3, List<FriendInfo> friends) => {
+						(PlayFabManager manager,List<PlayerLeaderboardEntry> entries) => {
+								FetchProfileName(PlayFabId, (PlayFabManager manager, string playerName) => {	   
+										FetchFriendsList((PlayFabManager manager, List<FriendInfo> friends) => {
 												List<PlayFabFacebookScore> processedResults = new List<PlayFabFacebookScore>();
 												foreach (PlayerLeaderboardEntry entry in entries)
 												{

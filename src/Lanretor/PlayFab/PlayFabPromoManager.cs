@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Lanretor.Data;
 
 namespace Lanretor.PlayFab
 {
@@ -49,7 +50,7 @@ namespace Lanretor.PlayFab
 				_playFabManager = gameObject.GetComponent<PlayFabManager> ();
 			}
 			if (_playFabManager == null) {
-				_playFabManager = Util.SingletonBehaviour<PlayFabManager>.Instance;
+				_playFabManager = PlayFabManager.Instance;
 			}
 		}
 	
@@ -77,7 +78,7 @@ namespace Lanretor.PlayFab
 			// fetch is pending is rejected; every exit path below resets it.
 			_isFetching = true;
 
-			_playFabManager.FetchTime (delegate(PlayFabManager m_lambda, DateTime time) {
+			_playFabManager.FetchTime (delegate(PlayFabManager manager, DateTime time) {
 				DateTime currentDate = time.ToLocalTime();
 
 				// lastUpdateTime defaults to DateTime.MinValue, so the first fetch never uses the
@@ -114,7 +115,7 @@ namespace Lanretor.PlayFab
 					timeDifference = ((currentDate - fileWriteDate).TotalSeconds);
 
 					if(timeDifference < cacheDuration) {
-						string loadString = (string)Lanretor.Data.FileHelper.LoadBinaryData(Lanretor.Data.DirectoryType.TemporaryCache, cacheDirectory, configFileName);
+						string loadString = (string)FileHelper.LoadBinaryData(DirectoryType.TemporaryCache, cacheDirectory, configFileName);
 						// An empty or unreadable cache file falls through to a fresh download.
 						if(!string.IsNullOrEmpty(loadString)) {
 							Print("Found cached promo data");
@@ -135,18 +136,18 @@ namespace Lanretor.PlayFab
 				// fetch new data if not cached
 				Print("Fetching new promo configuration");
 				_playFabManager.FetchTitleData(new List<string>() { titleDataKey },
-				delegate(PlayFabManager m_lambda2, Dictionary<string, string> data) {
+				delegate(PlayFabManager manager, Dictionary<string, string> data) {
 
 					// Stamped even when the key is missing from the result, though no sets are
 					// ingested in that case.
 					lastUpdateTime = currentDate;
-					string JSONscript;
-					if(data.TryGetValue(titleDataKey, out JSONscript)) {
+					string jsonString;
+					if(data.TryGetValue(titleDataKey, out jsonString)) {
 						// Saved only when it parses as an object, so malformed JSON is not cached.
-						if(MiniJSON.Json.Deserialize(JSONscript) is Dictionary<string, object>) {
-							Lanretor.Data.FileHelper.SaveBinaryData(Lanretor.Data.DirectoryType.TemporaryCache, cacheDirectory, configFileName, JSONscript);
+						if(MiniJSON.Json.Deserialize(jsonString) is Dictionary<string, object>) {
+							FileHelper.SaveBinaryData(DirectoryType.TemporaryCache, cacheDirectory, configFileName, jsonString);
 						}
-						IngestPromoData(JSONscript);
+						IngestPromoData(jsonString);
 						RefreshActivePromoSets(currentDate);
 						foreach(PlayFabPromoItemSet promoSet in activePromos) {
 							RefreshActivePromoItems(promoSet);
@@ -162,13 +163,13 @@ namespace Lanretor.PlayFab
 						if(errorCallback != null) { errorCallback(this, error); }
 					}
 				},
-				delegate(PlayFabManager m_lambda2, string error) {
+				delegate(PlayFabManager manager, string error) {
 					Print("Error while fetching title data for promo items: " + error);
 					_isFetching = false;
 					if(errorCallback != null) { errorCallback(this, error); }
 				});
 			},
-			delegate(PlayFabManager m_lambda, string error) {
+			delegate(PlayFabManager manager, string error) {
 				Print("Error while fetching time for promo items: " + error);
 				_isFetching = false;
 				if(errorCallback != null) { errorCallback(this, error); }
