@@ -28,8 +28,7 @@ namespace Lanretor.Data
 					return System.Convert.ToBase64String(hashArray);
 				}
 				// Gives 40 lowercase hex characters for the 20-byte SHA-1 result.
-				var hashString = hashArray.Aggregate(string.Empty, (s, e) => s + string.Format("{0:x2}", e), s => s);
-				return hashString;
+				return hashArray.Aggregate(string.Empty, (s, e) => s + string.Format("{0:x2}", e), s => s);
 			}
 		}
 
@@ -44,8 +43,7 @@ namespace Lanretor.Data
 
 		public static string Format<T1, T2>(SortedDictionary<T1, T2> sortedDictionary)
 		{
-			string requestStr = MiniJSON.Json.Serialize(sortedDictionary);
-			return requestStr;
+			return MiniJSON.Json.Serialize(sortedDictionary);
 		}
 
 		public static byte[] CreateRequestData(string code, string data)
@@ -55,8 +53,7 @@ namespace Lanretor.Data
 			request.Add("data", data);
 			string requestString = Format(request);
 
-			var bytes = Encoding.ASCII.GetBytes(requestString);
-			return bytes;
+			return Encoding.ASCII.GetBytes(requestString);
 		}
 
 		public static void SendRequest(string url, string json)

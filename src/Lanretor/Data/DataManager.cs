@@ -118,8 +118,7 @@ namespace Lanretor.Data
             if(dataObjects.Count < 1)
                 return null;
 
-            SaveData data = dataObjects[slotNumber];
-            return data;
+            return dataObjects[slotNumber];
         }
         public SaveData CreateSaveData(int slotNumber)
         {
@@ -137,8 +136,7 @@ namespace Lanretor.Data
                     return null;
                 }
                 Print("Creating new data of type: " + file.type);
-                SaveData data = (SaveData)Activator.CreateInstance(System.Type.GetType(file.type));
-                return data;
+                return (SaveData)Activator.CreateInstance(System.Type.GetType(file.type));
             }
             return null;
         }
