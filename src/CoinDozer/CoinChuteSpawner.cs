@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Lanretor.Util;
 using Lanretor.Recycler;
 
 namespace CoinDozer
