@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Lanretor;
 using Lanretor.Data;
-using Lanretor.Util;
 using Lanretor.Config;
 
 namespace Lanretor.PlayFab
