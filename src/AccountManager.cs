@@ -14,17 +14,17 @@ public class AccountManager: SingletonBehaviour<AccountManager>, IPlayFabSyncDel
 	/// Casts whatever is stored in the sync manager's slot to PlayerData. A null slot gives null,
 	/// which callers such as CoinManager check for.
 	/// </summary>
-	public PlayerData SaveData => (PlayerData)this._dataManager.GetSaveData(this._syncManager.saveDataSlot);
+	public PlayerData SaveData => (PlayerData)_dataManager.GetSaveData(_syncManager.saveDataSlot);
 	public bool IsInitialized
 	{
 		get
 		{
 			// Reports false until SingleAwake has fetched the sync manager.
-			if (this._syncManager == null)
+			if (_syncManager == null)
 			{
 				return false;
 			}
-			return this._syncManager.IsInitialized;
+			return _syncManager.IsInitialized;
 		}
 	}
 	#endregion
@@ -42,15 +42,15 @@ public class AccountManager: SingletonBehaviour<AccountManager>, IPlayFabSyncDel
 	protected override void SingleAwake()
 	{
 		base.SingleAwake ();
-		this._dataManager = base.GetComponent<DataManager>();
-		this._syncManager = base.GetComponent<PlayFabSyncManager>();
+		_dataManager = GetComponent<DataManager>();
+		_syncManager = GetComponent<PlayFabSyncManager>();
 
-		this._syncManager.Initialized += OnSyncManagerInit;
-		this._syncManager.Synced += OnSyncManagerSync;
+		_syncManager.Initialized += OnSyncManagerInit;
+		_syncManager.Synced += OnSyncManagerSync;
 
 		Grid.cloudSyncManager.OnResolveConflict += ResolveConflict;
 
-		this._syncManager.Delegate = this;
+		_syncManager.Delegate = this;
 	}
 
 	private void OnSyncManagerInit(PlayFabSyncManager manager)
@@ -69,12 +69,12 @@ public class AccountManager: SingletonBehaviour<AccountManager>, IPlayFabSyncDel
 
 	public void Save()
 	{
-		this._syncManager.SaveAndSync();
+		_syncManager.SaveAndSync();
 	}
 
 	public void QuietSave()
 	{
-		this._dataManager.SaveData();
+		_dataManager.SaveData();
 	}
 	#endregion
 	

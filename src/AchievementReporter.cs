@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
-using Lanretor.Util;
 using Lanretor;
 
 /// <summary>
@@ -112,9 +111,9 @@ public class AchievementReporter : MonoBehaviour
     private IEnumerator ProcessAchievements(string achievementStatKey)
     {
         // Every achievement that lists this stat is re-evaluated, including ones already reported.
-        List<AchievementData> enrtyList = achievementDataList.FindAll(x => x.statTracked.Exists(y => y.key == achievementStatKey));
+        List<AchievementData> entryList = achievementDataList.FindAll(x => x.statTracked.Exists(y => y.key == achievementStatKey));
         
-        foreach(AchievementData achievementEntry in enrtyList)
+        foreach(AchievementData achievementEntry in entryList)
         {
             if(achievementEntry != null)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanretor.Util;
 
 public class AchievementsIcon : MonoBehaviour 
 {

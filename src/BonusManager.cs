@@ -1,4 +1,3 @@
-using Lanretor.Util;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +26,7 @@ public class BonusManager : MonoBehaviour
     private bool _isStarted;
     private bool _isActivated;
     private bool _isShowing;
-    private bool _hasfinished;
+    private bool _hasFinished;
     public float prizeDuration = 5f;
 
     private List<PrizeItem> activePrizes;
@@ -172,7 +171,7 @@ public class BonusManager : MonoBehaviour
 
             // A toy the account already owns pays duplicatePrizeReward coins instead of its own
             // value; it is still passed to CollectPrize.
-            if (SingletonBehaviour<AccountManager>.Instance.SaveData.HasCollectedPrize(prize.key))
+            if (AccountManager.Instance.SaveData.HasCollectedPrize(prize.key))
             {
                 prizeCoinValue = Grid.rewardsManager.duplicatePrizeReward;
             }
@@ -281,7 +280,7 @@ public class BonusManager : MonoBehaviour
         // to true.
         ballManager.CanSpawnOnDestroy = !IsActivated;
 
-        SingletonBehaviour<AccountManager>.Instance.SaveData.IncrementStat("Bonus_Round_Played", 1);
+        AccountManager.Instance.SaveData.IncrementStat("Bonus_Round_Played", 1);
         Grid.achievementReporter.CheckStat("Bonus_Round_Played");
     }
 
@@ -312,7 +311,7 @@ public class BonusManager : MonoBehaviour
 
     public bool HasFinished
     {
-        set { _hasfinished = value; }
-        get { return _hasfinished; }
+        set { _hasFinished = value; }
+        get { return _hasFinished; }
     }
 }

@@ -176,9 +176,9 @@ public class CcClass : MonoBehaviour {
 		/// Both callbacks use the same proxy type, so failure is also signalled through
 		/// ShowVideoComplete on the second listener.
 		/// </summary>
-		public static void post_show_video(System.Action reward, System.Action faild, long delay_time) {
+		public static void post_show_video(System.Action reward, System.Action failed, long delay_time) {
 			AndroidJavaClass jc = new AndroidJavaClass("com.gamecontrol.GameManager");
-			jc.CallStatic("post_show_video", new VideoRewardListener(reward), new VideoRewardListener(faild), delay_time);
+			jc.CallStatic("post_show_video", new VideoRewardListener(reward), new VideoRewardListener(failed), delay_time);
 
 		}
 
@@ -250,7 +250,7 @@ public class CcClass : MonoBehaviour {
 		}
 
 		public static bool getStatre () {
-			while (!get_isPlayFinsh (1)) {
+			while (!get_isPlayFinish (1)) {
 				System.Threading.Thread.Sleep (1000);
 			}
 
@@ -264,7 +264,7 @@ public class CcClass : MonoBehaviour {
 
 		}
 
-		public static bool get_isPlayFinsh(int i) {
+		public static bool get_isPlayFinish(int i) {
 			AndroidJavaClass jc = new AndroidJavaClass("com.oppo.Utils.AdManager");
 			return jc.CallStatic<bool>("get_isPlayFinish", i);
 		}

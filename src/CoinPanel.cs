@@ -85,7 +85,7 @@ public class CoinPanel : MonoBehaviour, ICurrencyCallback
 
     private string GetCoinString (int coinCount)
     {
-        return Lanretor.Util.SingletonBehaviour<PAUtils>.Instance.FormatNumber(coinCount);
+        return PAUtils.Instance.FormatNumber(coinCount);
     }
 
     public void EnableBuyButton(bool enabled)

@@ -10,7 +10,7 @@ public class CoinTimer : MonoBehaviour
     public Localizer localizer;
     
     /// <summary>
-    /// These two x positions are not used by the code shown.
+    /// These two x positions are not used.
     /// </summary>
     private float coinImageXPos = 40.3f;
     private float coinImageXPosWithTimer = 13f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Util;
 using System.Collections;
 
 /// <summary>
@@ -223,8 +222,8 @@ public class CraneManager : PAGameScene, ICollectArea<CraneItem>
 		craneSpawner.DidCollect(item.gameObject);
 		// The item is destroyed below, but Destroy takes effect at end of frame, so item.key,
 		// isPrize and transform remain readable for the rest of this method.
-		GameObject cointBanner = Instantiate (earnPrefab);
-		cointBanner.transform.position = earnPosition.position;
+		GameObject earnEffect = Instantiate (earnPrefab);
+		earnEffect.transform.position = earnPosition.position;
 		//Destroy item gameobject
 		Destroy(item.gameObject);
 
@@ -294,13 +293,13 @@ public class CraneManager : PAGameScene, ICollectArea<CraneItem>
 		particle.transform.SetParent(collectedPoint.transform);
 	}
 
-	void ShowEarnEffect(int value, Transform transform)
+	void ShowEarnEffect(int value, Transform parent)
 	{
 		GameObject coinBanner = Instantiate(coinBannerPrefab);
-		CoinBanner component = coinBanner.GetComponent<CoinBanner>();
-		component.GetComponent<CoinBanner>().Resize(128);
-		component.EarnBigAt(transform, collectedPoint.transform, value);	
-		component.transform.localRotation = Quaternion.identity;
+		CoinBanner banner = coinBanner.GetComponent<CoinBanner>();
+		banner.Resize(128);
+		banner.EarnBigAt(parent, collectedPoint.transform, value);	
+		banner.transform.localRotation = Quaternion.identity;
 	}
 
 	void ShowPrizeEffect()

@@ -7,7 +7,7 @@ public class DailyRewardList : ScriptableObject
 {
     public List<DailyRewardData> dailyList;
     /// <summary>
-    /// Not used by any of the code shown.
+    /// Not used.
     /// </summary>
     private Hashtable rewardDefTable;
     

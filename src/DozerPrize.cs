@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 
 /// <summary>
 /// Moves the object onto the Prize layer on its first contact with floor, coin or another prize.

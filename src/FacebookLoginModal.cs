@@ -1,6 +1,5 @@
 using UnityEngine;
 using Lanretor.Social;
-using Lanretor.Util;
 
 /// <summary>
 /// Asks the player to sign in with Facebook; confirming starts the login and closes the modal.
@@ -10,7 +9,7 @@ public class FacebookLoginModal : BaseModal
 	public override void Confirm()
 	{
 		base.Confirm();
-		SingletonBehaviour<FacebookManager>.Instance.LogInWithReadPermissions();
+		FacebookManager.Instance.LogInWithReadPermissions();
 		Close();
 	}
 }

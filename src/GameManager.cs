@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Lanretor.Util;
 using PocketArcade;
 
 /// <summary>
@@ -123,7 +122,7 @@ public class GameManager : MonoBehaviour
 
 	void EndSession()
 	{
-		AccountManager account = SingletonBehaviour<AccountManager>.Instance;
+		AccountManager account = AccountManager.Instance;
 		if (account.SaveData == null)
 		{
 			return;

@@ -39,11 +39,11 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	
 	protected void Awake()
 	{
-		_playFabManager = SingletonBehaviour<PlayFabManager>.Instance;
-		_purchaseManager = SingletonBehaviour<PurchaseManager>.Instance;
-		_facebookManager = SingletonBehaviour<FacebookManager>.Instance;
-		_dataManager = SingletonBehaviour<DataManager>.Instance;
-		_syncManager = SingletonBehaviour<PlayFabSyncManager>.Instance;
+		_playFabManager = PlayFabManager.Instance;
+		_purchaseManager = PurchaseManager.Instance;
+		_facebookManager = FacebookManager.Instance;
+		_dataManager = DataManager.Instance;
+		_syncManager = PlayFabSyncManager.Instance;
 		
 		_purchaseManager.Validator = _playFabManager;
 		
@@ -52,23 +52,23 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 		_syncManager.Synced += OnSyncManagerSync;
 		_syncManager.Delegate = this;
 		
-		EncryptedInt int1 = new EncryptedInt(10);
-		EncryptedInt int2 = new EncryptedInt(20);
-		EncryptedInt int3 = new EncryptedInt(10);
+		EncryptedInt a = new EncryptedInt(10);
+		EncryptedInt b = new EncryptedInt(20);
+		EncryptedInt c = new EncryptedInt(10);
 		
-		if (int1 == int2) {
+		if (a == b) {
 			Print("a is equal to b");
 		} else {
 			Print("a is not equal to b");
 		}
 		
-		if (int1 == int3) {
+		if (a == c) {
 			Print("a is equal to c");
 		} else {
 			Print("a is not equal to c");
 		}
 		
-		if(int2 != int3){
+		if(b != c){
 			Print ("b is not equal to c");
 		}else{
 			Print("b is equal to c");
@@ -136,18 +136,18 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	#region Profile
 	public void FetchProfilePicture ()
 	{
-		_playFabManager.FetchProfilePicture (SingletonBehaviour<PlayFabManager>.Instance.PlayFabId, 100, 100, (PlayFabManager playfabManager, Texture2D texture) => {
+		_playFabManager.FetchProfilePicture (PlayFabManager.Instance.PlayFabId, 100, 100, (PlayFabManager playfabManager, Texture2D texture) => {
 			profilePicture.sprite = Sprite.Create(texture, new Rect(0,0, 100, 100), new Vector2(0,0));
 			},null);
 		
-		_playFabManager.FetchProfileName (SingletonBehaviour<PlayFabManager>.Instance.PlayFabId, (PlayFabManager p, string name)=>{ Debug.Log("the name fetched: " + name ); }, null);
+		_playFabManager.FetchProfileName (PlayFabManager.Instance.PlayFabId, (PlayFabManager manager, string name)=>{ Debug.Log("the name fetched: " + name ); }, null);
 	}
 	#endregion
 	
 	#region Friends
 	public void PrintFriends()
 	{
-		_playFabManager.FetchFriendsList((PlayFabManager m_lambda, List<FriendInfo> friends) => {
+		_playFabManager.FetchFriendsList((PlayFabManager manager, List<FriendInfo> friends) => {
 			foreach(FriendInfo info in friends)
 			{
 				Print ("The friend: " + info.FriendPlayFabId);
@@ -157,7 +157,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	
 	public void PrintInvitableFriends()
 	{
-		_facebookManager.FetchInvitableFriendsForCurrentUser((FacebookManager m_lambda, List<FacebookInvitableFriend> friends) => {
+		_facebookManager.FetchInvitableFriendsForCurrentUser((FacebookManager manager, List<FacebookInvitableFriend> friends) => {
 			foreach(FacebookInvitableFriend f in friends)
 				Print ("(" + f.id + ") " + f.name);
 		}, null);
@@ -169,7 +169,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	
 	public void PrintNews()
 	{
-		_playFabManager.FetchNews (10, (PlayFabManager m_lambda, List<TitleNewsItem> newsItems) => {
+		_playFabManager.FetchNews (10, (PlayFabManager manager, List<TitleNewsItem> newsItems) => {
 			foreach(TitleNewsItem item in newsItems)
 			{
 				Print ("The title: " + item.Title);
@@ -183,7 +183,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	#region Time
 	public void PrintTime()
 	{
-		_playFabManager.FetchTime ((PlayFabManager m_lambda, System.DateTime time) => {
+		_playFabManager.FetchTime ((PlayFabManager manager, System.DateTime time) => {
 			Print("The time is: " + time);
 		}, null);
 	}
@@ -192,7 +192,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	#region More Games
 	public void FetchMoreGames()
 	{
-		SingletonBehaviour<PlayFabMoreGamesManager>.Instance.FetchGamesList((PlayFabMoreGamesManager m_lambda, List<PlayFabMoreGamesEntry> games) => {
+		PlayFabMoreGamesManager.Instance.FetchGamesList((PlayFabMoreGamesManager manager, List<PlayFabMoreGamesEntry> games) => {
 			int i = 0;
 			Print ("the count: " + games.Count);
 			foreach(PlayFabMoreGamesEntry g  in games)
@@ -201,7 +201,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 				int slot = i;
 				Print ("The game: " + g.name);
 				
-				void tempCheck(PlayFabMoreGamesManager m_lambda2, Texture2D texture)
+				void SetIcon(PlayFabMoreGamesManager manager, Texture2D texture)
 				{
 					if(slot == 1)
 					{
@@ -219,7 +219,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 						
 					}
 				}
-				SingletonBehaviour<PlayFabMoreGamesManager>.Instance.FetchIcon (g, tempCheck, null);
+				PlayFabMoreGamesManager.Instance.FetchIcon (g, SetIcon, null);
 			}
 		}, null);
 	}
@@ -228,7 +228,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	#region Ad Network
 	public void ShowAd()
 	{
-		SingletonBehaviour<PlayFabAdManager>.Instance.FetchImageAd ((PlayFabAdManager m_lambda, PlayFabImageAd imageAd) => {
+		PlayFabAdManager.Instance.FetchImageAd ((PlayFabAdManager manager, PlayFabImageAd imageAd) => {
 			Texture2D texture = imageAd.image;
 			
 			ad.sprite = Sprite.Create(texture, new Rect(0,0, texture.width, texture.height), new Vector2(0,0));
@@ -239,8 +239,8 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	#region Gifts
 	public void FetchGifts()
 	{
-		SingletonBehaviour<PlayFabGiftManager>.Instance.Delegate = this;
-		SingletonBehaviour<PlayFabGiftManager>.Instance.FetchClaimableGifts ((PlayFabGiftManager m_lambda, System.DateTime date, List<PlayFabGift> gifts) => {
+		PlayFabGiftManager.Instance.Delegate = this;
+		PlayFabGiftManager.Instance.FetchClaimableGifts ((PlayFabGiftManager manager, System.DateTime date, List<PlayFabGift> gifts) => {
 			foreach(PlayFabGift gift in gifts)
 			{
 				Print("The gift: " + gift.title);
@@ -255,7 +255,7 @@ public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDeleg
 	
 	public string GetPlayFabId()
 	{
-		return SingletonBehaviour<PlayFabManager>.Instance.PlayFabId;
+		return PlayFabManager.Instance.PlayFabId;
 	}
 	
 	public int GetPurchaseCount()

@@ -20,16 +20,16 @@ public class GameMenu : BaseBehaviour
     /// </summary>
     private void OnEnable()
     {
-        SingletonBehaviour<FacebookManager>.Instance.LoggedInWithReadPermissions += OnFacebookLogin;
-        SingletonBehaviour<FacebookManager>.Instance.LoggedOut += OnFacebookLogout;
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnLoadSceneFinishEvent>(OnSceneLoaded);
+        FacebookManager.Instance.LoggedInWithReadPermissions += OnFacebookLogin;
+        FacebookManager.Instance.LoggedOut += OnFacebookLogout;
+        EventManager.Instance.AddListener<OnLoadSceneFinishEvent>(OnSceneLoaded);
     }
 
     private void OnDisable()
     {
-        SingletonBehaviour<FacebookManager>.Instance.LoggedInWithReadPermissions -= OnFacebookLogin;
-        SingletonBehaviour<FacebookManager>.Instance.LoggedOut -= OnFacebookLogout;
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnLoadSceneFinishEvent>(OnSceneLoaded);
+        FacebookManager.Instance.LoggedInWithReadPermissions -= OnFacebookLogin;
+        FacebookManager.Instance.LoggedOut -= OnFacebookLogout;
+        EventManager.Instance.RemoveListener<OnLoadSceneFinishEvent>(OnSceneLoaded);
     }
 
     private void OnSceneLoaded(OnLoadSceneFinishEvent ev)
@@ -71,6 +71,6 @@ public class GameMenu : BaseBehaviour
     /// </summary>
     private void ToggleFBButton()
     {
-        facebookLoginButton.SetActive(!SingletonBehaviour<FacebookManager>.Instance.IsLoggedIn);
+        facebookLoginButton.SetActive(!FacebookManager.Instance.IsLoggedIn);
     }
 }

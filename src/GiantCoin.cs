@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 using Lanretor.Recycler;
 
 /// <summary>
@@ -30,7 +29,7 @@ public class GiantCoin : MonoBehaviour {
 		// Only impacts faster than velocityThreshold, 5 by default, trigger the event, particles
 		// and explosion.
 		if (v.magnitude > velocityThreshold) {
-			SingletonBehaviour<EventManager>.Instance.TriggerEvent(new OnDropGiantCoinEvent());
+			EventManager.Instance.TriggerEvent(new OnDropGiantCoinEvent());
 			GameObject particles = ObjectRecycler.Spawn("giant_coin_particles");
 			particles.transform.position = transform.position;
 			Collider[] colliders = Physics.OverlapSphere(transform.position, overlapRadius);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Lanretor.Util;
 
 /// <summary>
 /// The hoop machine's scene. Each round gives its time to reach the round's target score; passing

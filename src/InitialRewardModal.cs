@@ -51,7 +51,7 @@ public class InitialRewardModal : BaseModal
 		if (!Grid.rewardsManager.HasClaimedReward(RewardType.Initial_Reward))
 		{
 			string sceneName = SceneManager.GetActiveScene().name;
-			if (sceneName == "_MainMenu")
+			if (sceneName == GameManager.ROOT_SCENE)
 			{
 				// Marked claimed before awarding, so a second Confirm takes the else branch and
 				// just hides.

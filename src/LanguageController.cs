@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Lanretor.Util;
 using MiniJSON;
 
 /// <summary>
@@ -20,7 +19,7 @@ public class LanguageController : MonoBehaviour
 		get { return _language; }
 		set
 		{
-			SingletonBehaviour<AccountManager>.Instance.SaveData.LanguageSetting = (int)value;
+			AccountManager.Instance.SaveData.LanguageSetting = (int)value;
 			Load(value);
 		}
 	}
@@ -42,7 +41,7 @@ public class LanguageController : MonoBehaviour
 
 	void OnSyncManagerInit(OnSyncManagerInitEvent e)
 	{
-		Load((SupportedLanguages)SingletonBehaviour<AccountManager>.Instance.SaveData.LanguageSetting);
+		Load((SupportedLanguages)AccountManager.Instance.SaveData.LanguageSetting);
 	}
 
 	void Load(SupportedLanguages language)

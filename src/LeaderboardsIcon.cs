@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 

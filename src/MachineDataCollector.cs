@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Util;
 
 /// <summary>
 /// Writes a machine's items into save data, replacing that machine's earlier list.
@@ -15,25 +14,25 @@ public class MachineDataCollector : MonoBehaviour
 		// type saves nothing.
 		if(gameMachine == GameMachine.CraneGame)
 		{
-			SingletonBehaviour<AccountManager>.Instance.SaveData.CraneItems.Clear();
+			AccountManager.Instance.SaveData.CraneItems.Clear();
 		}else if (gameMachine == GameMachine.FoodCrane)
 		{
-			SingletonBehaviour<AccountManager>.Instance.SaveData.FoodCraneItems.Clear();
+			AccountManager.Instance.SaveData.FoodCraneItems.Clear();
 		}else if(gameMachine == GameMachine.CoinPusher)
 		{
-			SingletonBehaviour<AccountManager>.Instance.SaveData.CoinDozerItems.Clear();
+			AccountManager.Instance.SaveData.CoinDozerItems.Clear();
 		}
 		foreach (BaseItem bi in itemList)
         {
 			if(gameMachine == GameMachine.CraneGame)
 			{
-				SingletonBehaviour<AccountManager>.Instance.SaveData.AddCraneItem(bi);
+				AccountManager.Instance.SaveData.AddCraneItem(bi);
 			}else if (gameMachine == GameMachine.FoodCrane)
 			{
-				SingletonBehaviour<AccountManager>.Instance.SaveData.AddFoodCraneItem(bi);
+				AccountManager.Instance.SaveData.AddFoodCraneItem(bi);
 			}else if(gameMachine == GameMachine.CoinPusher)
 			{
-				SingletonBehaviour<AccountManager>.Instance.SaveData.AddCoinDozerItem(bi);
+				AccountManager.Instance.SaveData.AddCoinDozerItem(bi);
 			}
         }
 	}

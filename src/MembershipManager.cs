@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Util;
 using System;
 
 /// <summary>
@@ -60,7 +59,7 @@ public class MembershipManager : MonoBehaviour
         }
         else {
             //Unpaused, check if game is showing main menu
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "_MainMenu") {
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == GameManager.ROOT_SCENE) {
                 CheckMembershipRewards();
             }
         }

@@ -1,4 +1,3 @@
-using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

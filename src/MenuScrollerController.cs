@@ -1,4 +1,3 @@
-using Lanretor.Util;
 using PocketArcade;
 using PocketArcade.Menu;
 using EnhancedUI.EnhancedScroller;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanretor.Util;
 
 /// <summary>
 /// Tells the player that a power-up has run out.
@@ -11,6 +10,6 @@ public class NoPowerupsWarningModal : BaseModal
 
 	public void SetPowerup(PowerupType powerupType)
 	{
-		powerupName.text = SingletonBehaviour<PAUtils>.Instance.GetPowerupString(powerupType);
+		powerupName.text = PAUtils.Instance.GetPowerupString(powerupType);
 	}
 }

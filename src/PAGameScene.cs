@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Analytics;
@@ -31,11 +30,11 @@ public abstract class PAGameScene : MonoBehaviour {
 	}
 
 	protected virtual void OnEnable(){
-		SingletonBehaviour<EventManager>.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
+		EventManager.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
 	}
 
 	protected virtual void OnDisable(){
-		SingletonBehaviour<EventManager>.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
+		EventManager.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
 	}
 
 	protected virtual void Awake(){
@@ -47,8 +46,8 @@ public abstract class PAGameScene : MonoBehaviour {
         startTime = DateTime.Now;
 
         // The last game played is recorded only once the account is initialised.
-        if (SingletonBehaviour<AccountManager>.Instance.IsInitialized) {
-            SingletonBehaviour<AccountManager>.Instance.SaveData.LastGamePlayed = (int)Grid.gameManager.LoadedGameScene.gameMachine;
+        if (AccountManager.Instance.IsInitialized) {
+            AccountManager.Instance.SaveData.LastGamePlayed = (int)Grid.gameManager.LoadedGameScene.gameMachine;
         }
     }
 
@@ -113,12 +112,12 @@ public abstract class PAGameScene : MonoBehaviour {
 		Grid.gameManager.LoadMenu();
 
 		// The exit event fires after the menu load has been requested.
-		SingletonBehaviour<EventManager>.Instance.TriggerEvent(new OnExitGameMachineEvent());
+		EventManager.Instance.TriggerEvent(new OnExitGameMachineEvent());
 	}
 
 	void SaveData(){
 		CollectData();
-		SingletonBehaviour<AccountManager>.Instance.QuietSave();
+		AccountManager.Instance.QuietSave();
 	}
 
 	void SendMachineEvent(){

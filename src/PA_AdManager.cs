@@ -88,8 +88,8 @@ public class PA_AdManager: SingletonBehaviour<PA_AdManager>
 	{
 		Grid.spinner.Hide ();
 		// Needs AccountManager save data to be loaded when the ad closes.
-		Grid.soundManager.ToggleMusic (SingletonBehaviour<AccountManager>.Instance.SaveData.IsMusicEnabled);
-		Grid.soundManager.ToggleSoundEffects(SingletonBehaviour<AccountManager>.Instance.SaveData.IsSFXEnabled);
+		Grid.soundManager.ToggleMusic (AccountManager.Instance.SaveData.IsMusicEnabled);
+		Grid.soundManager.ToggleSoundEffects(AccountManager.Instance.SaveData.IsSFXEnabled);
 	}
 
 	void OnAdFailedToShow(AdManager adManager)
@@ -142,7 +142,7 @@ public class PA_AdManager: SingletonBehaviour<PA_AdManager>
 		adMobCounter++;
 		if (adMobCounter == adMobInterval) {
 			adMobCounter = 0;
-			if (!SingletonBehaviour<AccountManager>.Instance.SaveData.HasPurchasedInApp) {
+			if (!AccountManager.Instance.SaveData.HasPurchasedInApp) {
 				ShowInterstitialAd();
 			}
 		}

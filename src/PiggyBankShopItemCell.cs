@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanretor.Util;
 
 public class PiggyBankShopItemCell : MonoBehaviour{
 
@@ -16,13 +15,13 @@ public class PiggyBankShopItemCell : MonoBehaviour{
     }
 
     void OnEnable(){
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnBuyItemEvent>(OnBuyItem);
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
+        EventManager.Instance.AddListener<OnBuyItemEvent>(OnBuyItem);
+        EventManager.Instance.AddListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
     }
 
     void OnDisable(){
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnBuyItemEvent>(OnBuyItem);
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
+        EventManager.Instance.RemoveListener<OnBuyItemEvent>(OnBuyItem);
+        EventManager.Instance.RemoveListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
     }
 
     void UpdatePiggyBankItemCell(){

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanretor.Util;
 
 public class PiggyBankShopItemInfoModal : ShopItemInfoModal{
 
@@ -12,12 +11,12 @@ public class PiggyBankShopItemInfoModal : ShopItemInfoModal{
     /// </summary>
     public override void Show() {
         base.Show();
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
+        EventManager.Instance.AddListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
     }
 
     protected override void Hide() {
         base.Hide();
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
+        EventManager.Instance.RemoveListener<OnUpdatePiggyBankEvent>(OnUpdatePiggyBank);
     }
 
     void OnUpdatePiggyBank(OnUpdatePiggyBankEvent aEvent){

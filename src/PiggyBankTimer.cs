@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 
 /// <summary>
 /// Fills the piggy bank: each time the timer runs out, coinsPerFill coins go in, up to maxCoins.
@@ -23,7 +22,7 @@ public class PiggyBankTimer : MonoBehaviour
 		if (data != null)
 		{
 			data.PiggyBankCoins = Mathf.Min(data.PiggyBankCoins + coinsPerFill, maxCoins);
-			SingletonBehaviour<EventManager>.Instance.TriggerEvent(new OnUpdatePiggyBankEvent());
+			EventManager.Instance.TriggerEvent(new OnUpdatePiggyBankEvent());
 		}
 		timer.StartTimer();
 	}
@@ -36,6 +35,6 @@ public class PiggyBankTimer : MonoBehaviour
 	public void ResetPiggyBank()
 	{
 		AccountManager.Instance.SaveData.PiggyBankCoins = 0;
-		SingletonBehaviour<EventManager>.Instance.TriggerEvent(new OnUpdatePiggyBankEvent());
+		EventManager.Instance.TriggerEvent(new OnUpdatePiggyBankEvent());
 	}
 }

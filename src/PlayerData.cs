@@ -910,7 +910,7 @@ public class PlayerData : PlayFabData
       cloudValue.Value = System.Convert.ToInt32(record.Value);
 
       // make sure the values are the same
-      if (this._coins.Value != cloudValue.Value)
+      if (_coins.Value != cloudValue.Value)
       {
         Debug.Log("SYNC CONFLICT: Coins not equal!");
         Debug.Log("Local: " + _coins.Value);

@@ -26,10 +26,10 @@ public class PowerupManager : BaseBehaviour
 	public void AddPowerup(PowerupType type, int amount)
 	{
 		//Number of power ups of the given type.
-		int numberOfPowerups = SingletonBehaviour<AccountManager>.Instance.SaveData.GetPowerUp(type);
+		int numberOfPowerups = AccountManager.Instance.SaveData.GetPowerUp(type);
 		// No lower or upper bound is applied, so the stored count can go negative through
 		// UsePowerup or a negative amount.
-		SingletonBehaviour<AccountManager>.Instance.SaveData.SetPowerUp(type,numberOfPowerups + amount);
+		AccountManager.Instance.SaveData.SetPowerUp(type,numberOfPowerups + amount);
 
 		UpdatePowerups(type);
 	}
@@ -48,8 +48,8 @@ public class PowerupManager : BaseBehaviour
 	public void UsePowerup(PowerupType type, int amount)
 	{
 		//Number of power ups of the given type.
-		int numberOfPowerups = SingletonBehaviour<AccountManager>.Instance.SaveData.GetPowerUp(type);
-		SingletonBehaviour<AccountManager>.Instance.SaveData.SetPowerUp(type, numberOfPowerups-amount);
+		int numberOfPowerups = AccountManager.Instance.SaveData.GetPowerUp(type);
+		AccountManager.Instance.SaveData.SetPowerUp(type, numberOfPowerups-amount);
 
 		UpdatePowerups(type);
 	}
@@ -57,15 +57,15 @@ public class PowerupManager : BaseBehaviour
 	public int GetCount(PowerupType type)
 	{
 		//Number of power ups of the given type.
-		if (SingletonBehaviour<AccountManager>.Instance.SaveData == null){
+		if (AccountManager.Instance.SaveData == null){
 			return 0;
 		}
-		return SingletonBehaviour<AccountManager>.Instance.SaveData.GetPowerUp(type);
+		return AccountManager.Instance.SaveData.GetPowerUp(type);
 	}
 
 	public void SetPowerup(PowerupType type, int amount)
 	{
-		SingletonBehaviour<AccountManager>.Instance.SaveData.SetPowerUp(type,amount);
+		AccountManager.Instance.SaveData.SetPowerUp(type,amount);
 		UpdatePowerups(type);
 	}
 

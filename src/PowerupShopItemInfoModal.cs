@@ -1,5 +1,4 @@
 using System;
-using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,17 +43,17 @@ public class PowerupShopItemInfoModal : ShopItemInfoModal {
 
 		if (itemName != null)
 		{
-			string localizedPowerup = SingletonBehaviour<PAUtils>.Instance.GetPowerupString(powerupItem.powerupType);
+			string localizedPowerup = PAUtils.Instance.GetPowerupString(powerupItem.powerupType);
 			itemName.text = localizedPowerup;
 		}
 
 		if(gameName != null){
 			gameNamePanel.SetActive(true);
-			gameName.text = SingletonBehaviour<PAUtils>.Instance.GetGameName(powerupItem.gameType);
+			gameName.text = PAUtils.Instance.GetGameName(powerupItem.gameType);
 		}
 
 		if(itemDescription != null){
-			string localizedStr = SingletonBehaviour<PAUtils>.Instance.GetPowerupDescString(powerupItem.powerupType);
+			string localizedStr = PAUtils.Instance.GetPowerupDescString(powerupItem.powerupType);
 
 			itemDescription.text = localizedStr;
 		}

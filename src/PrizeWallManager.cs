@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using Lanretor.Util;
 
 /// <summary>
 /// Builds a row of racks from the prize data and moves the wall sideways by swipe, flick or buttons
@@ -116,27 +115,27 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
 
     int CountCollected()
     {
-        int temp = 0;
+        int collected = 0;
         foreach (GameObject currentRack in racks) {
             Shelf[] shelves = currentRack.GetComponent<Rack>().shelves;
             foreach (Shelf s in shelves){
-                temp += s.TotalCollected();
+                collected += s.TotalCollected();
             }
         }
         
-        return temp;
+        return collected;
     }
     int CountTotal()
     {
-        int temp = 0;
+        int total = 0;
         foreach (GameObject currentRack in racks) {
             Shelf[] shelves = currentRack.GetComponent<Rack>().shelves;
             foreach (Shelf s in shelves){
-                temp += s.TotalItems();
+                total += s.TotalItems();
             }
         }
         
-        return temp;
+        return total;
     }
 
     void UpdatePagerCount()
@@ -162,7 +161,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
             Vector3 newPos = transform.position;
             newPos.x = Mathf.SmoothStep(newPos.x, target, 0.3f);
             transform.position = newPos;
-            disablerLeftRightUI(currentIndex);
+            UpdateLeftRightUI(currentIndex);
         }
     }
 
@@ -260,7 +259,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
     //it just moves the wall member
     public void NextRack()
     {
-        disablerLeftRightUI(currentIndex + 1);
+        UpdateLeftRightUI(currentIndex + 1);
         // Clamping makes presses past either end no-ops; a move already running is not
         // interrupted.
         int movePoint = Mathf.Clamp(currentIndex + 1, 0, rackCount - 1);
@@ -271,7 +270,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
     }
     public void PreviousRack()
     {
-        disablerLeftRightUI(currentIndex - 1);
+        UpdateLeftRightUI(currentIndex - 1);
         int movePoint = Mathf.Clamp(currentIndex - 1, 0, rackCount - 1);
         if(cameraMovement == null && currentIndex != movePoint)
         {
@@ -283,7 +282,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
     /// Only the first rack disables left and only the last disables right; with a single rack,
     /// index 0 is checked first, so right stays enabled.
     /// </summary>
-    private void disablerLeftRightUI(int curRack)
+    private void UpdateLeftRightUI(int curRack)
     {
         if (curRack == 0)
         {
@@ -431,12 +430,12 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
 
     void OnEnable()
     {
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
+        EventManager.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
     }
 
     void OnDisable()
     {
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
+        EventManager.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
     }
 
     /// <summary>

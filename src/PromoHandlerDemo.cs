@@ -13,7 +13,7 @@ public class PromoHandlerDemo : BaseBehaviour, IPlayFabPromoDelegate
 	// Use this for initialization
 	void Start () 
 	{
-		_promoManager = SingletonBehaviour<PlayFabPromoManager>.Instance;
+		_promoManager = PlayFabPromoManager.Instance;
 		_promoManager.Delegate = this;
 	}
 	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Lanretor.Util;
 
 /// <summary>
 /// Modal that shows one earned reward, then either plays an open animation or flies reward
@@ -48,10 +47,10 @@ public class RewardModal : BaseModal {
 				rewardType = Grid.languageController.GetText ("shop_header_coins");
 			} else if (rewardDataPair.gameReward is PowerupRewardData) {
                 var powerUpData = (PowerupRewardData) rewardDataPair.gameReward;
-                rewardType = SingletonBehaviour<PAUtils>.Instance.GetPowerupString(powerUpData.powerupType);
+                rewardType = PAUtils.Instance.GetPowerupString(powerUpData.powerupType);
 			} else if (rewardDataPair.gameReward is ChestRewardData) {
                 var chestData = (ChestRewardData) rewardDataPair.gameReward;
-                rewardType = SingletonBehaviour<PAUtils>.Instance.GetChestString(chestData.chestType);
+                rewardType = PAUtils.Instance.GetChestString(chestData.chestType);
 			}
 			rewardString = rewardString.Replace("%s", rewardType);
 			rewardReceived.text = rewardString;

@@ -1,5 +1,4 @@
 using Lanretor.Monetization;
-using Lanretor.Util;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Events;
@@ -19,12 +18,12 @@ public class RewardsManager : MonoBehaviour {
 		{
 			// Removing the handler before adding it means each subscriber is held at most once, so
 			// subscribing twice still fires only once per sync.
-			this._onSyncRewards -= value;
-			this._onSyncRewards += value;
+			_onSyncRewards -= value;
+			_onSyncRewards += value;
 		}
 		remove
 		{
-			this._onSyncRewards -= value;
+			_onSyncRewards -= value;
 		}
 	}
 
@@ -32,21 +31,21 @@ public class RewardsManager : MonoBehaviour {
 	{
 		// A new delegate is built here and in OnDisable; removal relies on delegates to the same
 		// instance method comparing equal.
-		SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
+		EventManager.Instance.AddListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
 	}
 
 	protected virtual void OnDisable()
 	{
-		SingletonBehaviour<EventManager>.Instance.RemoveListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
+		EventManager.Instance.RemoveListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
 	}
 
 	private void OnSyncUserData(OnSyncManagerSyncEvent aEvent)
 	{
 		// The backing delegate is null until something subscribes, so it is checked before
 		// invoking.
-		if (this._onSyncRewards != null)
+		if (_onSyncRewards != null)
 		{
-			this._onSyncRewards();
+			_onSyncRewards();
 		}
 	}
 
@@ -192,7 +191,7 @@ public class RewardsManager : MonoBehaviour {
 				// The promo item is held here so GetVideoReward can grant it once the ad callback
 				// reaches the promo handler.
 				toClaimPromoItem = promoItem;
-				SingletonBehaviour<PA_AdManager>.Instance.ShowAd(()=>{
+				PA_AdManager.Instance.ShowAd(()=>{
 						promoHandler.OnWatchedAd();
 					}, null);
 				break;
@@ -211,11 +210,11 @@ public class RewardsManager : MonoBehaviour {
 	}
 
     public void BeginClaimReward(RewardType rewardType) {
-        RewardState state = SingletonBehaviour<AccountManager>.Instance.SaveData.GetGameReward(rewardType);
+        RewardState state = AccountManager.Instance.SaveData.GetGameReward(rewardType);
         // Only a reward still Unclaimed moves to BeginClaim; rewards already begun or claimed keep
         // their state.
         if (state == RewardState.Unclaimed) {
-            SingletonBehaviour<AccountManager>.Instance.SaveData.SetGameReward(rewardType, RewardState.BeginClaim);
+            AccountManager.Instance.SaveData.SetGameReward(rewardType, RewardState.BeginClaim);
         }
     }
 
@@ -227,12 +226,12 @@ public class RewardsManager : MonoBehaviour {
         // WatchAd is never marked Claimed, so HasClaimedReward stays false and watching ads can be
         // repeated.
         if(rewardType != RewardType.WatchAd) {
-            SingletonBehaviour<AccountManager>.Instance.SaveData.SetGameReward(rewardType, RewardState.Claimed);
+            AccountManager.Instance.SaveData.SetGameReward(rewardType, RewardState.Claimed);
         }
     }
 
     public bool HasClaimedReward(RewardType rewardType) {
-        RewardState state = SingletonBehaviour<AccountManager>.Instance.SaveData.GetGameReward(rewardType);
+        RewardState state = AccountManager.Instance.SaveData.GetGameReward(rewardType);
         return state == RewardState.Claimed;
     }
 

@@ -46,10 +46,10 @@ public class SettingsModal : BaseModal {
 		applicationVersion.text = "";
 		playFabId.text = "";
 
-		SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerInitEvent>(OnInitUserData);
-		SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerSyncEvent>(OnSyncUserData);
+		EventManager.Instance.AddListener<OnSyncManagerInitEvent>(OnInitUserData);
+		EventManager.Instance.AddListener<OnSyncManagerSyncEvent>(OnSyncUserData);
 
-		if(SingletonBehaviour<AccountManager>.Instance.IsInitialized){
+		if(AccountManager.Instance.IsInitialized){
 			UpdateInfo();
 		}
 	}
@@ -62,8 +62,8 @@ public class SettingsModal : BaseModal {
 
 	void OnDestroy(){
 
-		SingletonBehaviour<EventManager>.Instance.RemoveListener<OnSyncManagerInitEvent>(OnInitUserData);
-		SingletonBehaviour<EventManager>.Instance.RemoveListener<OnSyncManagerSyncEvent>(OnSyncUserData);
+		EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(OnInitUserData);
+		EventManager.Instance.RemoveListener<OnSyncManagerSyncEvent>(OnSyncUserData);
 	}
 
 	/// <summary>
@@ -93,7 +93,7 @@ public class SettingsModal : BaseModal {
 
 	public void ToggleRestorePurchases(){
 		// Once any in-app purchase is recorded, the remove-ads button stays hidden.
-		removeAdsButton.SetActive(!SingletonBehaviour<AccountManager>.Instance.SaveData.HasPurchasedInApp);
+		removeAdsButton.SetActive(!AccountManager.Instance.SaveData.HasPurchasedInApp);
 	}
 
 	void UpdatePlayFabID(){
@@ -109,7 +109,7 @@ public class SettingsModal : BaseModal {
 	}
 
 	void ToggleFacebookLogoutButton(){
-		facebookLogoutButton.SetActive(SingletonBehaviour<FacebookManager>.Instance.IsLoggedIn);
+		facebookLogoutButton.SetActive(FacebookManager.Instance.IsLoggedIn);
 	}
 
 	/// <summary>
@@ -124,7 +124,7 @@ public class SettingsModal : BaseModal {
 	}
 
 	public void LogoutFromFacebook(){
-		SingletonBehaviour<FacebookManager>.Instance.LogOut();
+		FacebookManager.Instance.LogOut();
 	}
 
 	public void OpenMoreGames(){

@@ -17,8 +17,8 @@ public class SettingsModalGroup : ModalGroup
 		settingsModal.OnClose += OnSettingsModalClose;
 		removeAdsModal.OnShow += OnRemoveAdsModalShow;
 		removeAdsModal.OnClose += OnRemoveAdsModalClose;
-		languageModal.OnShow += OnLangaugeModalShow;
-		languageModal.OnClose += OnLangaugeModalClose;
+		languageModal.OnShow += OnLanguageModalShow;
+		languageModal.OnClose += OnLanguageModalClose;
 		confirmationModal.OnShow += OnConfirmationModalShow;
 		confirmationModal.OnClose += OnConfirmationModalClose;
 	}
@@ -58,12 +58,12 @@ public class SettingsModalGroup : ModalGroup
 		settingsModal.ToggleRestorePurchases();
 	}
 
-	void OnLangaugeModalShow()
+	void OnLanguageModalShow()
 	{
 		QueueModal(languageModal);
 	}
 
-	void OnLangaugeModalClose()
+	void OnLanguageModalClose()
 	{
 		DequeueModal();
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Util;
 
 /// <summary>
 /// A shelf of the prize wall: it lays out a collection's prizes side by side; a prize is unlocked
@@ -21,7 +20,7 @@ public class Shelf : MonoBehaviour
 			item.transform.localPosition = new Vector3(i * itemSpacing, 0, 0);
 			item.startPosition = item.transform.position;
 			item.startRotation = item.transform.rotation;
-			item.unlocked = SingletonBehaviour<AccountManager>.Instance.SaveData.HasCollectedPrize(item.key);
+			item.unlocked = AccountManager.Instance.SaveData.HasCollectedPrize(item.key);
 			items.Add(item);
 		}
 	}

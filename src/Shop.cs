@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 
 public class Shop : MonoBehaviour {
 
@@ -7,11 +6,11 @@ public class Shop : MonoBehaviour {
 	/// Subscribes on every enable but unsubscribes only on destroy.
 	/// </summary>
 	void OnEnable(){
-		SingletonBehaviour<EventManager>.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
+		EventManager.Instance.AddListener<OnBackPressedEvent>(OnBackPressed);
 	}
 
 	void OnDestroy () {
-		SingletonBehaviour<EventManager>.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
+		EventManager.Instance.RemoveListener<OnBackPressedEvent>(OnBackPressed);
 	}
 
 	protected void OnBackPressed(OnBackPressedEvent aEvent) {
@@ -24,6 +23,6 @@ public class Shop : MonoBehaviour {
 	public void CloseShop(){
 		Grid.gameManager.UnloadShop();
 		// Saves after the shop is unloaded.
-		SingletonBehaviour<AccountManager>.Instance.QuietSave();
+		AccountManager.Instance.QuietSave();
 	}
 }

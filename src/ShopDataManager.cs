@@ -1,7 +1,6 @@
 using Lanretor.Monetization;
 using Lanretor.PlayFab;
 using Lanretor.UI;
-using Lanretor.Util;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -17,14 +16,14 @@ public class ShopDataManager : MonoBehaviour {
     void Start() {
         shopItemList = shopItemData.shopItemList;
 
-        SingletonBehaviour<PurchaseManager>.Instance.Init(InitProducts);
+        PurchaseManager.Instance.Init(InitProducts);
         // The validator is set after Init is called, so a validation that runs before this
         // assignment would find it unset.
-        SingletonBehaviour<PurchaseManager>.Instance.Validator = SingletonBehaviour<PlayFabManager>.Instance;
+        PurchaseManager.Instance.Validator = PlayFabManager.Instance;
     }
 
     private void InitProducts(PurchaseManager purchaseManager) {
-        List<UnityEngine.Purchasing.Product> products = SingletonBehaviour<PurchaseManager>.Instance.Products.ToList();
+        List<UnityEngine.Purchasing.Product> products = PurchaseManager.Instance.Products.ToList();
 
         foreach (ShopItem shopItem in shopItemList) {
             // Shop items with no matching store product keep the cost and price string they

@@ -4,7 +4,6 @@ using UnityEngine.Analytics;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
-using Lanretor.Util;
 using Lanretor.PlayFab;
 using System.Linq;
 using System;
@@ -23,16 +22,16 @@ public class ShopManager : MonoBehaviour {
 		shopItems = shopItemData.shopItemList;
 
         // subscribe for purchase events
-		SingletonBehaviour<PurchaseManager>.Instance.PurchaseCompleted += OnPurchaseCompleted;
-		SingletonBehaviour<PurchaseManager>.Instance.PurchaseFailed += OnPurchaseFailed;
+		PurchaseManager.Instance.PurchaseCompleted += OnPurchaseCompleted;
+		PurchaseManager.Instance.PurchaseFailed += OnPurchaseFailed;
     }
 
     private void OnEnable() {
-        SingletonBehaviour<EventManager>.Instance.AddListener<OnSyncManagerInitEvent>(this.OnInitUserData);
+        EventManager.Instance.AddListener<OnSyncManagerInitEvent>(this.OnInitUserData);
     }
 
     private void OnDisable() {
-        SingletonBehaviour<EventManager>.Instance.RemoveListener<OnSyncManagerInitEvent>(this.OnInitUserData);
+        EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(this.OnInitUserData);
     }
 
 	private void OnInitUserData(OnSyncManagerInitEvent aEvent)
@@ -41,7 +40,7 @@ public class ShopManager : MonoBehaviour {
     }
 
     private void InitializeBundle() {
-        BundleItem lastBundleShown = SingletonBehaviour<AccountManager>.Instance.SaveData.LastBundleShown;
+        BundleItem lastBundleShown = AccountManager.Instance.SaveData.LastBundleShown;
         ShopBundle shopBundle = GetNextBundle(lastBundleShown);
 
         ShowBundle(shopBundle);
@@ -57,7 +56,7 @@ public class ShopManager : MonoBehaviour {
         // yields no match.
         ShopBundle lastShopBundle = shopBundles.Find(x => lastBundleShown != null && x.bundleShopItem.item.itemId == lastBundleShown.itemId);
 
-        List<PurchasedBundleItem> purchasedBundles = SingletonBehaviour<AccountManager>.Instance.SaveData.PurchasedBundleItems;
+        List<PurchasedBundleItem> purchasedBundles = AccountManager.Instance.SaveData.PurchasedBundleItems;
         PurchasedBundleItem lastPurchasedBundle = null;
         if(lastShopBundle != null) {
             lastPurchasedBundle = purchasedBundles.Find(x => x.bundleItem.itemId == lastShopBundle.bundleShopItem.item.itemId);
@@ -126,7 +125,7 @@ public class ShopManager : MonoBehaviour {
             item.dateShown = DateTime.Now;
 
             // Recording the shown bundle and time drives the rotation in GetNextBundle.
-            SingletonBehaviour<AccountManager>.Instance.SaveData.LastBundleShown = item;
+            AccountManager.Instance.SaveData.LastBundleShown = item;
         }
     }
 
@@ -156,7 +155,7 @@ public class ShopManager : MonoBehaviour {
         string itemId = shopItem.itemStoreCode;
 
         MonoBehaviour.print("Preparing to buy in-app item: " + itemId);
-		SingletonBehaviour<PurchaseManager>.Instance.Purchase(itemId);
+		PurchaseManager.Instance.Purchase(itemId);
     }
 
     private void ProceedBuyItem(ShopItem.PurchasedShopItem purchasedItem) {
@@ -195,28 +194,28 @@ public class ShopManager : MonoBehaviour {
         ProceedBuyItem(purchasedItem);
 
         if (shopItem.itemType == ItemType.Bundle) {
-            BundleItem lastBundleShown = SingletonBehaviour<AccountManager>.Instance.SaveData.LastBundleShown;
+            BundleItem lastBundleShown = AccountManager.Instance.SaveData.LastBundleShown;
 
             PurchasedBundleItem item = new PurchasedBundleItem();
             // The purchased bundle is taken to be the last one shown, not read from the product.
             item.bundleItem = lastBundleShown;
             item.purchaseDate = DateTime.Now;
 
-            SingletonBehaviour<AccountManager>.Instance.SaveData.AddPurchasedBundleItem(item);
+            AccountManager.Instance.SaveData.AddPurchasedBundleItem(item);
 
             // Rebuilding the slot straight after purchase lets GetNextBundle see today's purchase
             // and clear the slot.
             InitializeBundle();
         }
 
-        SingletonBehaviour<EventManager>.Instance.TriggerEvent(new OnBuyItemEvent(shopItem.key));
+        EventManager.Instance.TriggerEvent(new OnBuyItemEvent(shopItem.key));
         if(_onPurchaseComplete != null) {
             _onPurchaseComplete();
         }
 
         Dictionary<string, object> eventParam = new Dictionary<string, object>();
         eventParam.Add("name", shopItem.itemStoreCode);
-		eventParam.Add("time_played", SingletonBehaviour<AccountManager>.Instance.SaveData.TotalTimePlayed);
+		eventParam.Add("time_played", AccountManager.Instance.SaveData.TotalTimePlayed);
         Analytics.CustomEvent("event_purchase_inapp", eventParam);
 
 		if (shopItem.key == "coins_piggybank1") {
@@ -226,8 +225,8 @@ public class ShopManager : MonoBehaviour {
 			Analytics.CustomEvent( "event_purchase_piggybank", eventParam );
 		}
 
-        SingletonBehaviour<AccountManager>.Instance.SaveData.HasPurchasedInApp = true;
-        SingletonBehaviour<AccountManager>.Instance.Save();
+        AccountManager.Instance.SaveData.HasPurchasedInApp = true;
+        AccountManager.Instance.Save();
     }
 
     public void OnPurchaseFailed(PurchaseManager purchaseManager, Product product, PurchaseFailureReason reason) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lanretor.Util;
 
 /// <summary>
 /// Finishes the shop's free promos: a watched ad pays its reward, and a like or follow begun from
@@ -24,7 +23,7 @@ public class SocialRewardManager : MonoBehaviour
 
 	void ClaimBegunRewards()
 	{
-		PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
+		PlayerData data = AccountManager.Instance.SaveData;
 		foreach (RewardType rewardType in socialRewards)
 		{
 			if (data.GetGameReward(rewardType) == RewardState.BeginClaim)

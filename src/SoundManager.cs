@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Lanretor.Util;
 
 /// <summary>
 /// Plays the game's clips by key. Music and sound effects can each be switched off; the switches
@@ -40,7 +39,7 @@ public class SoundManager : MonoBehaviour
 
 	void OnSyncManagerInit(OnSyncManagerInitEvent e)
 	{
-		PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
+		PlayerData data = AccountManager.Instance.SaveData;
 		ToggleMusic(data.IsMusicEnabled);
 		ToggleSoundEffects(data.IsSFXEnabled);
 	}
@@ -67,7 +66,7 @@ public class SoundManager : MonoBehaviour
 
 	public void SaveData()
 	{
-		PlayerData data = SingletonBehaviour<AccountManager>.Instance.SaveData;
+		PlayerData data = AccountManager.Instance.SaveData;
 		data.IsMusicEnabled = IsMusicEnabled;
 		data.IsSFXEnabled = IsSoundEffectEnabled;
 	}
