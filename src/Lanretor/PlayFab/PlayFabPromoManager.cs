@@ -297,8 +297,8 @@ namespace Lanretor.PlayFab
 				}
 				else if(set.repeatMode == PromoRepeatMode.Weekly) {
 					// check if enough time has passed to repeat weekly cycle
-					DayOfWeek dw = date.DayOfWeek;
-					int currentDayInt = GetIntValueOfDay(dw);
+					DayOfWeek dayOfWeek = date.DayOfWeek;
+					int currentDayInt = GetIntValueOfDay(dayOfWeek);
 					// Seven is one more than any real gap (0 to 6), so the first parsed schedule
 					// day always wins the first comparison.
 					int minDayDifference = 7;
@@ -603,56 +603,31 @@ namespace Lanretor.PlayFab
 			}
 		}
 		private int GetIntValueOfDay(string abbreviatedDay) {
-			if(abbreviatedDay != null) {
-				Dictionary<string, int> abbreviatedLookup;
-				// The day lookup is static and built on first use, so all instances share it.
-				if(atb == null) { 
-					abbreviatedLookup = new Dictionary<string, int>(7); 
-					abbreviatedLookup.Add("mo", 0);
-					abbreviatedLookup.Add("tu", 1);
-					abbreviatedLookup.Add("we", 2);
-					abbreviatedLookup.Add("th", 3);
-					abbreviatedLookup.Add("fr", 4);
-					abbreviatedLookup.Add("sa", 5);
-					abbreviatedLookup.Add("su", 6);
-					atb = abbreviatedLookup;
-				}
-
-				int dayVal;
-				// Only two-letter lowercase abbreviations match, and the caller lowercases but
-				// does not trim the input; values map to Monday 1 through Sunday 7, the same scale
-				// as the DayOfWeek overload.
-				if(atb.TryGetValue(abbreviatedDay, out dayVal)) {
-					switch(dayVal) {
-					case 0:
-						return 1;
-					case 1:
-						return 2;
-					case 2:
-						return 3;
-					case 3:
-						return 4;
-					case 4:
-						return 5;
-					case 5:
-						return 6;
-					case 6:
-						return 7;
-					case 7:
-					default:
-						return 0;
-					}
-				}
-
+			// Only two-letter lowercase abbreviations match, and the caller lowercases but does
+			// not trim the input; values map to Monday 1 through Sunday 7, the same scale as the
+			// DayOfWeek overload.
+			switch(abbreviatedDay) {
+			case "mo":
+				return 1;
+			case "tu":
+				return 2;
+			case "we":
+				return 3;
+			case "th":
+				return 4;
+			case "fr":
+				return 5;
+			case "sa":
+				return 6;
+			case "su":
+				return 7;
+			default:
+				return 0;
 			}
-
-			return 0;
 		}
 
 		private bool IsOnline() {
 			return _reachability.status == InternetReachabilityVerifier.Status.NetVerified;
 		}
-
-		private static Dictionary<string, int> atb;
 	}
 }
