@@ -1097,5 +1097,5 @@ public class PlayerData : PlayFabData
     return true;
   }
 
-  #endregion Plafyfab
+  #endregion PlayFab
 }
