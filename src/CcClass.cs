@@ -249,7 +249,7 @@ public class CcClass : MonoBehaviour {
 			}
 		}
 
-		public static bool getStatre () {
+		public static bool waitPlayFinish () {
 			while (!get_isPlayFinish (1)) {
 				System.Threading.Thread.Sleep (1000);
 			}

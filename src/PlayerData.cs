@@ -795,12 +795,12 @@ public class PlayerData : PlayFabData
   /// Each cloud section is optional; a section missing from the record leaves the local value
   /// untouched. The base ingest runs first.
   /// </summary>
-  public override void IngestUserData(Dictionary<string, PlayFab.ClientModels.UserDataRecord> userData)
+  public override void IngestUserData(Dictionary<string, UserDataRecord> userData)
   {
     base.IngestUserData(userData);
 
     // Coins
-    PlayFab.ClientModels.UserDataRecord userCoins;
+    UserDataRecord userCoins;
     // The cloud coin count overwrites the local one directly, with no change notification.
     if (userData.TryGetValue("Coins", out userCoins))
     {
@@ -808,35 +808,35 @@ public class PlayerData : PlayFabData
     }
 
     // PowerUps
-    PlayFab.ClientModels.UserDataRecord userPowerUps;
+    UserDataRecord userPowerUps;
     if (userData.TryGetValue("PowerUps", out userPowerUps))
     {
       IngestPowerUpsJSON(userPowerUps.Value);
     }
 
     // Prizes
-    PlayFab.ClientModels.UserDataRecord collectedPrizes;
+    UserDataRecord collectedPrizes;
     if (userData.TryGetValue("CollectedPrizes", out collectedPrizes))
     {
       IngestCollectedPrizesJSON(collectedPrizes.Value);
     }
 
     // Rewards
-    PlayFab.ClientModels.UserDataRecord userRewards;
+    UserDataRecord userRewards;
     if (userData.TryGetValue("Rewards", out userRewards))
     {
       IngestRewardsJSON(userRewards.Value);
     }
 
     // Stats
-    PlayFab.ClientModels.UserDataRecord userStats;
+    UserDataRecord userStats;
     if (userData.TryGetValue("Stats", out userStats))
     {
       IngestStatsJSON(userStats.Value);
     }
 
     // General
-    PlayFab.ClientModels.UserDataRecord generalData;
+    UserDataRecord generalData;
     if (userData.TryGetValue("General", out generalData))
     {
       IngestGeneralJSON(generalData.Value);
@@ -900,10 +900,10 @@ public class PlayerData : PlayFabData
   /// pass as well, except for prizes, where the entry counts must match. Membership rewards,
   /// PiggyBankCoins and prize quantities are never compared.
   /// </summary>
-  public override bool Equals(Dictionary<string, PlayFab.ClientModels.UserDataRecord> userData)
+  public override bool Equals(Dictionary<string, UserDataRecord> userData)
   {
     // COINS
-    PlayFab.ClientModels.UserDataRecord record;
+    UserDataRecord record;
     if (userData.TryGetValue("Coins", out record))
     {
       EncryptedInt cloudValue = new EncryptedInt(0);

@@ -31,12 +31,12 @@ public class RewardsManager : MonoBehaviour {
 	{
 		// A new delegate is built here and in OnDisable; removal relies on delegates to the same
 		// instance method comparing equal.
-		EventManager.Instance.AddListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
+		EventManager.Instance.AddListener<OnSyncManagerSyncEvent>(OnSyncUserData);
 	}
 
 	protected virtual void OnDisable()
 	{
-		EventManager.Instance.RemoveListener<OnSyncManagerSyncEvent>(new EventManager.EventDelegate<OnSyncManagerSyncEvent>(this.OnSyncUserData));
+		EventManager.Instance.RemoveListener<OnSyncManagerSyncEvent>(OnSyncUserData);
 	}
 
 	private void OnSyncUserData(OnSyncManagerSyncEvent aEvent)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Lanretor.Social;
 using Facebook.Unity;
-using Lanretor.Util;
 using UnityEngine.UI;
 using System;
 
@@ -37,8 +36,8 @@ public class SettingsModal : BaseModal {
 
 		// Facebook login and logout both re-evaluate the logout button, so it shows only while
 		// logged in.
-		SingletonBehaviour<Lanretor.Social.FacebookManager>.Instance.LoggedInWithReadPermissions += OnFacebookLogIn;
-		SingletonBehaviour<Lanretor.Social.FacebookManager>.Instance.LoggedOut += OnFacebookLogOut;
+		FacebookManager.Instance.LoggedInWithReadPermissions += OnFacebookLogIn;
+		FacebookManager.Instance.LoggedOut += OnFacebookLogOut;
 
 		localizer.OnLocalizeText += OnLocalizeText;
 

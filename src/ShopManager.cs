@@ -27,11 +27,11 @@ public class ShopManager : MonoBehaviour {
     }
 
     private void OnEnable() {
-        EventManager.Instance.AddListener<OnSyncManagerInitEvent>(this.OnInitUserData);
+        EventManager.Instance.AddListener<OnSyncManagerInitEvent>(OnInitUserData);
     }
 
     private void OnDisable() {
-        EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(this.OnInitUserData);
+        EventManager.Instance.RemoveListener<OnSyncManagerInitEvent>(OnInitUserData);
     }
 
 	private void OnInitUserData(OnSyncManagerInitEvent aEvent)
