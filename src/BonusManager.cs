@@ -183,7 +183,7 @@ public class BonusManager : MonoBehaviour
 
         if (prizeCoinValue > 0)
         {
-            PACurrencySpawner.Instance.SpawnDaily((prizeContainer).transform.position,
+            PACurrencySpawner.Instance.SpawnDaily(prizeContainer.position,
                   Grid.coinManager.Coins,
                   new CurrencyValueCount(prizeCoinValue, 1),
                   "coins");

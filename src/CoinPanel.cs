@@ -98,7 +98,7 @@ public class CoinPanel : MonoBehaviour, ICurrencyCallback
     /// </summary>
     public void SpendCoin(int amount)
     {
-        GameObject go = Instantiate(coinBannerPrefab) as GameObject;
+        GameObject go = Instantiate(coinBannerPrefab);
         go.GetComponent<CoinBanner>().SpendAt(bannerParent, coinTransfer, amount);
         go.GetComponent<CoinBanner>().Resize(36f);
         go.transform.localRotation = Quaternion.identity;

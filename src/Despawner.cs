@@ -16,7 +16,7 @@ public class Despawner : MonoBehaviour
         {
             Ball ball = col.gameObject.GetComponent<Ball>();
             // A ball that falls without having been shot breaks the combo streak.
-            if (!col.gameObject.GetComponent<Ball>().IsThrown)
+            if (!ball.IsThrown)
                 detector.BreakStreak();
 
             ballManager.DestroyBall(ball);

@@ -71,7 +71,7 @@ public class FlickData
     /// </summary>
     public Vector3 ApplyLimits(Transform top, Transform bottom, Transform left, Transform right, Canvas hud)
     {
-        Vector3 velocity = inputPosition;
+        Vector3 limitedPosition = inputPosition;
 
         Vector3 adjustTopPosition = Camera.main.WorldToScreenPoint(top.position);
         Vector3 adjustBottomPosition = Camera.main.WorldToScreenPoint(bottom.position);
@@ -82,28 +82,28 @@ public class FlickData
         if (adjustTopPosition.y < Camera.main.WorldToScreenPoint(inputPosition).y)
         {
             Vector3 adjustVector = Camera.main.ScreenToWorldPoint(new Vector3(adjustTopPosition.x, adjustTopPosition.y, hud.planeDistance + 1));
-            velocity.y = adjustVector.y;
+            limitedPosition.y = adjustVector.y;
         }
 
         if (adjustBottomPosition.y > Camera.main.WorldToScreenPoint(inputPosition).y)
         {
             Vector3 adjustVector = Camera.main.ScreenToWorldPoint(new Vector3(adjustBottomPosition.x, adjustBottomPosition.y, hud.planeDistance + 1));
-            velocity.y = adjustVector.y;
+            limitedPosition.y = adjustVector.y;
         }
 
         if (adjustLeftPosition.x > Camera.main.WorldToScreenPoint(inputPosition).x)
         {
             Vector3 adjustVector = Camera.main.ScreenToWorldPoint(new Vector3(adjustLeftPosition.x, adjustLeftPosition.y, hud.planeDistance + 1));
-            velocity.x = adjustVector.x;
+            limitedPosition.x = adjustVector.x;
         }
 
         if (adjustRightPosition.x < Camera.main.WorldToScreenPoint(inputPosition).x)
         {
             Vector3 adjustVector = Camera.main.ScreenToWorldPoint(new Vector3(adjustRightPosition.x, adjustRightPosition.y, hud.planeDistance + 1));
-            velocity.x = adjustVector.x;
+            limitedPosition.x = adjustVector.x;
         }
 
-        return velocity;
+        return limitedPosition;
     }
 
     /// <summary>
@@ -139,17 +139,17 @@ public class FlickData
         // A purely vertical flick has zero x, so scale is infinite and the offset becomes zero; a
         // zero-length flick gives NaN.
         float scale = FlickDistanceVector.y / FlickDistanceVector.x;
-        float newPosYValue = (ZDistance / scale) + BallPosition.x;
+        float newPosXValue = (ZDistance / scale) + BallPosition.x;
 
-        if (newPosYValue < leftXLimitPosition.x)
+        if (newPosXValue < leftXLimitPosition.x)
         {
-            newPosYValue = leftXLimitPosition.x;
+            newPosXValue = leftXLimitPosition.x;
         }
-        else if (newPosYValue > rightXLimitPosition.x)
+        else if (newPosXValue > rightXLimitPosition.x)
         {
-            newPosYValue = rightXLimitPosition.x;
+            newPosXValue = rightXLimitPosition.x;
         }
 
-        targetYZ = new Vector3(newPosYValue, targetPosition.y, targetPosition.z);
+        targetYZ = new Vector3(newPosXValue, targetPosition.y, targetPosition.z);
     }
 }

@@ -72,7 +72,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
         // lower the count and the loop would not end.
         while (collectionCount > 0)
         {
-            GameObject obj = Instantiate(rackPrefab) as GameObject;
+            GameObject obj = Instantiate(rackPrefab);
             Rack rack = obj.GetComponent<Rack>();
             rack.transform.position = (startPosition);
 
