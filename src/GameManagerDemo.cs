@@ -10,7 +10,7 @@ using Lanretor.Util;
 using PlayFab.ClientModels;
 using UnityEngine.UI;
 
-public class GameManagerDemo : BaseBehaviour, Lanretor.PlayFab.IPlayFabSyncDelegate, IPlayFabGiftDelegate
+public class GameManagerDemo : BaseBehaviour, IPlayFabSyncDelegate, IPlayFabGiftDelegate
 {
 	private PlayFabManager _playFabManager;
 	private PurchaseManager _purchaseManager;

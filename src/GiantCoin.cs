@@ -35,10 +35,10 @@ public class GiantCoin : MonoBehaviour {
 			Collider[] colliders = Physics.OverlapSphere(transform.position, overlapRadius);
 			foreach(Collider c in colliders) {
 				if (c.gameObject.GetComponent<DozerCoin>() != null) {
-					Rigidbody rb = c.GetComponent<Rigidbody>();
+					Rigidbody body = c.GetComponent<Rigidbody>();
 					// Upward modifier 2 lifts the coins as well as pushing them away; radius
 					// matches the overlap sphere.
-					rb.AddExplosionForce(explosionForce, new Vector3(transform.position.x,transform.position.y, transform.position.z), overlapRadius, 2f);
+					body.AddExplosionForce(explosionForce, transform.position, overlapRadius, 2f);
 				}
 			}
 		}

@@ -31,7 +31,8 @@ public class MembershipManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This is called manually from StartupManager because this object doesn't persist between scenes.
+    /// This is also called from GameManager once the account is initialised, because this object
+    /// doesn't persist between scenes.
     /// </summary>
     public void Initialize()
     {
@@ -226,7 +227,7 @@ public class MembershipManager : MonoBehaviour
     {
         print ("Membership expired. Resetting membership data.");
         // Sets the type to None, which makes the expiry check inside return at once.
-        SetMembership(MembershipType.None, default(DateTime?));
+        SetMembership(MembershipType.None, null);
     }
 
     public void SetMembership (MembershipType membershipType, DateTime? startDate)

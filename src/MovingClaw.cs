@@ -200,7 +200,7 @@ public class MovingClaw : Claw
     /// Sweeps one axis toward its maximum at a fixed speed and runs until stopped; it only moves in
     /// the positive direction.
     /// </summary>
-    IEnumerator AnimateAxis(int axis, float speed, UnityEngine.Vector2 bounds)
+    IEnumerator AnimateAxis(int axis, float speed, Vector2 bounds)
     {
         Grid.soundManager.PlaySingle(movingAudio, "uc_claw_move", 1.0f, true);
         float min = bounds.x;

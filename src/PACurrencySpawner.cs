@@ -43,28 +43,28 @@ public class PACurrencySpawner : CurrencySpawner
     /// to 500 uses 10 particles; up to 1500 uses 20; above that 30. E.g. 300 gives 10 of 30, 3000
     /// gives 30 of 100.
     /// </summary>
-    public static CurrencyValueCount CoinCountForValue(int gemValue)
+    public static CurrencyValueCount CoinCountForValue(int coinValue)
     {
-        if (gemValue < 10)
+        if (coinValue < 10)
         {
-            return new CurrencyValueCount(gemValue, 1.0f);
+            return new CurrencyValueCount(coinValue, 1.0f);
         }
-        else if (gemValue <= 500)
+        else if (coinValue <= 500)
         {
             int count = 10;
-            float value = gemValue / (float)count;
+            float value = coinValue / (float)count;
 
             return new CurrencyValueCount(count, value);
         }
-        else if (gemValue <= 1500)
+        else if (coinValue <= 1500)
         {                             
             int count = 20;
-            float value = gemValue / (float)count;
+            float value = coinValue / (float)count;
 
             return new CurrencyValueCount(count, value);
         }
         int highestCount = 30;
-        float highestValue = gemValue / (float)highestCount;
+        float highestValue = coinValue / (float)highestCount;
 
         return new CurrencyValueCount(highestCount, highestValue);
     }

@@ -187,8 +187,8 @@ public class PlayerData : PlayFabData
   /// </summary>
   public void AddCraneItem(BaseItem item)
   {
-    ItemSpawnData ItemSpawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
-    _craneItems.Add(ItemSpawnData);
+    ItemSpawnData spawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
+    _craneItems.Add(spawnData);
     NotifyPropertyChanged("raneItem");
   }
 
@@ -199,8 +199,8 @@ public class PlayerData : PlayFabData
 
   public void AddFoodCraneItem(BaseItem item)
   {
-    ItemSpawnData ItemSpawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
-    _foodCraneItems.Add(ItemSpawnData);
+    ItemSpawnData spawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
+    _foodCraneItems.Add(spawnData);
     NotifyPropertyChanged("oodCraneItem");
   }
 
@@ -211,8 +211,8 @@ public class PlayerData : PlayFabData
 
   public void AddCoinDozerItem(BaseItem item)
   {
-    ItemSpawnData ItemSpawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
-    _coinDozerItems.Add(ItemSpawnData);
+    ItemSpawnData spawnData = new ItemSpawnData(item.key, item.transform.position, item.transform.rotation);
+    _coinDozerItems.Add(spawnData);
     NotifyPropertyChanged("oinDozerItem");
   }
 
@@ -227,7 +227,7 @@ public class PlayerData : PlayFabData
   /// </summary>
   public void CollectPrize(string prizeKey)
   {
-    CollectedPrize prize = _collectedPrizes.Find(delegate(CollectedPrize prize2) { return prize2.Key == prizeKey; });
+    CollectedPrize prize = _collectedPrizes.Find(x => x.Key == prizeKey);
     if (prize == null)
     {
       prize = new CollectedPrize(prizeKey);
@@ -239,7 +239,7 @@ public class PlayerData : PlayFabData
 
   public bool HasCollectedPrize(string prizeKey)
   {
-    return _collectedPrizes.Exists(delegate(CollectedPrize prize2) { return prize2.Key == prizeKey; });
+    return _collectedPrizes.Exists(x => x.Key == prizeKey);
   }
 
   public List<EncryptedInt> GameRewards
