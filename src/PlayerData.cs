@@ -1011,10 +1011,10 @@ public class PlayerData : PlayFabData
       object dailyRewardsData;
       if (data.TryGetValue("DailyRewards", out dailyRewardsData))
       {
-        Dictionary<string, object> dailyRewardsData2 = dailyRewardsData as Dictionary<string, object>;
+        Dictionary<string, object> dailyRewards = dailyRewardsData as Dictionary<string, object>;
 
         object dailiesEarned;
-        if (dailyRewardsData2.TryGetValue("DailiesEarned", out dailiesEarned))
+        if (dailyRewards.TryGetValue("DailiesEarned", out dailiesEarned))
         {
           int targetValue = System.Convert.ToInt32(dailiesEarned);
           if(DailiesEarned != targetValue)
@@ -1027,7 +1027,7 @@ public class PlayerData : PlayFabData
         }
 
         object dailyRewardClaimDate;
-        if (dailyRewardsData2.TryGetValue("DailyRewardClaimDate", out dailyRewardClaimDate))
+        if (dailyRewards.TryGetValue("DailyRewardClaimDate", out dailyRewardClaimDate))
         {
           System.DateTime targetValue = System.Convert.ToDateTime(dailyRewardClaimDate);
           // Claim dates are compared by calendar day only, so a claim at 09:00 and one at 23:00 on

@@ -74,7 +74,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
         {
             GameObject obj = Instantiate(rackPrefab);
             Rack rack = obj.GetComponent<Rack>();
-            rack.transform.position = (startPosition);
+            rack.transform.position = startPosition;
 
             rackCount++;
             // Racks sit one spacing step apart starting at zDistance depth; Update and
@@ -216,7 +216,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
     {
         if (selected == null && !isMoving)
         {
-            Ray cast = UnityEngine.Camera.main.ScreenPointToRay(position);
+            Ray cast = Camera.main.ScreenPointToRay(position);
             RaycastHit hit;
 
             if (Physics.Raycast(cast, out hit, 100, LayerMask.GetMask("Prize")))
@@ -408,7 +408,7 @@ public class PrizeWallManager : MonoBehaviour, IPanControl
 
             if (!obj.GetComponent<ObjectRotator>())
             {
-                ObjectRotator rotator = obj.AddComponent<ObjectRotator>();
+                obj.AddComponent<ObjectRotator>();
             }
         }
         // Clearing routine lets DidPressBack act again; back presses are ignored mid-move.

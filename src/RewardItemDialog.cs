@@ -47,7 +47,7 @@ public class RewardItemDialog : MonoBehaviour
     public void Hide ()
     {
         grayOut.SetActive(false);
-        animator.GetComponent<Animator>().SetTrigger("Hide");
+        animator.SetTrigger("Hide");
     }
 
     #region Animation Events
@@ -81,7 +81,7 @@ public class RewardItemDialog : MonoBehaviour
 
     public void AnimateHide ()
     {
-        animator.GetComponent<Animator>().SetTrigger("Open");
+        animator.SetTrigger("Open");
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class RewardModal : BaseModal {
 		if (image != null) {
 			image.sprite = rewardDataPair.gameReward.rewardSprite;
 			image.SetNativeSize();
-			image.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+			image.transform.localScale = Vector3.one;
 		}
 		if (rewardReceived != null) {
 			// The holder text is a template; "%d" takes the amount and "%s" the reward type name,

@@ -16,7 +16,7 @@ public class RewardPrefab : ScriptableObject {
                 return pair.prefab;
             }
         }
-        return default(GameObject);
+        return null;
     }
 }
 

@@ -118,9 +118,7 @@ public class RewardsManager : MonoBehaviour {
     /// Reward types outside the listed cases return an empty RewardData rather than failing.
     /// </summary>
     public RewardData GetRewardData(RewardType rewardType) {
-        RewardData rewardData;
-        rewardData = new RewardData();
-        List<GameRewardData> masterList = gameRewardList.GetMasterRewardList();
+        RewardData rewardData = new RewardData();
 
         GameRewardData coinReward = GetCoinReward();
         if(rewardType == RewardType.Initial_Reward) {
@@ -141,12 +139,12 @@ public class RewardsManager : MonoBehaviour {
 
     public void ClaimPromoItemReward(PromoShopItem promoItem) {
 
-        MonoBehaviour.print("PromoManager claiming promo item reward: " + promoItem.amount + " " + promoItem.freeItemType + ".");
+        print("PromoManager claiming promo item reward: " + promoItem.amount + " " + promoItem.freeItemType + ".");
 
         if(promoItem.freeItemType == FreeItemType.Coins) {
             Grid.coinManager.AddCoin(promoItem.amount, true);
         } else {
-            MonoBehaviour.print("Invalid promo type: " + promoItem.itemType + "-" + promoItem.promoType);
+            print("Invalid promo type: " + promoItem.itemType + "-" + promoItem.promoType);
         }
     }
 
@@ -169,7 +167,7 @@ public class RewardsManager : MonoBehaviour {
 
 	private PromoShopItem toClaimPromoItem;
     public void ProcessPromoItem(PromoShopItem promoItem) {
-        MonoBehaviour.print("PromoManager processing promo item: " + promoItem.key);
+        print("PromoManager processing promo item: " + promoItem.key);
         switch (promoItem.promoType) {
             case PromoType.FacebookLikeLanretor:
                 BeginClaimReward(RewardType.FB_Lanretor);
@@ -236,8 +234,7 @@ public class RewardsManager : MonoBehaviour {
     }
 
     public RewardData GetRewardDataForMembership(MembershipType membershipType) {
-        RewardData rewardData;
-        rewardData = new RewardData();
+        RewardData rewardData = new RewardData();
 
         List<GameRewardData> masterList = gameRewardList.GetMasterRewardList();
 
@@ -383,7 +380,7 @@ public class RewardsManager : MonoBehaviour {
         foreach (GameRewardDataPair rewardDataPair in rewardData.rewardTable.Values) {
             GameRewardData gameReward = rewardDataPair.gameReward;
 
-            MonoBehaviour.print("Awarded " + rewardDataPair.amount + " " + rewardDataPair.gameReward.rewardName);
+            print("Awarded " + rewardDataPair.amount + " " + rewardDataPair.gameReward.rewardName);
 
             if (gameReward is PowerupRewardData) {
                 PowerupRewardData powerupReward = (PowerupRewardData)gameReward;

@@ -127,9 +127,7 @@ public class SettingsModal : BaseModal {
 	}
 
 	public void OpenMoreGames(){
-		string url = "";
-
-		url = "https://play.google.com/store/apps/dev?id=DEVELOPER_ID&hl=en";
+		string url = "https://play.google.com/store/apps/dev?id=DEVELOPER_ID&hl=en";
 
 		Application.OpenURL(url);
 	}
