@@ -30,7 +30,7 @@ public class ShopDataManager : MonoBehaviour {
             // already had.
             UnityEngine.Purchasing.Product storeItem = products.Find(x => x.definition.id == shopItem.itemStoreCode);
             if (storeItem != null) {
-                MonoBehaviour.print("Initializing " + shopItem.itemStoreCode + " with cost of " + storeItem.metadata.localizedPriceString);
+                print("Initializing " + shopItem.itemStoreCode + " with cost of " + storeItem.metadata.localizedPriceString);
                 
                 shopItem.cost = (float)storeItem.metadata.localizedPrice;
                 shopItem.localizedPriceString = storeItem.metadata.localizedPriceString;

@@ -130,7 +130,7 @@ public class ShopManager : MonoBehaviour {
     }
 
     public void BuyItem(ShopItem shopItem, int qty) {
-        MonoBehaviour.print("Preparing to buy shop item: " + shopItem.itemName);
+        print("Preparing to buy shop item: " + shopItem.itemName);
 
         switch (shopItem.costType) {
             case CostType.Hard:
@@ -154,7 +154,7 @@ public class ShopManager : MonoBehaviour {
 
         string itemId = shopItem.itemStoreCode;
 
-        MonoBehaviour.print("Preparing to buy in-app item: " + itemId);
+        print("Preparing to buy in-app item: " + itemId);
 		PurchaseManager.Instance.Purchase(itemId);
     }
 
@@ -185,7 +185,7 @@ public class ShopManager : MonoBehaviour {
 			OnPurchaseFailed(purchaseManager, product, PurchaseFailureReason.SignatureInvalid);
 			return;
 		}
-		MonoBehaviour.print("ShopManager successfully purchased item with id: " + product.definition.id);
+		print("ShopManager successfully purchased item with id: " + product.definition.id);
 
         // An unmatched product id leaves shopItem null, and the code below then throws.
         ShopItem shopItem = shopItems.Find(x => x.itemStoreCode == product.definition.id);
@@ -231,7 +231,7 @@ public class ShopManager : MonoBehaviour {
 
     public void OnPurchaseFailed(PurchaseManager purchaseManager, Product product, PurchaseFailureReason reason) {
         if(product != null) {
-            MonoBehaviour.print("ShopManager failed to purchase item with id: " + product.definition.id + ". Reason: " + reason.ToString());
+            print("ShopManager failed to purchase item with id: " + product.definition.id + ". Reason: " + reason.ToString());
         }
 
         Grid.spinner.Hide();
