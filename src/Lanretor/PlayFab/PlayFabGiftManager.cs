@@ -92,7 +92,7 @@ namespace Lanretor.PlayFab
 				delegate(PlayFabManager manager, DateTime time)
 				{
 					// Server time is converted to local time because it is compared with
-					// lastUpdateTime and file creation times, which are local.
+					// lastUpdateTime and file write times, which are local.
 					DateTime currentDate = time.ToLocalTime();
 
 					double elapsedTime = (currentDate - lastUpdateTime).TotalSeconds;

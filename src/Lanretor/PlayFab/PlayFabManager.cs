@@ -541,7 +541,7 @@ namespace Lanretor.PlayFab
 				#region Generic Id Methods
 				void AddGenericID(string serviceName, string userId)
 				{
-						global::PlayFab.ClientModels.GenericServiceId genericId = new global::PlayFab.ClientModels.GenericServiceId();
+						GenericServiceId genericId = new GenericServiceId();
 						genericId.ServiceName = serviceName;
 						genericId.UserId = userId;
 						AddGenericIDRequest request = new AddGenericIDRequest();
@@ -1090,7 +1090,7 @@ namespace Lanretor.PlayFab
 
 				/// <summary>
 				/// Names are cached per PlayFab id under temporaryCachePath and reused for under 31
-				/// days, counted from the file's creation time. The OS may clear that folder at any
+				/// days, counted from the file's last write time. The OS may clear that folder at any
 				/// time.
 				/// </summary>
 				public void FetchProfileName(string playFabId, Action<PlayFabManager, string> resultCallback = null, Action<PlayFabManager, string> errorCallback = null)

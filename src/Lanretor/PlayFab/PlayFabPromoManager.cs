@@ -480,11 +480,10 @@ namespace Lanretor.PlayFab
 					// set with an interval of 0 is added with no cycle dates set.
 					if(!int.TryParse(set.repeatSchedule, out interval)) { interval = 1; }
 					if(interval != 0) {
-						int daysDiff;
 						// Truncates to whole days since the start date, then rounds down to a
 						// multiple of the interval, e.g. 10 days with interval 3 gives a cycle
 						// start 9 days after startDate.
-						daysDiff = (int)(date - set.startDate).TotalDays;
+						int daysDiff = (int)(date - set.startDate).TotalDays;
 						int multiple = daysDiff / interval;
 						int daysBack = multiple * interval;
 						DateTime chosenStartDate = set.startDate.AddDays(daysBack);

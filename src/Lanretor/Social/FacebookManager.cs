@@ -107,10 +107,6 @@ namespace Lanretor.Social
 
 		public bool IsLoggedIn { get { return FB.IsLoggedIn; } }
 
-		public FacebookManager()
-		{
-		}
-
 		protected override void SingleAwake() 
 		{
 			base.SingleAwake();

@@ -9,7 +9,7 @@ namespace Lanretor.UI
     /// </summary>
     [ExecuteInEditMode]
     [RequireComponent(typeof(RectTransform))]
-    public class UIPositionFitterCaller : UnityEngine.EventSystems.UIBehaviour, UnityEngine.UI.ILayoutSelfController
+    public class UIPositionFitterCaller : UnityEngine.EventSystems.UIBehaviour, ILayoutSelfController
     {
         public UIPositionFitter parent;
 
