@@ -9,7 +9,7 @@ using System.Collections;
 /// </summary>
 public class CraneInstaprizePowerup : MonoBehaviour
 {
-    public new AudioSource audioSource;                         // Audio player
+    public AudioSource audioSource;                             // Audio player
     public GameObject particleEffectShrink;                     // Particle effect for shrinking the item
     public GameObject particleEffectSpawn;                      // Particle effect for spawning the item at the drop point
     public CraneManager manager;                                // Crane manager
